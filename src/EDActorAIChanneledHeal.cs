@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class EDActorAIChanneledHeal : EDActorAIChanneledAbility {
+    public EDProjectileConfig projectile;
+    public float healAmount = .1f;
+    public float treshold = 1f;
+
+    public override void Execute()
+    {
+        EDActorBase target = GetTarget();
+        actor.Flip(actor.GetActorDirectionX(target));
+
+        target.Heal(healAmount, actor);
+    }
+
+    public override bool Ready()
+    {
+        bool b = base.Ready();
+        if (!b)
+            return false;
+
+        return GetTarget().StatHealthPercentage() < treshold;
+    }
+}

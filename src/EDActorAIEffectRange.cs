@@ -1,0 +1,46 @@
+using System;
+
+public class EDActorAIEffectRange : EDActorAI
+{
+	public float range;
+	public ED_ACTOR_GROUPS targetGroup;
+	public EDActorEffectPrefab effect;
+	
+	void Start()
+	{
+		Init();
+	}
+	
+	void Update()
+	{
+		Progress();
+	}
+	
+	public override bool Progress ()
+	{
+		if(!base.Progress())
+			return false;
+		EDActorBase target;
+		target = actor.ClosestEnemy(range);
+		if(target == null)
+			return false;
+		
+		DisplayExternalVisualAtActor(target);
+		
+		EDActorEffect eff = effect.SpawnEffect(target, actor);
+		target.AddEffect(eff);
+		EndAndSetCoolDown();
+		
+		return true;
+	}
+	
+	public override bool Ready ()
+	{
+		if(actor.X() < actor.manager.left || actor.X() > actor.manager.right)
+			return false;
+		if(targetGroup != actor.group)
+			return actor.EnemiesNearby(range) && actor.IsAggresive();
+		else
+			return actor.FriendsNearby(range);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EDFloorEvent : System.EventArgs {
+	
+	public EDFloor Floor;
+	
+	public EDFloorEvent()
+	{
+	}
+}

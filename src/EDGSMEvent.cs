@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class EDGSMEvent : System.EventArgs {
+    public EDGameServicesManager manager;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EDGameLoading : MonoBehaviour {
+
+    public int saveGame = 0;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class EDGameValues {
+
+	public static float HP_MOD = 3f;
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EDUnitHero : EDUnitAttacker {
+
+	void Start () {
+		Init();
+	}
+}

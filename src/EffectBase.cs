@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class EffectBase : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+
+	virtual public bool IsActive () {
+		return enabled;
+	}
+}
