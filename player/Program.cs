@@ -1,0 +1,75 @@
+// The console start: plays the part of the Unity player (screen size, data path, scene load, frame loop),
+// and of the missing main menu (a new game on a difficulty and mode, or a save slot), reading typed lines.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	static string Setting(string[] args, string name, string env)
+	{
+		for (int i = 0; i < args.Length - 1; i++)
+			if (args[i] == "--" + name) return args[i + 1];
+		return Environment.GetEnvironmentVariable(env);
+	}
+
+	public static int Main(string[] args)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		string scene = "Game";
+		for (int i = 0; i < args.Length; i++) {
+			if (args[i].StartsWith("--")) i++;
+			else scene = args[i];
+		}
+		string screen = Setting(args, "screen", "GAME_SCREEN") ?? "1080x1920";
+		string[] size = screen.Split('x');
+		Screen.width = int.Parse(size[0]);
+		Screen.height = int.Parse(size[1]);
+		Application.persistentDataPath = Setting(args, "data", "GAME_DATA_PATH") ?? System.IO.Path.GetFullPath("data");
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+		UnityEngine.Random.InitState(int.Parse(Setting(args, "seed", "GAME_SEED") ?? "1"));
+		string assets = Setting(args, "assets", "GAME_ASSETS");
+		if (assets != null) PlayerLoop.AssetsPath = assets;
+
+		string difficulty = Setting(args, "difficulty", "GAME_DIFFICULTY");
+		string mode = Setting(args, "mode", "GAME_MODE");
+		string slot = Setting(args, "slot", "GAME_SLOT");
+		if (difficulty != null || mode != null) {
+			EDTools.InitNewGame(int.Parse(difficulty ?? "0"), int.Parse(mode ?? "0"));
+		} else if (slot != null) {
+			GameObject loader = new GameObject("Loader");
+			loader.AddComponent<EDGameLoading>().saveGame = int.Parse(slot);
+			UnityEngine.Object.DontDestroyOnLoad(loader);
+			Application.LoadLevel(scene);
+		} else {
+			PlayerLoop.LoadScene(scene);
+		}
+		PlayerLoop.Frame();
+
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			switch (w[0]) {
+			case "tap":
+				PlayerLoop.Tap(float.Parse(w[1]), float.Parse(w[2]));
+				break;
+			case "wait":
+				PlayerLoop.Run(float.Parse(w[1]));
+				break;
+			case "screen":
+				foreach (string s in ScreenView.Lines()) Console.WriteLine(s);
+				break;
+			case "quit":
+				PlayerLoop.Quit();
+				return 0;
+			default:
+				Console.WriteLine("? tap X Y | wait S | screen | quit");
+				break;
+			}
+		}
+		PlayerLoop.Quit();
+		return 0;
+	}
+}
