@@ -23,7 +23,7 @@ public class EDActorAIDetectStealth : EDActorAI {
             if (e.IsStealthed())
             {
                 Debug.Log("Detecting stealth " + e);
-                e.state_stealthed = ED_ACTOR_STEALTHED_STATES.Unstealthed;
+                e.state_stealthed = 0;
             }
         }
 

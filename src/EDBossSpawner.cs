@@ -75,7 +75,8 @@ public class EDBossSpawner : MonoBehaviour {
 	{
 		foreach (EDBossSpawnPrefab spawn in pool)
 		{
-			spawn.spawned = boss.CurrentFloor().GetComponent<EDFloorBehaviourUnits>();
+			if (spawn.actor.name == boss.fromPrefab.name)
+				spawn.spawned = boss.Home.Floor.GetComponent<EDFloorBehaviourUnits>();
 		}
 	}
 

@@ -117,9 +117,9 @@ public enum ED_GATHER_RESOURCE
 
 public enum ED_DIRECTION
 {
-	Up,
-	Right,
-	Left
+	Right = 1,
+	Left,
+	Up
 }
 
 public enum ED_UNIT_ANIMATIONS
@@ -140,6 +140,8 @@ public enum ED_UNIT_ANIMATIONS
 
 public enum ED_UNIT_TRAP_ANIMATION
 {
+	Idle = 1,
+	Triggered
 }
 
 public enum ED_SPELL_ANIMATION
@@ -236,8 +238,7 @@ public enum ED_ACTION_TEXT
 
 public enum ED_SPACE
 {
-	Local,
-	World
+	Local
 }
 
 public enum ED_CHANCE
@@ -251,8 +252,7 @@ public enum ED_CHANCE
 
 public enum ED_PROC_TARGETS
 {
-	Target,
-	Self
+	Self = 1
 }
 
 public enum ED_CHAT_BUBBLE
@@ -264,8 +264,7 @@ public enum ED_CHAT_BUBBLE
 
 public enum ED_EVENT_TRIGGER_SCOPE
 {
-	AnyFloor,
-	SameFloor,
+	SameFloor = 1,
 	AnyFloorOfTheme
 }
 
@@ -286,8 +285,7 @@ public enum ED_TRAVEL_DIRECTIONS
 
 public enum ED_CONTACT_TARGETS
 {
-	Any,
-	Owner
+	Owner = 1
 }
 
 public enum ED_ACTOR_TARGETS

@@ -687,7 +687,7 @@ public class EDGame : MonoBehaviour
                 EDGameEntity ef = ((GameObject)Instantiate(effectFloorConstruction)).GetComponent<EDGameEntity>();
                 ef.SetParent(obj.gameObject);
                 ef.Move(0, 1, -8);
-                Destroy(ef, 1);
+                Destroy(ef.gameObject, 1);
             }
             manager.ShakeCamera(.5f, 0.99f, false);
             return obj;
@@ -1650,7 +1650,7 @@ public class EDGame : MonoBehaviour
     public void Hook_IAPPurchaseResult(object sender, EDIAPEvent e)
     {
         GameUI.HideBusy();
-        if (e.code == EDAppStateCodes.OK) {
+        if (e.code == EDIAP_CALLBACK_CODE.OK) {
             NotifySuccess("Purchase Successful. Content unlocked!", "", true);
         }
     }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public delegate bool HeroSpawnSearchCondition(EDHeroSpawn s);
-
 public class EDHintManager : MonoBehaviour {
 	public int deactivateLimit = 5;
 	public static string ID_HERO_INDICATOR_DEAD = "hint.hero-indicator-dead";
@@ -215,7 +213,7 @@ public class EDHintManager : MonoBehaviour {
 		}
 
 		else if (id == ID_HERO_INDICATOR_WARNING) {
-			EDUIHeroIndicatorButton ind = Game.GameUI.GetControlBar().GetFirstHeroIndicatorWithAlert(HERO_INDICATOR_BTN_STATE.Warning);
+			EDUIHeroIndicatorButton ind = Game.GameUI.GetControlBar().GetFirstHeroIndicatorWithAlert(1);
 			if (ind != null) {
 				Bubble.ShowAt(ind.gameObject);
 				Deactivate(id, false);
@@ -299,7 +297,7 @@ public class EDHintManager : MonoBehaviour {
 			return Game.GetHeroSpawner().GetFirstAliveHeroSlot() > -1;
 		}
 		if (id == ID_HERO_INDICATOR_WARNING) {
-			return Game.GameUI.GetControlBar().GetFirstHeroIndicatorWithAlert(HERO_INDICATOR_BTN_STATE.Warning) != null;
+			return Game.GameUI.GetControlBar().GetFirstHeroIndicatorWithAlert(1) != null;
 		}
 		if (id == ID_SPELL_BUTTON_UNLOCK) {
 			EDUISpellCastButton btn = Game.GameUI.GetControlBar().GetSpellCastButton(0);

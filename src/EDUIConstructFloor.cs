@@ -111,7 +111,7 @@ public class EDUIConstructFloor : WombatElement {
 	}
 
 	public void Hook_IAPPurchaseResult (object sender, EDIAPEvent e) {
-		if (e.code == EDIAPEventCode.Allow) {
+		if (e.code == EDIAP_CALLBACK_CODE.OK) {
 			UpdateContentLocks();
 		}
 	}
@@ -171,7 +171,7 @@ public class EDUIConstructFloor : WombatElement {
 		} else {
 			this.scroll.gameObject.SetActive(false);
 			this.floorInfo.Show();
-			this.floorInfo.ToggleSection();
+			this.floorInfo.ToggleSection(0);
 			this.floorInfo.SetFloor(prefab);
 			this.buttonInspect.SetLabel("Dungeons");
 		}

@@ -11,5 +11,14 @@ namespace UnityEngine
 
 		public static int Range(int min, int max) { return min < max ? s_Rng.Next(min, max) : min > max ? max + 1 + s_Rng.Next(min - max) : min; }
 		public static float Range(float min, float max) { return min + (max - min) * (float)(s_Rng.Next(0x1000001) / (double)0x1000000); }
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				double r = System.Math.Sqrt(s_Rng.NextDouble()), a = s_Rng.NextDouble() * 2.0 * System.Math.PI;
+				return new Vector2((float)(r * System.Math.Cos(a)), (float)(r * System.Math.Sin(a)));
+			}
+		}
 	}
 }

@@ -1,0 +1,1 @@
+public delegate void BuildUIEventHandler(object sender, WombatUIBuildEvent e);

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class EDActorAIChatBehaviourLine {
+    public string text;
+    public ED_CHANCE chance;
+}

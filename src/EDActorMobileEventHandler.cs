@@ -1,0 +1,1 @@
+public delegate void EDActorMobileEventHandler(object sender, EDActorMobileEvent e);

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class EDBedrockConfigLavaRock : EDBedrockConfig
+{
+	public float burnDuration = 3f;
+}

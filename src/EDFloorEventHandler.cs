@@ -1,0 +1,1 @@
+public delegate void EDFloorEventHandler(object sender, EDFloorEvent e);

@@ -1,0 +1,1 @@
+public delegate void EDGSMEventHandler(object sender, EDGSMEvent e);

@@ -1,0 +1,1 @@
+public delegate void EDLightningEventHandler(object sender, EDLightningEvent e);

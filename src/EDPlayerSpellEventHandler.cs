@@ -1,0 +1,1 @@
+public delegate void EDPlayerSpellEventHandler(object sender, EDPlayerSpellEvent e);

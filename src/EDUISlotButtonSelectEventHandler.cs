@@ -1,0 +1,1 @@
+public delegate void EDUISlotButtonSelectEventHandler(object sender, EDUISlotButtonEvent e);

@@ -1,0 +1,6 @@
+public enum WOMBAT_ACTION_TEXT_CURVE
+{
+	Up,
+	UpRight,
+	Down
+}

@@ -1,0 +1,5 @@
+public enum WOMBAT_UI_DIRECTION
+{
+	Up,
+	Down
+}

@@ -1,0 +1,1 @@
+public delegate void WombatElementEventHandler(object sender, WombatElementEvent e);

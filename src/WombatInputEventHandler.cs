@@ -1,0 +1,1 @@
+public delegate void WombatInputEventHandler(object sender, WombatInputEvent e);

@@ -1,0 +1,43 @@
+// Stand-in for the mobile plug-in's billing (Ultimate Mobile UM_InAppPurchaseManager and its results): a local store
+// that takes no payment, so nothing is purchased and every purchase flow finishes without success.
+using System;
+using System.Collections.Generic;
+
+public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
+{
+	public static event Action<UM_BillingConnectionResult> OnBillingConnectFinishedAction;
+	public static event Action<UM_PurchaseResult> OnPurchaseFlowFinishedAction;
+
+	// Set only by tests, through reflection: the store then takes payment.
+	private bool paid;
+	private HashSet<string> purchased = new HashSet<string>();
+
+	public void Init()
+	{
+		if (OnBillingConnectFinishedAction != null) OnBillingConnectFinishedAction(new UM_BillingConnectionResult() { isSuccess = true });
+	}
+
+	public bool IsProductPurchased(string id) { return purchased.Contains(id); }
+
+	public void Purchase(string id)
+	{
+		if (paid) purchased.Add(id);
+		if (OnPurchaseFlowFinishedAction != null) OnPurchaseFlowFinishedAction(new UM_PurchaseResult() { isSuccess = paid, product = new UM_InAppProduct() { id = id } });
+	}
+}
+
+public class UM_BillingConnectionResult
+{
+	public bool isSuccess;
+}
+
+public class UM_PurchaseResult
+{
+	public bool isSuccess;
+	public UM_InAppProduct product;
+}
+
+public class UM_InAppProduct
+{
+	public string id;
+}

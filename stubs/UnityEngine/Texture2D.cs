@@ -1,0 +1,13 @@
+// Stand-in for Unity's Texture2D: keeps its pixels in memory; Apply has no GPU to upload to.
+namespace UnityEngine
+{
+	public class Texture2D : Texture
+	{
+		private Color[] m_Pixels;
+
+		public Texture2D(int width, int height) { this.width = width; this.height = height; m_Pixels = new Color[width * height]; }
+
+		public void SetPixel(int x, int y, Color color) { m_Pixels[y * width + x] = color; }
+		public void Apply() { }
+	}
+}
