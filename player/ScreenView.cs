@@ -28,7 +28,7 @@ public static class ScreenView
 				lines.Add(string.Format("{0} [{1:0},{2:0} {3:0}x{4:0}]{5}", path, min.x, min.y, max.x - min.x, max.y - min.y,
 					text != null ? " \"" + text.text.Replace("\n", "\\n") + "\"" : ""));
 		}
-		foreach (Transform child in t)
-			Visit(child, path + "/" + child.name, cam, lines);
+		for (int i = 0; i < t.childCount; i++)
+			Visit(t.GetChild(i), path + "/" + t.GetChild(i).name, cam, lines);
 	}
 }

@@ -15,6 +15,8 @@ public class EDCutSceneActor {
 	// The phase whose timed action is running and when it started.
 	private int timedPhase = -1;
 	private float timedStart;
+	// Scripts may ask for a line every frame of a phase: one bubble at a time is shown.
+	private float dialogueUntil;
 
 	public EDCutSceneActor (EDCutSceneBase cutScene, EDUnitBase visual) {
 		this.cutScene = cutScene;
@@ -118,6 +120,8 @@ public class EDCutSceneActor {
 	}
 
 	public void Dialogue (string text, float duration) {
+		if (Time.time < dialogueUntil) return;
+		dialogueUntil = Time.time + duration;
 		cutScene.GetChatManager().RequestChatBubble(this, text, new Vector3(0, visual.Height(), 0), duration);
 	}
 

@@ -27,10 +27,12 @@ public class EDPlayerSpellBase : MonoBehaviour {
 			EDProjectileBase p = (Instantiate(projectile.projectile) as GameObject).GetComponent<EDProjectileBase>();
 			p.shakeSourceActor = projectile.shakeOnFire;
 			p.piercing = projectile.piercing;
+			// The projectile hits every group but its owner's: the owner is the other side of targetGroup.
+			ED_ACTOR_GROUPS owner = targetGroup == ED_ACTOR_GROUPS.Heroes ? ED_ACTOR_GROUPS.Dungeon : (targetGroup == ED_ACTOR_GROUPS.Dungeon ? ED_ACTOR_GROUPS.Heroes : ED_ACTOR_GROUPS.Both);
 			p.onConnect += (object sender, EDActorEvent e) => {
 				Apply(e.Actor, false);
 			};
-			p.Set(new Vector2(floor.dimensions.x + floor.dimensions.width + projectile.offset.x, projectile.offset.y), ED_DIRECTION.Left, projectile.speed, floor, targetGroup, damage * projectile.damageMod, ED_ACTOR_DEATH_SOURCES.Spell, null, projectile.strikeThrough, projectile.delay);
+			p.Set(new Vector2(floor.dimensions.x + floor.dimensions.width + projectile.offset.x, projectile.offset.y), ED_DIRECTION.Left, projectile.speed, floor, owner, damage * projectile.damageMod, ED_ACTOR_DEATH_SOURCES.Spell, null, projectile.strikeThrough, projectile.delay);
 			p.damageType = ED_DAMAGE_TYPE.Magic;
 		} else {
 			foreach (EDActorBase actor in floor.GetAllActorsOfGroupInRange(targetGroup, floor.dimensions.x + floor.dimensions.width / 2f, floor.dimensions.width / 2f, false, null, includeDead)) {

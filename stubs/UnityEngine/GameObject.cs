@@ -69,6 +69,7 @@ namespace UnityEngine
 		internal Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.Normalize(c);
 			c.owner = this;
 			components.Add(c);
 			if (isAsset) return c;

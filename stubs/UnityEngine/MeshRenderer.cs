@@ -12,7 +12,7 @@ namespace UnityEngine
 				string[] lines = tm.text.Split('\n');
 				int longest = 0;
 				foreach (string l in lines) longest = System.Math.Max(longest, l.Length);
-				float unit = tm.characterSize * (tm.fontSize > 0 ? tm.fontSize : 16) / 10f;
+				float unit = tm.characterSize * (tm.fontSize > 0 ? tm.fontSize : 16) / 10f; // 0: the font's own size
 				float w = longest * unit * 0.5f, h = lines.Length * unit;
 				int a = (int)tm.anchor;
 				// UpperLeft..LowerRight: columns left/centre/right, rows upper/middle/lower

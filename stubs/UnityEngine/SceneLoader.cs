@@ -195,7 +195,8 @@ namespace UnityEngine
 		// A blank placeholder through the asset class's constructor of that many numbers
 		static Object NewAsset(Type t, float[] numbers)
 		{
-			ConstructorInfo ctor = t.GetConstructors().First(c => c.GetParameters().Length == numbers.Length);
+			ConstructorInfo ctor = t.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == numbers.Length);
+			if (ctor == null) throw new InvalidDataException(t.Name + " is made from " + (numbers.Length == 0 ? "a size [w,h]" : "a name"));
 			ParameterInfo[] ps = ctor.GetParameters();
 			return (Object)ctor.Invoke(ps.Select((p, i) => System.Convert.ChangeType(numbers[i], p.ParameterType)).ToArray());
 		}

@@ -100,6 +100,7 @@ namespace UnityEngine
 		}
 
 		public Transform GetChild(int index) { return children[index]; }
+		public int childCount { get { return children.Count; } }
 
 		internal Transform Root()
 		{
