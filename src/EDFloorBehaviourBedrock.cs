@@ -22,7 +22,6 @@ public class EDFloorBehaviourBedrock : MonoBehaviour {
 	}
 
 	public void Hook_Click (object sender, WombatInputEvent e) {
-		Debug.Log("BEDROCK " + e.position + " " + Floor.dimensions.y + "/" + Floor.dimensions.height + "/" + Floor.dimensions.x + "/" + Floor.dimensions.width + " " + Game.SpellLoaded() + Game.IsActive() + e.moved);
 		if (Game.SpellLoaded() || !Game.IsActive() || e.moved) {
 			return;
 		}

@@ -41,3 +41,30 @@ public static class Engine
 		return element;
 	}
 }
+
+public static class GameScene
+{
+	// The real "Game" scene, started as the player starts it, after its first frames
+	public static EDGame Start(float seconds = 0.5f)
+	{
+		Engine.Clean();
+		PlayerLoop.LoadScene("Game");
+		PlayerLoop.Run(seconds);
+		return GameObject.Find("Game").GetComponent<EDGame>();
+	}
+
+	// A tap at the centre of a visible object, found by its path as the console's `screen` lists it
+	public static void Tap(string path)
+	{
+		Bounds b = Find(path).GetComponent<Renderer>().bounds;
+		Vector3 p = Camera.main.WorldToScreenPoint(b.center);
+		PlayerLoop.Tap(p.x, p.y);
+	}
+
+	public static GameObject Find(string path)
+	{
+		GameObject found = GameObject.Find(path);
+		Assert.True(found != null, path + " not found");
+		return found;
+	}
+}

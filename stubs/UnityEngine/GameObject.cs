@@ -49,6 +49,7 @@ namespace UnityEngine
 		internal void ActiveChanged(bool nowActive)
 		{
 			if (isAsset || destroyed) return;
+			if (nowActive) Children(true);
 			foreach (Component c in components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -60,6 +61,12 @@ namespace UnityEngine
 				}
 				else if (mb.awoken && mb.isEnabled) Messages.Send(mb, "OnDisable");
 			}
+			if (!nowActive) Children(false);
+		}
+
+		// Children wake before their parent, so that a parent's Awake finds them set up
+		void Children(bool nowActive)
+		{
 			foreach (Transform child in tr.children.ToArray())
 				if (child.owner.activeSelfFlag && child.owner.activeInHierarchy == nowActive) child.owner.ActiveChanged(nowActive);
 		}
