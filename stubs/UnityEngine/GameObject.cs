@@ -56,7 +56,7 @@ namespace UnityEngine
 				if (mb == null || mb.destroyed) continue;
 				if (nowActive)
 				{
-					if (!mb.awoken) { mb.awoken = true; Messages.Send(mb, "Awake"); }
+					if (!mb.awoken) { mb.awoken = true; PlayerLoop.awakeOrder.Add(mb); Messages.Send(mb, "Awake"); }
 					if (mb.isEnabled && !mb.destroyed && activeInHierarchy) Messages.Send(mb, "OnEnable");
 				}
 				else if (mb.awoken && mb.isEnabled) Messages.Send(mb, "OnDisable");
@@ -87,6 +87,7 @@ namespace UnityEngine
 			if (PlayerLoop.holdAwake == 0 && activeInHierarchy)
 			{
 				mb.awoken = true;
+				PlayerLoop.awakeOrder.Add(mb);
 				Messages.Send(mb, "Awake");
 				if (mb.isEnabled && !mb.destroyed && activeInHierarchy) Messages.Send(mb, "OnEnable");
 			}

@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Camera> cameras = new List<Camera>();
+		// Behaviours in the order they woke: Start follows it, as Awake did
+		internal static readonly List<MonoBehaviour> awakeOrder = new List<MonoBehaviour>();
 		static readonly List<Timer> invokes = new List<Timer>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Doomed> destroys = new List<Doomed>();
@@ -49,6 +51,7 @@ namespace UnityEngine
 			objects.Clear();
 			behaviours.Clear();
 			cameras.Clear();
+			awakeOrder.Clear();
 			invokes.Clear();
 			coroutines.Clear();
 			destroys.Clear();
@@ -86,11 +89,12 @@ namespace UnityEngine
 			LoadPendingLevel();
 			Time.Advance(FrameTime);
 			Input.NextFrame();
-			for (int i = 0; i < behaviours.Count; i++)
+			for (int i = 0; i < awakeOrder.Count; i++)
 			{
-				MonoBehaviour b = behaviours[i];
-				if (!b.started && b.awoken && Runs(b)) { b.started = true; Messages.Send(b, "Start"); }
+				MonoBehaviour b = awakeOrder[i];
+				if (!b.started && Runs(b)) { b.started = true; Messages.Send(b, "Start"); }
 			}
+			awakeOrder.RemoveAll(b => b.started || b.destroyed);
 			int count = behaviours.Count;
 			for (int i = 0; i < count; i++)
 			{
@@ -270,8 +274,8 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.awoken) Messages.Send(mb, "OnDestroy");
-				c.destroyed = true;
 			}
+			foreach (Component c in g.components) c.destroyed = true;
 			g.destroyed = true;
 		}
 	}

@@ -10,7 +10,7 @@
 //   Rect [x,y,w,h]; array or List [..]; [Serializable] class {"field":VALUE, ...};
 //   GameObject or Component: {"ref":"top/child/leaf"} (an object of the same file by its path of names) or
 //   {"prefab":"Path/Under/Resources"}; a Component field gets that object's component of the field's type;
-//   Sprite: [w,h] or {"sprite":[w,h],"name":"x"} (a blank placeholder); Material, AudioClip and other assets: "name".
+//   Sprite: [w,h] or {"sprite":[w,h],"pivot":[px,py],"name":"x"} (a blank placeholder; pivot 0..1, default centre); Material, AudioClip and other assets: "name".
 // Members are set once every object of the file exists; then, for a scene, Awake/OnEnable run in file order.
 using System;
 using System.Collections;
@@ -186,7 +186,9 @@ namespace UnityEngine
 			Object asset;
 			string key = t.FullName + ":" + name;
 			if (size == null && namedAssets.TryGetValue(key, out asset)) return asset;
-			asset = NewAsset(t, size == null ? new float[0] : new[] { (float)size[0], (float)size[1] });
+			JToken pivot = o != null ? o["pivot"] : null;
+			asset = NewAsset(t, size == null ? new float[0] : pivot == null ? new[] { (float)size[0], (float)size[1] }
+				: new[] { (float)size[0], (float)size[1], (float)pivot[0], (float)pivot[1] });
 			asset.name = name ?? "";
 			if (size == null) namedAssets[key] = asset;
 			return asset;
