@@ -1,45 +1,390 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// Building the dungeon: floors, locked floors, bedrock specials, creatures, traps, bosses
 public class DungeonTests
 {
-	ITestOutputHelper o;
-	public DungeonTests(ITestOutputHelper o) { this.o = o; }
+	const string UI = "Main Camera/UI/";
 
-	[Theory]
-	[InlineData("Crypt", 1)]
-	[InlineData("Den", 1)]
-	[InlineData("Sanctum", 1)]
-	[InlineData("Crypt", 3)]
-	[InlineData("Den", 3)]
-	[InlineData("Sanctum", 3)]
-	public void Scratch(string fl, int tier)
+	static EDGame Play()
 	{
 		EDGame game = GameScene.Start(2f);
-		GameScene.Tap("Main Camera/UI/instructions/button-ok");
-		game.IncreaseStatGold(5000);
-		foreach (string f in new[] { fl, fl, fl })
-		{
-			EDFloor floor = game.ConstructFloor(Resources.Load("Floors/" + f) as GameObject);
-			EDFloorBehaviourUnits u = floor.GetComponent<EDFloorBehaviourUnits>();
-			for (int r = 0; r < 3; r++)
-			{
-				GameObject p = u.unitPool[r];
-				for (int t = 1; t < tier; t++) p = p.GetComponent<EDActorManagable>().upgradesTo;
-				u.SetCurrentSpawn(floor.SetActorSpawn(p, r), true, true);
-			}
-		}
-		HashSet<EDActorBase> seen = new HashSet<EDActorBase>();
-		for (int i = 0; i < 12; i++)
-		{
-			for (int k = 0; k < 450; k++) { PlayerLoop.Frame(); foreach (EDFloor f in game.GetFloors()) foreach (EDActorBase a in f.GetAllActors()) if (a.GetComponent<EDActorAIPlunder>() != null && seen.Add(a)) { EDActorBase aa = a; a.onDeliveryEnterFloorRegion += (x, e) => o.WriteLine("  event " + aa.GetInstanceID() + " " + aa.CurrentFloor().name + " region " + aa.CurrentRegion() + " x " + aa.X() + " t " + Time.time); } foreach (EDFloor f in game.GetFloors()) foreach (EDActorBase a in f.GetAllActors()) if (a.SelectedAI is EDActorAIAbilityDescend ) o.WriteLine("plunder ph " + a.GetComponent<EDActorAIPlunder>().phase + " x " + a.X() + " region " + a.CurrentRegion() + " " + "descend " + a.GetInstanceID() + a.name + " floor " + (a.CurrentFloor() == null ? "null" : a.CurrentFloor().name + a.CurrentFloor().level) + " listed@" + f.level + " y " + a.Y() + " ph " + a.SelectedAI.phase + " errs " + PlayerLoop.Errors.Count); }
-			string s = "t=" + Time.time + " gold " + game.statGold + " mana " + game.statMana + " town " + game.StatTownHealth() + " :";
-			foreach (EDFloor f in game.GetFloors()) foreach (EDActorBase a in f.GetAllActors()) s += " " + a.name + (a.dead ? "(dead)" : "") + "@" + f.level + "[" + (a.SelectedAI == null ? "-" : a.SelectedAI.GetType().Name.Replace("EDActorAI","")) + "]";
-			o.WriteLine(s);
-		}
-		foreach (var e in PlayerLoop.Errors) o.WriteLine(e.ToString());
+		Tap("instructions/button-ok");
+		return game;
+	}
+
+	// A tap on a visible object, then a moment as a player takes before the next one
+	static void Tap(string path)
+	{
+		GameScene.Tap(UI + path);
+		PlayerLoop.Run(0.2f);
+	}
+
+	static void TapAt(Component c)
+	{
+		Bounds b = c is EDActorBase ? c.GetComponent<Collider2D>().bounds : c.GetComponent<Renderer>().bounds;
+		Vector3 p = Camera.main.WorldToScreenPoint(b.center);
+		PlayerLoop.Tap(p.x, p.y);
+		PlayerLoop.Run(0.2f);
+	}
+
+	static string Text(string path)
+	{
+		return GameScene.Find(path).GetComponent<TextMesh>().text;
+	}
+
+	static string Notice()
+	{
+		string s = "";
+		foreach (TextMesh t in GameScene.Find(UI + "controlbar/notify").GetComponentsInChildren<TextMesh>()) s += t.text;
+		return s;
+	}
+
+	static void OpenConstruct(EDGame game)
+	{
+		TapAt(game.GetFloors().Find(f => f.floorType == ED_FLOOR_TYPES.Bedrock).transform.Find("label"));
+	}
+
+	static EDFloor Build(EDGame game, int button)
+	{
+		OpenConstruct(game);
+		Tap("construct-floor/scroll/construct-" + button);
+		Tap("construct-floor/button-ok");
+		return game.BottomConstructedFloor();
+	}
+
+	static EDSpawnSpiral Spiral(EDFloor floor, int region)
+	{
+		return floor.GetComponentsInChildren<EDSpawnSpiral>()[region];
+	}
+
+	static EDActorBase Hire(EDFloor floor, int region, string panel)
+	{
+		TapAt(Spiral(floor, region));
+		Tap("hire-unit/" + panel);
+		return floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[region];
+	}
+
+	static void SetBilling(string field, object value)
+	{
+		typeof(UM_InAppPurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(UM_InAppPurchaseManager.instance, value);
+	}
+
+	[Fact]
+	public void TappingTheBedrockBuildsTheChosenFloorAboveTheLair()
+	{
+		EDGame game = Play();
+		int score = game.GetScore();
+		OpenConstruct(game);
+		Tap("construct-floor/scroll/construct-2");
+		Assert.Equal("Crypt", Text(UI + "construct-floor/label-name"));
+		Tap("construct-floor/button-creatures");
+		Assert.Equal("Skeleton", Text(UI + "construct-floor/floor-info/tier-1/creature-0/label-name"));
+		Tap("construct-floor/floor-info/tab-tier-3");
+		Assert.Equal("Wretched Lord", Text(UI + "construct-floor/floor-info/tier-3/creature-1/label-name"));
+		Tap("construct-floor/floor-info/tab-traps");
+		Assert.Equal("Searing Cauldron", Text(UI + "construct-floor/floor-info/traps/creature-0/label-name"));
+		Tap("construct-floor/floor-info/tab-bosses");
+		Assert.Equal("Skeleton King", Text(UI + "construct-floor/floor-info/bosses/creature-1/label-name"));
+		Tap("construct-floor/button-ok");
+
+		List<EDFloor> floors = game.GetFloors();
+		Assert.Equal(new[] { ED_FLOOR_TYPES.Overworld, ED_FLOOR_TYPES.Normal, ED_FLOOR_TYPES.Bedrock, ED_FLOOR_TYPES.Lair }, floors.ConvertAll(f => f.floorType));
+		Assert.Equal("Crypt", floors[1].name);
+		Assert.Equal(32, game.statGold);
+		Assert.Equal("32", Text(UI + "controlbar/label-gold"));
+		Assert.Equal(1, game.statFloorsBuilt);
+		Assert.True(game.GetScore() > score);
+		Assert.Null(GameObject.Find(UI + "construct-floor"));
 		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void BuildingWithTooLittleGoldIsRefused()
+	{
+		EDGame game = Play();
+		game.IncreaseStatGold(-game.statGold + 2);
+		Build(game, 0);
+		Assert.Equal(3, game.GetFloors().Count);
+		Assert.Equal(2, game.statGold);
+		Assert.Contains("Not enough Gold!", Notice());
+	}
+
+	[Fact]
+	public void ALockedFloorAsksToBuyAndStaysLockedWhenTheStoreTakesNoPayment()
+	{
+		EDGame game = Play();
+		OpenConstruct(game);
+		Tap("construct-floor/scroll/construct-1");
+		Assert.Equal("Unlock", Text(UI + "construct-floor/button-ok/label"));
+		Tap("construct-floor/button-ok");
+		Tap("confirm-iap/button-ok");
+		PlayerLoop.Run(0.5f);
+		Assert.True(GameScene.Find(UI + "construct-floor/scroll/construct-1").GetComponent<EDUIConstructFloorButton>().locked);
+		Assert.NotNull(GameObject.Find(UI + "construct-floor/scroll/construct-1/lock"));
+		Assert.Null(GameObject.Find(UI + "busy"));
+		Tap("construct-floor/button-ok");
+		Assert.NotNull(GameObject.Find(UI + "confirm-iap"));
+		Assert.Equal(3, game.GetFloors().Count);
+		Assert.Equal(35, game.statGold);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void APaidPurchaseUnlocksTheFloorForBuilding()
+	{
+		EDGame game = Play();
+		SetBilling("paid", true);
+		try
+		{
+			OpenConstruct(game);
+			Tap("construct-floor/scroll/construct-1");
+			Tap("construct-floor/button-ok");
+			Tap("confirm-iap/button-ok");
+			Assert.False(GameScene.Find(UI + "construct-floor/scroll/construct-1").GetComponent<EDUIConstructFloorButton>().locked);
+			Assert.Contains("Purchase Successful", Notice());
+			Assert.Equal("Build", Text(UI + "construct-floor/button-ok/label"));
+			Tap("construct-floor/button-ok");
+			Assert.Equal("Arcane Sanctum", game.GetFloors()[1].name);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+		finally
+		{
+			SetBilling("paid", false);
+			SetBilling("purchased", new HashSet<string>());
+		}
+	}
+
+	static void SetSpecials(EDGame game, ED_BEDROCK_TYPES type)
+	{
+		Dictionary<int, ED_BEDROCK_TYPES> special = new Dictionary<int, ED_BEDROCK_TYPES>();
+		for (int i = 0; i < 12; i++) special[i] = type;
+		game.GetComponent<EDBedrockManager>().SetSpecialFloors(special);
+	}
+
+	[Fact]
+	public void AFloorBuiltOnAGoldVeinYieldsGoldAndShowsItsIcon()
+	{
+		EDGame game = Play();
+		SetSpecials(game, ED_BEDROCK_TYPES.GoldVein);
+		Build(game, 0);
+		Assert.Equal("GoldVein", game.GetFloors()[2].transform.Find("label").GetComponent<TextMesh>().text);
+		EDFloor floor = Build(game, 2);
+		Assert.Equal(ED_BEDROCK_TYPES.GoldVein, floor.bedrockType);
+		Assert.NotNull(floor.GetComponent<EDFloorBedrockEffectGoldVein>());
+		Assert.NotNull(floor.transform.Find("label/icon").GetComponent<SpriteRenderer>().sprite);
+		int gold = game.statGold;
+		PlayerLoop.Run(31f);
+		Assert.True(game.statGold >= gold + 10, gold + " -> " + game.statGold);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void CreaturesHiredOnAnIronDepositTakeLessDamage()
+	{
+		EDGame game = Play();
+		game.IncreaseStatGold(100);
+		SetSpecials(game, ED_BEDROCK_TYPES.IronDeposit);
+		Build(game, 0);
+		EDActorBase skeleton = Hire(Build(game, 2), 1, "panel-0");
+		float health = skeleton.StatHealth();
+		skeleton.DealDamage(4, ED_ACTOR_DEATH_SOURCES.Actor);
+		Assert.Equal(health - 3, skeleton.StatHealth(), 3);
+	}
+
+	[Fact]
+	public void TappingASpiralHiresACreatureIntoItsRegion()
+	{
+		EDGame game = Play();
+		EDFloor floor = Build(game, 2);
+		TapAt(Spiral(floor, 1));
+		Assert.Equal("Skeleton", Text(UI + "hire-unit/panel-0/label-name"));
+		Assert.Equal("8", Text(UI + "hire-unit/panel-0/label-cost"));
+		Assert.Equal("Ghoul", Text(UI + "hire-unit/panel-2/label-name"));
+		Tap("hire-unit/panel-0");
+
+		EDActorBase skeleton = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[1];
+		Assert.Equal("Units/Skeleton1", skeleton.uid);
+		Assert.Equal(floor, skeleton.CurrentFloor());
+		Assert.Equal(1, skeleton.Home.region);
+		Assert.False(Spiral(floor, 1).renderer.enabled);
+		Assert.Equal(24, game.statGold);
+		Assert.Equal(1, game.statCreaturesHired);
+		Assert.Null(GameObject.Find(UI + "hire-unit"));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void HiringWithTooLittleGoldIsRefused()
+	{
+		EDGame game = Play();
+		EDFloor floor = Build(game, 2);
+		game.IncreaseStatGold(-game.statGold + 5);
+		Assert.True(Hire(floor, 0, "panel-0") == null);
+		Assert.Equal(5, game.statGold);
+		Assert.True(Spiral(floor, 0).renderer.enabled);
+		Assert.Contains("Not enough Gold!", Notice());
+	}
+
+	[Fact]
+	public void ADeadCreatureRespawnsInItsRegionAndANextHireTakesItsPlace()
+	{
+		EDGame game = Play();
+		game.GetComponent<EDHeroSpawner>().enabled = false;
+		game.IncreaseStatGold(100);
+		EDFloor floor = Build(game, 2);
+		EDActorBase skeleton = Hire(floor, 2, "panel-0");
+		skeleton.DealDamage(1000, ED_ACTOR_DEATH_SOURCES.Actor);
+		PlayerLoop.Run(10.5f);
+		Assert.True(skeleton == null);
+		Assert.True(Spiral(floor, 2).renderer.enabled);
+		int gold = game.statGold;
+		EDActorBase none = Hire(floor, 2, "panel-1");
+		Assert.True(none == null);
+		Assert.Equal(gold - 12, game.statGold);
+		PlayerLoop.Run(10f);
+		EDActorBase next = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[2];
+		Assert.Equal("Units/Wretch1", next.uid);
+		Assert.Equal(2, next.Home.region);
+
+		next.DealDamage(1000, ED_ACTOR_DEATH_SOURCES.Actor);
+		PlayerLoop.Run(20.5f);
+		EDActorBase again = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[2];
+		Assert.Equal("Units/Wretch1", again.uid);
+		Assert.False(again.dead);
+		Assert.Equal(gold - 12, game.statGold);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void ATrapIsPlacedFromTheHireScreenAndDismissedForChaosOrbs()
+	{
+		EDGame game = Play();
+		EDFloor floor = Build(game, 2);
+		EDActorBase trap = Hire(floor, 0, "panel-trap");
+		Assert.Equal("Traps/SearingCauldron", trap.uid);
+		Assert.Equal(17, game.statGold);
+
+		EDHeroTrapMemoryManager memory = game.GetHeroTrapMemoryManager();
+		memory.GetHeroTrapMemory(ED_HERO_CLASSES.Warrior).Set(floor.level, 0.9f);
+		game.IncreaseStatCrystals(2);
+		TapAt(trap);
+		Assert.Equal("2", Text(UI + "manage-trap/label-cost"));
+		Tap("manage-trap/button-dismiss");
+		Assert.Equal(0, game.statCrystals);
+		Assert.True(trap.dead);
+		Assert.Equal(0f, memory.GetHeroTrapMemory(ED_HERO_CLASSES.Warrior).GetHeroTrapMemoryItem(floor.level).strength);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AFloorTakesNoMoreTrapsThanItsLimit()
+	{
+		EDGame game = Play();
+		game.IncreaseStatGold(100);
+		EDFloor floor = Build(game, 2);
+		Hire(floor, 0, "panel-trap");
+		int gold = game.statGold;
+		Assert.True(Hire(floor, 1, "panel-trap") == null);
+		Assert.Equal(gold, game.statGold);
+		Assert.Contains("Only 1 trap(s) are allowed on this floor", Notice());
+	}
+
+	[Fact]
+	public void DismissingATrapWithoutChaosOrbsIsRefused()
+	{
+		EDGame game = Play();
+		EDFloor floor = Build(game, 2);
+		EDActorBase trap = Hire(floor, 0, "panel-trap");
+		TapAt(trap);
+		Tap("manage-trap/button-dismiss");
+		Assert.False(trap.dead);
+		Assert.Contains("Not enough chaos orbs", Notice());
+	}
+
+	[Fact]
+	public void TappingACreatureUpgradesItThenDismissesItWithLightning()
+	{
+		EDGame game = Play();
+		game.IncreaseStatGold(100);
+		EDFloor floor = Build(game, 2);
+		EDActorBase skeleton = Hire(floor, 1, "panel-0");
+		TapAt(skeleton);
+		Assert.Equal("Skeleton Warrior", Text(UI + "manage-unit/label-upgrade-name"));
+		int cost = int.Parse(Text(UI + "manage-unit/label-upgrade-cost"));
+		int gold = game.statGold;
+		Tap("manage-unit/button-upgrade");
+		PlayerLoop.Run(0.2f);
+		EDActorBase upgraded = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[1];
+		Assert.True(skeleton == null);
+		Assert.Equal("Units/Skeleton2", upgraded.uid);
+		Assert.Equal(gold - cost, game.statGold);
+
+		TapAt(upgraded);
+		Tap("manage-unit/button-dismiss");
+		Assert.False(upgraded.dead);
+		PlayerLoop.Run(3f);
+		Assert.True(upgraded.dead);
+		PlayerLoop.Run(21f);
+		Assert.True(floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[1] == null);
+		Assert.True(Spiral(floor, 1).renderer.enabled);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void ABossOfferIsHiredOntoTheFloor()
+	{
+		EDGame game = Play();
+		game.IncreaseStatGold(100);
+		EDFloor floor = Build(game, 2);
+		PlayerLoop.Run(60f);
+		Tap("controlbar/button-hire-boss");
+		EDUIHireBoss screen = GameScene.Find(UI + "hire-boss").GetComponent<EDUIHireBoss>();
+		string name = screen.pendingSpawn.actor.GetComponent<EDActorBoss>().name;
+		Assert.Equal(name, Text(UI + "hire-boss/label-name"));
+		int cost = int.Parse(Text(UI + "hire-boss/label-cost"));
+		int gold = game.statGold;
+		Tap("hire-boss/button-ok");
+
+		EDActorBase boss = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[floor.GetCenterRegion()];
+		Assert.IsType<EDActorBoss>(boss);
+		Assert.Equal(name, boss.name);
+		Assert.True(floor.GetComponent<EDFloorBehaviourUnits>().hasBoss);
+		Assert.Equal(gold - cost, game.statGold);
+		Assert.Equal(1, game.statBossesHired);
+		Assert.Null(GameObject.Find(UI + "controlbar/button-hire-boss"));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void ABossOfferCanBeDelayedThenRefused()
+	{
+		EDGame game = Play();
+		game.IncreaseStatGold(100);
+		EDFloor floor = Build(game, 2);
+		PlayerLoop.Run(60f);
+		Tap("controlbar/button-hire-boss");
+		Tap("hire-boss/button-delay");
+		Assert.Null(GameObject.Find(UI + "hire-boss"));
+		Tap("controlbar/button-hire-boss");
+		Tap("hire-boss/button-cancel");
+		Assert.Null(GameObject.Find(UI + "controlbar/button-hire-boss"));
+		Assert.False(floor.GetComponent<EDFloorBehaviourUnits>().hasBoss);
+		Assert.Equal(0, game.statBossesHired);
+	}
+
+	[Fact]
+	public void HiringABossWithTooLittleGoldIsRefused()
+	{
+		EDGame game = Play();
+		EDFloor floor = Build(game, 2);
+		PlayerLoop.Run(60f);
+		Tap("controlbar/button-hire-boss");
+		Tap("hire-boss/button-ok");
+		Assert.False(floor.GetComponent<EDFloorBehaviourUnits>().hasBoss);
+		Assert.Equal(32, game.statGold);
+		Assert.Contains("Not enough Gold!", Notice());
 	}
 }

@@ -11,6 +11,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			Object found;
+			if (path == null) return null;
 			if (cache.TryGetValue(path, out found)) return found;
 			string file = Path.Combine(PlayerLoop.AssetsPath, "Resources", path + ".json");
 			return File.Exists(file) ? SceneLoader.LoadPrefab(file, path) : null;
