@@ -55,6 +55,11 @@ public static class Program
 			case "tap":
 				PlayerLoop.Tap(float.Parse(w[1]), float.Parse(w[2]));
 				break;
+			case "drag":
+				PlayerLoop.SetMouse(new Vector2(float.Parse(w[1]), float.Parse(w[2])), true); PlayerLoop.Frame();
+				PlayerLoop.SetMouse(new Vector2(float.Parse(w[3]), float.Parse(w[4])), true); PlayerLoop.Frame();
+				PlayerLoop.SetMouse(new Vector2(float.Parse(w[3]), float.Parse(w[4])), false); PlayerLoop.Frame();
+				break;
 			case "wait":
 				PlayerLoop.Run(float.Parse(w[1]));
 				break;
@@ -65,7 +70,7 @@ public static class Program
 				PlayerLoop.Quit();
 				return 0;
 			default:
-				Console.WriteLine("? tap X Y | wait S | screen | quit");
+				Console.WriteLine("? tap X Y | drag X1 Y1 X2 Y2 | wait S | screen | quit");
 				break;
 			}
 		}

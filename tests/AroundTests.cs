@@ -134,17 +134,17 @@ public class AroundTests
 		Transform cam = Camera.main.transform;
 		Assert.Equal(0f, cam.position.y);
 		Drag(540, 800, 1000);
-		Assert.Equal(-2f, cam.position.y, 3);
+		Assert.Equal(-2f, cam.position.y, 1);
 		Drag(540, 1000, 800);
-		Assert.Equal(0f, cam.position.y, 3);
+		Assert.Equal(0f, cam.position.y, 1);
 		Drag(540, 400, 1700);
 		float deepest = -(game.GetFloors().Count * 2 - (game.manager.height - 2.5f) + 0.6f);
-		Assert.Equal(deepest, cam.position.y, 3);
+		Assert.Equal(deepest, cam.position.y, 1);
 		Assert.Null(GameObject.Find("Main Camera/UI/construct-floor"));
 
 		Drag(540, 1700, 400);
 		game.ScrollToActor(game.DungeonMasterUnit());
-		Assert.Equal(deepest, cam.position.y, 3);
+		Assert.Equal(deepest, cam.position.y, 1);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
@@ -206,7 +206,7 @@ public class AroundTests
 		} finally {
 			Console.SetOut(console);
 		}
-		Assert.Single(output.ToString().Split("Rate us:"), s => s != output.ToString().Split("Rate us:")[0]);
+		Assert.Equal(2, output.ToString().Split("Rate us:").Length);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 

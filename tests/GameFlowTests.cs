@@ -111,6 +111,7 @@ public class GameFlowTests
 		Assert.Equal("4", Text("Main Camera/UI/game-over/game-stats/label-heroes-killed-value"));
 		Assert.Equal("No", Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
 		Assert.NotNull(GameObject.Find("Main Camera/UI/game-over/Loss(Clone)"));
+		PlayerLoop.Run(20f);
 
 		GameScene.Tap("Main Camera/UI/game-over/button-play-again");
 		PlayerLoop.Run(1f);
@@ -137,7 +138,7 @@ public class GameFlowTests
 	}
 
 	[Fact]
-	public void DestroyingTheTownWinsInNormalModeAndDeletesTheAutosave()
+	public void DestroyingTheTownWinsInNormalModeDeletesTheAutosaveAndQuitLeadsToTheMenu()
 	{
 		EDGame game = GameScene.Start();
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
@@ -149,6 +150,10 @@ public class GameFlowTests
 		Assert.Equal("Victory", Text("Main Camera/UI/game-over/caption-victory/label"));
 		Assert.Equal("Yes", Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
 		Assert.NotNull(GameObject.Find("Main Camera/UI/game-over/Victory(Clone)"));
+		PlayerLoop.Run(40f);
+		GameScene.Tap("Main Camera/UI/game-over/button-quit");
+		PlayerLoop.Run(1f);
+		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 

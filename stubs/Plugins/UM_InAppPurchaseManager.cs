@@ -22,6 +22,7 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 	public void Purchase(string id)
 	{
 		if (paid) purchased.Add(id);
+		else UnityEngine.Debug.Log("Store: the purchase of " + id + " was not completed (no payment taken)");
 		if (OnPurchaseFlowFinishedAction != null) OnPurchaseFlowFinishedAction(new UM_PurchaseResult() { isSuccess = paid, product = new UM_InAppProduct() { id = id } });
 	}
 }
