@@ -48,11 +48,19 @@ public class FightTests
 		{
 			PlayerLoop.Run(0.1f);
 			foreach (EDActorBase a in Actors())
+			{
 				if (a.SelectedAI != null) seen.Add(a.name + ":" + a.SelectedAI.GetType().Name.Substring(9));
+				if (a is EDActorHero && a.CurrentFloor() != null) seen.Add(a.name + "@" + a.CurrentFloor().name);
+			}
 			foreach (TextMesh text in PlayerLoop.Roots.SelectMany(g => g.GetComponentsInChildren<TextMesh>()))
 				if (text.name.StartsWith("ActionText")) seen.Add(text.text);
 		}
 		return seen;
+	}
+
+	static void Saw(HashSet<string> seen, params string[] wanted)
+	{
+		Assert.Equal("", string.Join(", ", wanted.Except(seen)));
 	}
 
 	static void TapAt(Component c)
@@ -120,6 +128,61 @@ public class FightTests
 		EDActorHero fallen = Actors().OfType<EDActorHero>().First(h => h.dead);
 		Assert.Equal(ED_UNIT_ANIMATIONS.Death, (ED_UNIT_ANIMATIONS)fallen.Visual().VisualId());
 		Assert.Contains("+" + 2 * (2 + fallen.StatLevel()), seen);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+	[Fact]
+	public void ThePartyAdvancesFollowsFlanksAndUsesItsClassAbilitiesDownTheFloors()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.RuneKnight, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
+		Build(game, "Floors/Dungeon", "Grunt1", "Grunt1", "Grunt1");
+		Build(game, "Floors/Crypt", "Units/Skeleton1", "Units/Wretch1", "Units/Skeleton1");
+		HashSet<string> seen = Watch(300);
+		Saw(seen,
+			"Rune Knight:HeroAdvance", "Rune Knight:AbilityRuneKnightThunderstrike", "Rune Knight:AbilityRuneKnightConsumeRune",
+			"Rogue:HeroFollow", "Rogue:HeroRoguePosition", "Rogue:AbilityRogueSneak", "Rogue:AbilityRogueGroupSneak",
+			"Sorceress:HeroFollow", "Sorceress:AbilitySorceressSpeedBuff", "Sorceress:AbilitySorceressTeleport", "Haste",
+			"Rune Knight@Crypt", "Rogue@Crypt", "Sorceress@Crypt");
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void CreaturesAndTrapsFightWithTheirAbilities()
+	{
+		EDGame game = Play();
+		Build(game, "Floors/Dungeon", "Creatures/Felid1", "Creatures/Shaman1", "Creatures/Watcher1");
+		EDFloor crypt = Build(game, "Floors/Crypt", "Units/Wretch1", "Creatures/PlagueBearer1", "Traps/SearingCauldron");
+		EDActorBase cauldron = crypt.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[2];
+		HashSet<string> seen = Watch(400);
+		Saw(seen,
+			"Felid:AbilityShieldBash", "Shield Bash", "Warrior:Stunned",
+			"Shaman:AbilitySummonCreature", "Spirit:MoveTowardsActor", "Shaman:Heal", "Shaman:ChanneledHeal", "Shaman:Leap",
+			"Watcher:ChanneledProjectile", "Watcher:ChanneledAEDamage", "Watcher:ChanneledEffectAbility", "Watcher:EffectRange",
+			"Plague Bearer:AbilitySpawnPoisonCloud", "Poison Cloud:EffectRange", "Rats!",
+			"Searing Cauldron:Trap");
+		Assert.True(cauldron.GetComponent<EDActorAIAbilityTrapSearingCauldron>().coolDownPeriod > 0);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void GatherersPlunderersInvadersAndPatrolsWorkForTheDungeonMaster()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().enabled = false;
+		EDFloor crypt = Build(game, "Floors/Crypt", "Units/Ghoul1");
+		EDFloor den = Build(game, "Floors/Den", "Units/Thief1", "Units/Raider1", "Units/Sentry1");
+		float mana = game.statMana, town = game.statTownHealth;
+		int gold = game.statGold;
+		EDActorBase sentry = den.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[2];
+		HashSet<EDFloor> patrolled = new HashSet<EDFloor>();
+		for (int t = 0; t < 120; t++) { PlayerLoop.Run(1); patrolled.Add(sentry.CurrentFloor()); }
+		Assert.True(game.statMana > mana);
+		Assert.Equal(Mathf.FloorToInt(game.statMana).ToString(), GameScene.Find(UI + "controlbar/label-mana").GetComponent<TextMesh>().text);
+		Assert.True(game.statGold > gold);
+		Assert.True(game.statTownHealth < town);
+		Assert.Equal(game.statTownHealth / game.statTownHealthMax, GameScene.Find(UI + "controlbar/gauge-town-health").transform.localScale.x, 3);
+		Assert.Contains(crypt, patrolled);
+		Assert.Equal(den, sentry.CurrentFloor());
 		Assert.Empty(PlayerLoop.Errors);
 	}
 }

@@ -9,6 +9,8 @@ public class GameFlowTests
 
 	static EDGame Current() { return GameObject.Find("Game").GetComponent<EDGame>(); }
 
+	static string State(string button) { return GameScene.Find("Main Camera/UI/top-bar/" + button + "/state").GetComponent<SpriteRenderer>().sprite.name; }
+
 	[Fact]
 	public void TheGameSceneStartsANewGameWithTownBedrockAndLair()
 	{
@@ -59,6 +61,7 @@ public class GameFlowTests
 
 		GameScene.Tap("Main Camera/UI/top-bar/button-play");
 		Assert.True(game.Paused());
+		Assert.Equal("play", State("button-play"));
 		string time = Text("Main Camera/UI/top-bar/label-time");
 		PlayerLoop.Run(3f);
 		Assert.Equal(time, Text("Main Camera/UI/top-bar/label-time"));
@@ -69,6 +72,7 @@ public class GameFlowTests
 
 		GameScene.Tap("Main Camera/UI/top-bar/button-speed");
 		Assert.Equal(2f, Time.timeScale);
+		Assert.Equal("speed-x2", State("button-speed"));
 		PlayerLoop.Run(0.5f);
 		Assert.Equal("Game speed increased [x2]", Text("Main Camera/UI/controlbar/notify/label-main-big"));
 		GameScene.Tap("Main Camera/UI/top-bar/button-speed");
@@ -76,6 +80,7 @@ public class GameFlowTests
 
 		GameScene.Tap("Main Camera/UI/top-bar/button-sound");
 		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal("sound-off", State("button-sound"));
 		GameScene.Tap("Main Camera/UI/top-bar/button-sound");
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.Empty(PlayerLoop.Errors);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -98,6 +97,7 @@ public class SaveLoadTests
 		denUnits.SetCurrentSpawn(den.SetActorSpawn(denUnits.unitPool[0], 0), true, true);
 		denUnits.SetCurrentSpawn(den.SetActorSpawn(denUnits.trap, 1), true, true);
 		cryptUnits.SetCurrentSpawn(crypt.SetActorSpawn(cryptUnits.unitPool[1], 0), true, true);
+		cryptUnits.AddBoss(Resources.Load("Bosses/SkeletonKing") as GameObject);
 		PlayerLoop.Run(70f);
 		foreach (EDActorBase a in crypt.GetAllActors()) {
 			a.AddEffectFire(30);
@@ -107,6 +107,7 @@ public class SaveLoadTests
 		int score = game.GetScore();
 		float respawn = game.GetHeroSpawner().GetHeroes().Values.Sum(h => h.respawnAt);
 		Assert.Contains("Traps/HealingShrine", saved);
+		Assert.Contains("Bosses/SkeletonKing", saved);
 		Assert.Contains("OnFire", saved);
 		Assert.Contains("Heroes/", saved);
 		game.SaveGame(1);

@@ -86,13 +86,13 @@ public class SpellTests
 		float health = hero.StatHealth();
 
 		GameScene.Tap(Bar + "spell-slot-0");
-		Assert.True(game.SpellLoaded(Slot(game, 0).GetSpell()));
+		Assert.True(game.SpellLoaded(Slot(game, 0).GetSpell()) && UI(Bar + "spell-slot-0/effect-active").activeSelf);
 		TapActor(hero);
 
 		Assert.Equal(health - 5, hero.StatHealth());
 		Assert.Equal("10", Text(Bar + "label-mana"));
 		PlayerLoop.Run(1f);
-		Assert.False(game.SpellLoaded());
+		Assert.False(game.SpellLoaded() || UI(Bar + "spell-slot-0/effect-active").activeSelf);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
@@ -210,6 +210,7 @@ public class SpellTests
 		EDGame game = Start(4);
 		Choose(0, 5);
 		EDActorBase skeleton = game.SpawnActor(Resources.Load("Units/Skeleton1") as GameObject, game.Lair, new Vector2(-3f, 0f));
+		skeleton.Home = new EDActorHome(game.Lair, 0);
 		PlayerLoop.Run(0.2f);
 		float scale = skeleton.transform.localScale.x;
 
@@ -250,6 +251,93 @@ public class SpellTests
 		Assert.True(fled < x);
 		PlayerLoop.Run(5f);
 		Assert.True(hero.X() > fled);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void PlagueEatsAtEveryHeroOnTheFloorEachSecondUntilItEnds()
+	{
+		EDGame game = Start(8);
+		Choose(0, 3, 6);
+		game.IncreaseStatCrystals(1);
+		List<EDActorBase> heroes = Heroes(game);
+		float[] health = { heroes[0].StatHealth(), heroes[2].StatHealth() };
+		GameScene.Tap(Bar + "spell-slot-2");
+		TapFloor(game.Overworld);
+		Assert.True(heroes[0].IsPoisoned() && heroes[2].IsPoisoned());
+
+		PlayerLoop.Run(2.5f);
+		Assert.True(heroes[0].StatHealth() <= health[0] - 2 && heroes[2].StatHealth() <= health[1] - 2);
+		PlayerLoop.Run(4f);
+		Assert.False(heroes[2].IsPoisoned());
+		float after = heroes[2].StatHealth();
+		PlayerLoop.Run(2f);
+		Assert.Equal(after, heroes[2].StatHealth());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AFireballRollsAcrossTheFloorAndSetsTheHeroesItHitsOnFire()
+	{
+		EDGame game = Start(4);
+		Choose(0, 3);
+		List<EDActorBase> heroes = Heroes(game);
+		float health = heroes[1].StatHealth();
+		GameScene.Tap(Bar + "spell-slot-1");
+		TapFloor(game.Overworld);
+		Assert.Equal(health, heroes[1].StatHealth());
+
+		PlayerLoop.Run(2f);
+		Assert.Equal(health - 4, heroes[1].StatHealth());
+		Assert.True(heroes[0].IsOnFire() && heroes[1].IsOnFire() && heroes[2].IsOnFire());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void DominatedHeroSidesWithTheDungeonUntilTheControlEnds()
+	{
+		EDGame game = Start(10);
+		Choose(0, 3, 6, 9);
+		game.IncreaseStatMana(10);
+		EDActorBase hero = Heroes(game)[0];
+		GameScene.Tap(Bar + "spell-slot-3");
+		TapActor(hero);
+		Assert.Equal(ED_ACTOR_GROUPS.Dungeon, hero.group);
+		Assert.True(hero.IsMindControlled());
+
+		PlayerLoop.Run(9f);
+		Assert.Equal(ED_ACTOR_GROUPS.Heroes, hero.group);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void BanishSendsAHeroOnTheLairBackToTheTown()
+	{
+		EDGame game = Start(10);
+		Choose(0, 3, 6, 10);
+		EDActorBase hero = Heroes(game)[0];
+		hero.MoveToFloor(game.Lair, 0f, 0.1f);
+		GameScene.Tap(Bar + "spell-slot-3");
+		TapActor(hero);
+		Assert.Equal(game.Overworld, hero.CurrentFloor());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void APossessedHeroDiesAndASkeletonRisesForTheDungeon()
+	{
+		EDGame game = Start(10);
+		Choose(0, 3, 6, 11);
+		game.IncreaseStatMana(10);
+		EDActorBase hero = Heroes(game)[0];
+		GameScene.Tap(Bar + "spell-slot-3");
+		TapActor(hero);
+
+		Assert.True(hero.dead);
+		Assert.Equal(28, game.statHeroesKilled);
+		EDActorBase risen = game.Overworld.GetActorGroupClosestInRange(ED_ACTOR_GROUPS.Dungeon, hero.X(), 1f);
+		Assert.Equal("Skeleton", risen.name);
+		Assert.True(risen.StatHealth() > 0);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 }
