@@ -1352,6 +1352,7 @@ public class EDGame : MonoBehaviour
             manager.audio.PlayOneShot(this.audioSpellCast);
         }
         IncreaseStatMana(-LoadedSpell.manaCost);
+        IncreaseStatCrystals(-LoadedSpell.crystalCost);
         spellEffectParticles.PopulateCircle(100, 1, target.transform.position);
         Invoke("UnloadSpell", 0.5f);
     }
