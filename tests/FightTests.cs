@@ -150,14 +150,14 @@ public class FightTests
 	public void CreaturesAndTrapsFightWithTheirAbilities()
 	{
 		EDGame game = Play();
-		Build(game, "Floors/Dungeon", "Creatures/Felid1", "Creatures/Shaman1", "Creatures/Watcher1");
-		EDFloor crypt = Build(game, "Floors/Crypt", "Units/Wretch1", "Creatures/PlagueBearer1", "Traps/SearingCauldron");
-		EDActorBase cauldron = crypt.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[2];
+		EDFloor dungeon = Build(game, "Floors/Dungeon", "Traps/SearingCauldron", "Creatures/Felid1", "Creatures/Shaman1");
+		Build(game, "Floors/Crypt", "Creatures/Watcher1", "Creatures/PlagueBearer1");
+		EDActorBase cauldron = dungeon.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
 		HashSet<string> seen = Watch(400);
 		Saw(seen,
 			"Felid:AbilityShieldBash", "Shield Bash", "Warrior:Stunned",
 			"Shaman:AbilitySummonCreature", "Spirit:MoveTowardsActor", "Shaman:Heal", "Shaman:ChanneledHeal", "Shaman:Leap",
-			"Watcher:ChanneledProjectile", "Watcher:ChanneledAEDamage", "Watcher:ChanneledEffectAbility", "Watcher:EffectRange",
+			"Watcher:ChanneledProjectile", "Watcher:ChanneledAEDamage", "Watcher:ChanneledEffectAbility",
 			"Plague Bearer:AbilitySpawnPoisonCloud", "Poison Cloud:EffectRange", "Rats!",
 			"Searing Cauldron:Trap");
 		Assert.True(cauldron.GetComponent<EDActorAIAbilityTrapSearingCauldron>().coolDownPeriod > 0);

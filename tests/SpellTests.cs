@@ -294,14 +294,16 @@ public class SpellTests
 	}
 
 	[Fact]
-	public void DominatedHeroSidesWithTheDungeonUntilTheControlEnds()
+	public void DominatedHeroSidesWithTheDungeonUntilTheControlEndsAndTheSpellCostsItsChaosOrb()
 	{
 		EDGame game = Start(10);
 		Choose(0, 3, 6, 9);
 		game.IncreaseStatMana(10);
+		game.IncreaseStatCrystals(1);
 		EDActorBase hero = Heroes(game)[0];
 		GameScene.Tap(Bar + "spell-slot-3");
 		TapActor(hero);
+		Assert.Equal(0, game.statCrystals);
 		Assert.Equal(ED_ACTOR_GROUPS.Dungeon, hero.group);
 		Assert.True(hero.IsMindControlled());
 
