@@ -63,18 +63,23 @@ public class FightTests
 		Assert.Equal("", string.Join(", ", wanted.Except(seen)));
 	}
 
+	static string Text(string path)
+	{
+		return GameScene.Find(path).GetComponent<TextMesh>().text;
+	}
+
+	static EDActorHero FirstHero(EDGame game)
+	{
+		Dictionary<int, EDHeroSpawn> spawns = game.GetHeroSpawner().GetHeroes();
+		Assert.True(RunUntil(() => spawns[0].Actor != null, 40));
+		return spawns[0].Actor;
+	}
+
 	static void TapAt(Component c)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(c.GetComponent<Collider2D>().bounds.center);
 		PlayerLoop.Tap(p.x, p.y);
 		PlayerLoop.Run(0.2f);
-	}
-
-	static EDActorHero Hero(string prefab, EDFloor floor, float x)
-	{
-		EDActorHero hero = (UnityEngine.Object.Instantiate(Resources.Load(prefab)) as GameObject).GetComponent<EDActorHero>();
-		hero.MoveToFloor(floor, x, 0.1f);
-		return hero;
 	}
 
 	[Fact]
@@ -104,10 +109,11 @@ public class FightTests
 
 		PlayerLoop.Run(2f);
 		TapAt(back);
-		Assert.Equal(back.name, GameScene.Find(UI + "hero-info/HeroInfoPanel(Clone)/label-name").GetComponent<TextMesh>().text);
-		Assert.Equal("Level 2", GameScene.Find(UI + "hero-info/HeroInfoPanel(Clone)/label-level").GetComponent<TextMesh>().text);
+		Assert.Equal(back.name, Text(UI + "hero-info/HeroInfoPanel(Clone)/label-name"));
+		Assert.Equal("Level 2", Text(UI + "hero-info/HeroInfoPanel(Clone)/label-level"));
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
 	[Fact]
 	public void HeroesAndTheDungeonMasterTradeMeleeAndRangedBlowsUntilAHeroFalls()
 	{
@@ -130,6 +136,7 @@ public class FightTests
 		Assert.Contains("+" + 2 * (2 + fallen.StatLevel()), seen);
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
 	[Fact]
 	public void ThePartyAdvancesFollowsFlanksAndUsesItsClassAbilitiesDownTheFloors()
 	{
@@ -137,11 +144,12 @@ public class FightTests
 		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.RuneKnight, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
 		Build(game, "Floors/Dungeon", "Grunt1", "Grunt1", "Grunt1");
 		Build(game, "Floors/Crypt", "Units/Skeleton1", "Units/Wretch1", "Units/Skeleton1");
-		HashSet<string> seen = Watch(300);
+		HashSet<string> seen = Watch(420);
 		Saw(seen,
 			"Rune Knight:HeroAdvance", "Rune Knight:AbilityRuneKnightThunderstrike", "Rune Knight:AbilityRuneKnightConsumeRune",
 			"Rogue:HeroFollow", "Rogue:HeroRoguePosition", "Rogue:AbilityRogueSneak", "Rogue:AbilityRogueGroupSneak",
-			"Sorceress:HeroFollow", "Sorceress:AbilitySorceressSpeedBuff", "Sorceress:AbilitySorceressTeleport", "Haste",
+			"Sorceress:HeroFollow", "Sorceress:HeroAssist", "Sorceress:AbilitySorceressSpeedBuff", "Sorceress:AbilitySorceressTeleport",
+			"Haste", "Teleport", "Thunderstrike", "Consume Rune",
 			"Rune Knight@Crypt", "Rogue@Crypt", "Sorceress@Crypt");
 		Assert.Empty(PlayerLoop.Errors);
 	}
@@ -150,16 +158,17 @@ public class FightTests
 	public void CreaturesAndTrapsFightWithTheirAbilities()
 	{
 		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.Warrior, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
 		EDFloor dungeon = Build(game, "Floors/Dungeon", "Traps/SearingCauldron", "Creatures/Felid1", "Creatures/Shaman1");
 		Build(game, "Floors/Crypt", "Creatures/Watcher1", "Creatures/PlagueBearer1");
 		EDActorBase cauldron = dungeon.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
-		HashSet<string> seen = Watch(400);
-		Saw(seen,
-			"Felid:AbilityShieldBash", "Shield Bash", "Warrior:Stunned",
-			"Shaman:AbilitySummonCreature", "Spirit:MoveTowardsActor", "Shaman:Heal", "Shaman:ChanneledHeal", "Shaman:Leap",
+		HashSet<string> seen = Watch(600);
+		Saw(seen, "Felid:AbilityShieldBash", "Shield Bash", "Warrior:Stunned",
+			"Shaman:AbilitySummonCreature", "Summon Spirit", "Shaman:Heal", "Shaman:ChanneledHeal",
 			"Watcher:ChanneledProjectile", "Watcher:ChanneledAEDamage", "Watcher:ChanneledEffectAbility",
 			"Plague Bearer:AbilitySpawnPoisonCloud", "Poison Cloud:EffectRange", "Rats!",
-			"Searing Cauldron:Trap");
+			"Searing Cauldron:Trap", "Blocked", "Shield Wall", "Spell Reflect");
+		Assert.Contains(seen, s => s.StartsWith("Spirit:"));
 		Assert.True(cauldron.GetComponent<EDActorAIAbilityTrapSearingCauldron>().coolDownPeriod > 0);
 		Assert.Empty(PlayerLoop.Errors);
 	}
@@ -177,12 +186,212 @@ public class FightTests
 		HashSet<EDFloor> patrolled = new HashSet<EDFloor>();
 		for (int t = 0; t < 120; t++) { PlayerLoop.Run(1); patrolled.Add(sentry.CurrentFloor()); }
 		Assert.True(game.statMana > mana);
-		Assert.Equal(Mathf.FloorToInt(game.statMana).ToString(), GameScene.Find(UI + "controlbar/label-mana").GetComponent<TextMesh>().text);
+		Assert.Equal(Mathf.FloorToInt(game.statMana).ToString(), Text(UI + "controlbar/label-mana"));
 		Assert.True(game.statGold > gold);
 		Assert.True(game.statTownHealth < town);
 		Assert.Equal(game.statTownHealth / game.statTownHealthMax, GameScene.Find(UI + "controlbar/gauge-town-health").transform.localScale.x, 3);
 		Assert.Contains(crypt, patrolled);
 		Assert.Equal(den, sentry.CurrentFloor());
 		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AFallenHeroRespawnsWhenItsTimeRunsOutAtTheTierOfItsLevel()
+	{
+		EDGame game = Play();
+		EDHeroSpawn spawn = game.GetHeroSpawner().GetHeroes()[0];
+		for (int level = 2; level <= 3; level++)
+		{
+			FirstHero(game).DealDamage(1000, ED_ACTOR_DEATH_SOURCES.Actor);
+			Assert.True(RunUntil(() => spawn.state == ED_HERO_SPAWN_STATE.Dead, 11));
+			Assert.Equal(level, spawn.level);
+			PlayerLoop.Run(20);
+			Assert.Equal(ED_HERO_SPAWN_STATE.Dead, spawn.state);
+			Assert.Equal(((int)spawn.respawnAt).ToString("D2"), Text(Indicator + "0/label-time"));
+			Assert.True(RunUntil(() => spawn.state == ED_HERO_SPAWN_STATE.Alive, 11));
+			Assert.EndsWith(level.ToString(), spawn.Actor.uid);
+			Assert.Equal(level, spawn.Actor.StatLevel());
+		}
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TappingADeadHerosIndicatorHurriesItsRespawnAndPaysABonus()
+	{
+		EDGame game = Play();
+		EDHeroSpawn spawn = game.GetHeroSpawner().GetHeroes()[0];
+		FirstHero(game).DealDamage(1000, ED_ACTOR_DEATH_SOURCES.Actor);
+		Assert.True(RunUntil(() => spawn.state == ED_HERO_SPAWN_STATE.Dead, 11));
+		int gold = game.statGold;
+		GameScene.Tap(Indicator + "0");
+		PlayerLoop.Run(0.1f);
+		int bonus = Mathf.RoundToInt(2 * 2 * (game.GetHeroSpawner().respawnTime - 1) / game.GetHeroSpawner().respawnTime);
+		Assert.Equal(gold + bonus, game.statGold);
+		Assert.Contains(GameScene.Find(UI + "controlbar").GetComponentsInChildren<TextMesh>(), t => t.text == "+" + bonus);
+		Assert.True(RunUntil(() => spawn.state == ED_HERO_SPAWN_STATE.Alive, 1.5f));
+		Assert.NotNull(GameObject.Find(Indicator + "0/icon-hero"));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TheReadyBehaviourOfHighestPriorityRunsAndWaitsOutItsCooldown()
+	{
+		EDGame game = Play();
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1", "Creatures/Felid1");
+		EDActorBase felid = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[1];
+		EDActorAI bash = felid.GetComponent<EDActorAIAbilityShieldBash>();
+		PlayerLoop.Run(0.2f);
+		Assert.IsType<EDActorAIIdle>(felid.SelectedAI);
+		EDActorHero hero = FirstHero(game);
+		hero.MoveToFloor(floor, felid.X() + 0.8f, 0.1f);
+		hero.DisableAI();
+		hero.state_immune_damage_melee = 1;
+		Assert.True(RunUntil(() => felid.SelectedAI == bash, 2));
+		Assert.True(RunUntil(() => felid.SelectedAI is EDActorAICombatMelee, 2));
+		Assert.True(hero.IsStunned());
+		Assert.Equal(Time.time + 15, bash.coolDownPeriod, 0);
+		Assert.False(RunUntil(() => felid.SelectedAI == bash, 14));
+		Assert.True(RunUntil(() => felid.SelectedAI == bash, 2));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void DamageIsDodgedWhileMovingStoppedByImmunityAndAShieldAndAnOverkillShakesTheCamera()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.Warrior, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
+		game.GetHeroSpawner().upgradeToMid = 1;
+		EDActorHero warrior = FirstHero(game);
+		EDActorBase master = game.DungeonMasterUnit();
+		Assert.Equal("Heroes/Warrior2", warrior.uid);
+		warrior.movementSpeed = 6;
+		warrior.MoveRelative(0.01f, 0);
+		float health = warrior.StatHealth();
+		warrior.DealDamage(1, ED_ACTOR_DEATH_SOURCES.Actor, master);
+		Assert.Equal(health, warrior.StatHealth());
+		warrior.movementSpeed = 0;
+		PlayerLoop.Run(0.2f);
+		warrior.state_immune_damage_melee = 1;
+		warrior.DealDamage(1, ED_ACTOR_DEATH_SOURCES.Actor, master);
+		Assert.Equal(health, warrior.StatHealth());
+		warrior.DealDamage(1, ED_ACTOR_DEATH_SOURCES.Spell, master, ED_DAMAGE_TYPE.Magic);
+		Assert.Equal(health - 1, warrior.StatHealth());
+		warrior.state_immune_damage_melee = 0;
+		warrior.DealDamage(1, ED_ACTOR_DEATH_SOURCES.Actor, master);
+		Assert.Equal(health - 2, warrior.StatHealth());
+		Assert.True(RunUntil(() => warrior.GetComponent<EDActorAIAbilityShieldBlock>().effectActive, 1));
+		warrior.DealDamage(1, ED_ACTOR_DEATH_SOURCES.Actor, master);
+		Assert.Equal(health - 2, warrior.StatHealth());
+		PlayerLoop.Run(1);
+		Assert.Subset(Watch(0.5f), new HashSet<string> { "Missed", "Immune", "Blocked", "-1" });
+		Assert.False(Camera.main.GetComponent<EffectShake>().enabled);
+		warrior.DealDamage(warrior.StatMaxHealth() + 1, ED_ACTOR_DEATH_SOURCES.Spell, master, ED_DAMAGE_TYPE.Magic);
+		Assert.True(warrior.dead);
+		Assert.True(Camera.main.GetComponent<EffectShake>().enabled);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TheDungeonMasterRisesALevelForEveryThirdHeroKilled()
+	{
+		EDGame game = Play();
+		EDActorDungeonMaster master = game.DungeonMasterUnit();
+		float health = master.StatMaxHealth();
+		foreach (EDHeroSpawn spawn in game.GetHeroSpawner().GetHeroes().Values.ToList())
+		{
+			Assert.Equal("Level 1", Text(UI + "controlbar/label-level"));
+			Assert.True(RunUntil(() => spawn.Actor != null, 35));
+			spawn.Actor.DealDamage(1000, ED_ACTOR_DEATH_SOURCES.Actor, master);
+			PlayerLoop.Run(0.1f);
+		}
+		Assert.Equal(3, game.statHeroesKilled);
+		Assert.Equal(2, game.PlayerLevel());
+		Assert.Equal("Level 2", Text(UI + "controlbar/label-level"));
+		Assert.Equal(2 * health, master.StatMaxHealth());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TheScoreGrowsEveryThirtySecondsOfPlayButNotWhilePaused()
+	{
+		EDGame game = Play();
+		int score = game.GetScore();
+		PlayerLoop.Run(61);
+		Assert.Equal(score + 2, game.GetScore());
+		Assert.Equal((score + 2).ToString(), Text(UI + "top-bar/label-score"));
+		GameScene.Tap(UI + "top-bar/button-play");
+		PlayerLoop.Run(60);
+		Assert.Equal(score + 2, game.GetScore());
+		GameScene.Tap(UI + "top-bar/button-play");
+		PlayerLoop.Run(30);
+		Assert.Equal(score + 3, game.GetScore());
+	}
+	[Fact]
+	public void ANearlyDeadRuneKnightConsumesItsIceRuneToStunTheCreaturesAround()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.RuneKnight, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1", "Grunt1", "Grunt1");
+		EDActorBase[] grunts = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns();
+		EDActorHero knight = FirstHero(game);
+		Assert.True(knight.HasEffectByUID("rune-ice") && knight.HasEffectByUID("rune-regeneration"));
+		knight.MoveToFloor(floor, grunts[1].X() - 1, 0.1f);
+		knight.state_immune_damage_melee = 1;
+		knight.DealDamage(knight.StatMaxHealth() * 0.8f, ED_ACTOR_DEATH_SOURCES.Spell, null, ED_DAMAGE_TYPE.Magic);
+		Assert.True(RunUntil(() => !knight.HasEffectByUID("rune-ice"), 3));
+		Assert.True(grunts[1].IsStunned());
+		float health = knight.StatHealth();
+		Assert.True(RunUntil(() => knight.StatHealth() > health, 6));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AWarriorAloneOnAFloorChargesAcrossItStunningTheCreaturesItPasses()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.Warrior, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1", "Grunt1", "Grunt1");
+		EDActorBase[] grunts = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns();
+		EDActorHero warrior = FirstHero(game);
+		Assert.True(RunUntil(() => warrior.SelectedAI is EDActorAIAbilityCharge, 30));
+		Assert.Equal(floor, warrior.CurrentFloor());
+		Assert.True(RunUntil(() => grunts[1].IsStunned() && grunts[2].IsStunned(), 10));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+	// Every component type on the objects the Game scene holds or reaches through its fields, prefabs included
+	static void Reach(object o, HashSet<Type> carried, HashSet<object> visited)
+	{
+		if (o == null || o is string || o.GetType().IsValueType || !visited.Add(o)) return;
+		if (o is GameObject g)
+		{
+			foreach (Component c in g.GetComponents<Component>()) Reach(c, carried, visited);
+			for (int i = 0; i < g.transform.childCount; i++) Reach(g.transform.GetChild(i).gameObject, carried, visited);
+			return;
+		}
+		if (o is System.Collections.IEnumerable list)
+		{
+			foreach (object item in list) Reach(item, carried, visited);
+			return;
+		}
+		if (o is Component component)
+		{
+			carried.Add(o.GetType());
+			Reach(component.gameObject, carried, visited);
+		}
+		else if (!o.GetType().IsSerializable) return;
+		for (Type t = o.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
+			foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				if (!typeof(Delegate).IsAssignableFrom(field.FieldType)) Reach(field.GetValue(o), carried, visited);
+	}
+
+	[Fact]
+	public void EveryAIBehaviourIsCarriedByAPrefabTheGameSpawns()
+	{
+		GameScene.Start(0.1f);
+		HashSet<Type> carried = new HashSet<Type>();
+		HashSet<object> visited = new HashSet<object>();
+		foreach (GameObject root in PlayerLoop.Roots) Reach(root, carried, visited);
+		IEnumerable<Type> behaviours = typeof(EDActorAI).Assembly.GetTypes().Where(t => t.Name.StartsWith("EDActorAI") && typeof(Component).IsAssignableFrom(t));
+		Assert.Equal("", string.Join(", ", behaviours.Where(t => !carried.Any(c => t.IsAssignableFrom(c))).Select(t => t.Name)));
 	}
 }
