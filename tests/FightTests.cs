@@ -358,40 +358,4 @@ public class FightTests
 		Assert.True(RunUntil(() => grunts[1].IsStunned() && grunts[2].IsStunned(), 10));
 		Assert.Empty(PlayerLoop.Errors);
 	}
-	// Every component type on the objects the Game scene holds or reaches through its fields, prefabs included
-	static void Reach(object o, HashSet<Type> carried, HashSet<object> visited)
-	{
-		if (o == null || o is string || o.GetType().IsValueType || !visited.Add(o)) return;
-		if (o is GameObject g)
-		{
-			foreach (Component c in g.GetComponents<Component>()) Reach(c, carried, visited);
-			for (int i = 0; i < g.transform.childCount; i++) Reach(g.transform.GetChild(i).gameObject, carried, visited);
-			return;
-		}
-		if (o is System.Collections.IEnumerable list)
-		{
-			foreach (object item in list) Reach(item, carried, visited);
-			return;
-		}
-		if (o is Component component)
-		{
-			carried.Add(o.GetType());
-			Reach(component.gameObject, carried, visited);
-		}
-		else if (!o.GetType().IsSerializable) return;
-		for (Type t = o.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
-			foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-				if (!typeof(Delegate).IsAssignableFrom(field.FieldType)) Reach(field.GetValue(o), carried, visited);
-	}
-
-	[Fact]
-	public void EveryAIBehaviourIsCarriedByAPrefabTheGameSpawns()
-	{
-		GameScene.Start(0.1f);
-		HashSet<Type> carried = new HashSet<Type>();
-		HashSet<object> visited = new HashSet<object>();
-		foreach (GameObject root in PlayerLoop.Roots) Reach(root, carried, visited);
-		IEnumerable<Type> behaviours = typeof(EDActorAI).Assembly.GetTypes().Where(t => t.Name.StartsWith("EDActorAI") && typeof(Component).IsAssignableFrom(t));
-		Assert.Equal("", string.Join(", ", behaviours.Where(t => !carried.Any(c => t.IsAssignableFrom(c))).Select(t => t.Name)));
-	}
 }

@@ -1,14 +1,13 @@
-// Stand-in for Unity's Input: the mouse and touches the host sets; button edges are worked out once a frame.
+// Stand-in for Unity's Input: the mouse the host sets (no touches); button edges are worked out once a frame.
 namespace UnityEngine
 {
 	public static class Input
 	{
 		static Vector3 mouse;
 		static bool pressed, wasPressed, down, up;
-		static Touch[] nextTouches = new Touch[0], frameTouches = new Touch[0];
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
+		public static Touch[] touches { get { return new Touch[0]; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
@@ -18,22 +17,17 @@ namespace UnityEngine
 			pressed = isPressed;
 		}
 
-		internal static void SetTouches(Touch[] t) { nextTouches = t; }
-
 		internal static void NextFrame()
 		{
 			down = pressed && !wasPressed;
 			up = !pressed && wasPressed;
 			wasPressed = pressed;
-			frameTouches = nextTouches;
-			nextTouches = new Touch[0];
 		}
 
 		internal static void Reset()
 		{
 			mouse = Vector3.zero;
 			pressed = wasPressed = down = up = false;
-			nextTouches = frameTouches = new Touch[0];
 		}
 	}
 }
