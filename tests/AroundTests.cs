@@ -5,10 +5,6 @@ using Xunit;
 
 public class AroundTests
 {
-	static string Text(string path) { return GameScene.Find(path).GetComponent<TextMesh>().text; }
-
-	static EDGame Current() { return GameObject.Find("Game").GetComponent<EDGame>(); }
-
 	static bool OnScreen(string path)
 	{
 		float y = Camera.main.WorldToScreenPoint(GameScene.Find(path).GetComponent<Renderer>().bounds.center).y;
@@ -39,7 +35,7 @@ public class AroundTests
 		GameScene.Start();
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		PlayerLoop.Run(6f);
-		Assert.Equal("Tap to construct a new\ndungeon floor", Text(BuildHint + "/label-text"));
+		Assert.Equal("Tap to construct a new\ndungeon floor", GameScene.Text(BuildHint + "/label-text"));
 		Assert.Equal(1, PlayerPrefs.GetInt(EDHintManager.ID_BUILD_FLOOR));
 		GameScene.Tap(BuildHint + "/background");
 		PlayerLoop.Run(1f);
@@ -79,8 +75,8 @@ public class AroundTests
 		game.Notify("Hello", "keeper");
 		PlayerLoop.Run(1f);
 		Assert.True(OnScreen(notify));
-		Assert.Equal("Hello", Text(notify + "/label-main"));
-		Assert.Equal("keeper", Text(notify + "/label-sub"));
+		Assert.Equal("Hello", GameScene.Text(notify + "/label-main"));
+		Assert.Equal("keeper", GameScene.Text(notify + "/label-sub"));
 		PlayerLoop.Run(4f);
 		Assert.False(OnScreen(notify));
 
@@ -103,11 +99,11 @@ public class AroundTests
 		game.Notify("second");
 		game.Notify("urgent", "", true);
 		PlayerLoop.Frame();
-		Assert.Equal("urgent", Text(label));
+		Assert.Equal("urgent", GameScene.Text(label));
 		PlayerLoop.Run(5.1f);
-		Assert.Equal("first", Text(label));
+		Assert.Equal("first", GameScene.Text(label));
 		PlayerLoop.Run(5f);
-		Assert.Equal("second", Text(label));
+		Assert.Equal("second", GameScene.Text(label));
 	}
 
 	[Fact]
@@ -174,12 +170,12 @@ public class AroundTests
 		GameScene.Start();
 		EDTools.InitNewGame(0, (int)ED_GAME_MODE.Survival);
 		PlayerLoop.Run(1f);
-		EDGame game = Current();
+		EDGame game = GameScene.Current();
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		try {
 			game.GetGMSManager().Login();
 			PlayerLoop.Run(11f);
-			Assert.Equal("Submitted Score to leaderboards ..", Text("Main Camera/UI/controlbar/notify/label-main-big"));
+			Assert.Equal("Submitted Score to leaderboards ..", GameScene.Text("Main Camera/UI/controlbar/notify/label-main-big"));
 			Assert.InRange(game.GetGMSManager().GetScore("survival.0"), 10, 12);
 		} finally {
 			game.GetGMSManager().Logout();
@@ -201,7 +197,7 @@ public class AroundTests
 				Assert.Equal(i >= 3, output.ToString().Contains("Rate us: Like Wicked Lair?"));
 				GameScene.Tap("Main Camera/UI/game-over/button-play-again");
 				PlayerLoop.Run(1f);
-				game = Current();
+				game = GameScene.Current();
 			}
 		} finally {
 			Console.SetOut(console);

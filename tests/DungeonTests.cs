@@ -30,11 +30,6 @@ public class DungeonTests
 		PlayerLoop.Run(0.2f);
 	}
 
-	static string Text(string path)
-	{
-		return GameScene.Find(path).GetComponent<TextMesh>().text;
-	}
-
 	static string Notice()
 	{
 		string s = "";
@@ -79,22 +74,22 @@ public class DungeonTests
 		int score = game.GetScore();
 		OpenConstruct(game);
 		Tap("construct-floor/scroll/construct-2");
-		Assert.Equal("Crypt", Text(UI + "construct-floor/label-name"));
+		Assert.Equal("Crypt", GameScene.Text(UI + "construct-floor/label-name"));
 		Tap("construct-floor/button-creatures");
-		Assert.Equal("Skeleton", Text(UI + "construct-floor/floor-info/tier-1/creature-0/label-name"));
+		Assert.Equal("Skeleton", GameScene.Text(UI + "construct-floor/floor-info/tier-1/creature-0/label-name"));
 		Tap("construct-floor/floor-info/tab-tier-3");
-		Assert.Equal("Wretched Lord", Text(UI + "construct-floor/floor-info/tier-3/creature-1/label-name"));
+		Assert.Equal("Wretched Lord", GameScene.Text(UI + "construct-floor/floor-info/tier-3/creature-1/label-name"));
 		Tap("construct-floor/floor-info/tab-traps");
-		Assert.Equal("Searing Cauldron", Text(UI + "construct-floor/floor-info/traps/creature-0/label-name"));
+		Assert.Equal("Searing Cauldron", GameScene.Text(UI + "construct-floor/floor-info/traps/creature-0/label-name"));
 		Tap("construct-floor/floor-info/tab-bosses");
-		Assert.Equal("Skeleton King", Text(UI + "construct-floor/floor-info/bosses/creature-1/label-name"));
+		Assert.Equal("Skeleton King", GameScene.Text(UI + "construct-floor/floor-info/bosses/creature-1/label-name"));
 		Tap("construct-floor/button-ok");
 
 		List<EDFloor> floors = game.GetFloors();
 		Assert.Equal(new[] { ED_FLOOR_TYPES.Overworld, ED_FLOOR_TYPES.Normal, ED_FLOOR_TYPES.Bedrock, ED_FLOOR_TYPES.Lair }, floors.ConvertAll(f => f.floorType));
 		Assert.Equal("Crypt", floors[1].name);
 		Assert.Equal(32, game.statGold);
-		Assert.Equal("32", Text(UI + "controlbar/label-gold"));
+		Assert.Equal("32", GameScene.Text(UI + "controlbar/label-gold"));
 		Assert.Equal(1, game.statFloorsBuilt);
 		Assert.True(game.GetScore() > score);
 		Assert.Null(GameObject.Find(UI + "construct-floor"));
@@ -118,7 +113,7 @@ public class DungeonTests
 		EDGame game = Play();
 		OpenConstruct(game);
 		Tap("construct-floor/scroll/construct-1");
-		Assert.Equal("Unlock", Text(UI + "construct-floor/button-ok/label"));
+		Assert.Equal("Unlock", GameScene.Text(UI + "construct-floor/button-ok/label"));
 		Tap("construct-floor/button-ok");
 		Tap("confirm-iap/button-ok");
 		PlayerLoop.Run(0.5f);
@@ -145,7 +140,7 @@ public class DungeonTests
 			Tap("confirm-iap/button-ok");
 			Assert.False(GameScene.Find(UI + "construct-floor/scroll/construct-1").GetComponent<EDUIConstructFloorButton>().locked);
 			Assert.Contains("Purchase Successful", Notice());
-			Assert.Equal("Build", Text(UI + "construct-floor/button-ok/label"));
+			Assert.Equal("Build", GameScene.Text(UI + "construct-floor/button-ok/label"));
 			Tap("construct-floor/button-ok");
 			Assert.Equal("Arcane Sanctum", game.GetFloors()[1].name);
 			Assert.Empty(PlayerLoop.Errors);
@@ -200,9 +195,9 @@ public class DungeonTests
 		EDGame game = Play();
 		EDFloor floor = Build(game, 2);
 		TapAt(Spiral(floor, 1));
-		Assert.Equal("Skeleton", Text(UI + "hire-unit/panel-0/label-name"));
-		Assert.Equal("8", Text(UI + "hire-unit/panel-0/label-cost"));
-		Assert.Equal("Ghoul", Text(UI + "hire-unit/panel-2/label-name"));
+		Assert.Equal("Skeleton", GameScene.Text(UI + "hire-unit/panel-0/label-name"));
+		Assert.Equal("8", GameScene.Text(UI + "hire-unit/panel-0/label-cost"));
+		Assert.Equal("Ghoul", GameScene.Text(UI + "hire-unit/panel-2/label-name"));
 		Tap("hire-unit/panel-0");
 
 		EDActorBase skeleton = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[1];
@@ -271,7 +266,7 @@ public class DungeonTests
 		memory.GetHeroTrapMemory(ED_HERO_CLASSES.Warrior).Set(floor.level, 0.9f);
 		game.IncreaseStatCrystals(2);
 		TapAt(trap);
-		Assert.Equal("2", Text(UI + "manage-trap/label-cost"));
+		Assert.Equal("2", GameScene.Text(UI + "manage-trap/label-cost"));
 		Tap("manage-trap/button-dismiss");
 		Assert.Equal(0, game.statCrystals);
 		Assert.True(trap.dead);
@@ -312,8 +307,8 @@ public class DungeonTests
 		EDFloor floor = Build(game, 2);
 		EDActorBase skeleton = Hire(floor, 1, "panel-0");
 		TapAt(skeleton);
-		Assert.Equal("Skeleton Warrior", Text(UI + "manage-unit/label-upgrade-name"));
-		int cost = int.Parse(Text(UI + "manage-unit/label-upgrade-cost"));
+		Assert.Equal("Skeleton Warrior", GameScene.Text(UI + "manage-unit/label-upgrade-name"));
+		int cost = int.Parse(GameScene.Text(UI + "manage-unit/label-upgrade-cost"));
 		int gold = game.statGold;
 		Tap("manage-unit/button-upgrade");
 		PlayerLoop.Run(0.2f);
@@ -343,8 +338,8 @@ public class DungeonTests
 		Tap("controlbar/button-hire-boss");
 		EDUIHireBoss screen = GameScene.Find(UI + "hire-boss").GetComponent<EDUIHireBoss>();
 		string name = screen.pendingSpawn.actor.GetComponent<EDActorBoss>().name;
-		Assert.Equal(name, Text(UI + "hire-boss/label-name"));
-		int cost = int.Parse(Text(UI + "hire-boss/label-cost"));
+		Assert.Equal(name, GameScene.Text(UI + "hire-boss/label-name"));
+		int cost = int.Parse(GameScene.Text(UI + "hire-boss/label-cost"));
 		int gold = game.statGold;
 		Tap("hire-boss/button-ok");
 

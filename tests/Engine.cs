@@ -61,6 +61,10 @@ public static class GameScene
 		PlayerLoop.Tap(p.x, p.y);
 	}
 
+	public static EDGame Current() { return GameObject.Find("Game").GetComponent<EDGame>(); }
+
+	public static string Text(string path) { return Find(path).GetComponent<TextMesh>().text; }
+
 	public static GameObject Find(string path)
 	{
 		GameObject found = GameObject.Find(path);

@@ -63,11 +63,6 @@ public class FightTests
 		Assert.Equal("", string.Join(", ", wanted.Except(seen)));
 	}
 
-	static string Text(string path)
-	{
-		return GameScene.Find(path).GetComponent<TextMesh>().text;
-	}
-
 	static EDActorHero FirstHero(EDGame game)
 	{
 		Dictionary<int, EDHeroSpawn> spawns = game.GetHeroSpawner().GetHeroes();
@@ -109,8 +104,8 @@ public class FightTests
 
 		PlayerLoop.Run(2f);
 		TapAt(back);
-		Assert.Equal(back.name, Text(UI + "hero-info/HeroInfoPanel(Clone)/label-name"));
-		Assert.Equal("Level 2", Text(UI + "hero-info/HeroInfoPanel(Clone)/label-level"));
+		Assert.Equal(back.name, GameScene.Text(UI + "hero-info/HeroInfoPanel(Clone)/label-name"));
+		Assert.Equal("Level 2", GameScene.Text(UI + "hero-info/HeroInfoPanel(Clone)/label-level"));
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
@@ -186,7 +181,7 @@ public class FightTests
 		HashSet<EDFloor> patrolled = new HashSet<EDFloor>();
 		for (int t = 0; t < 120; t++) { PlayerLoop.Run(1); patrolled.Add(sentry.CurrentFloor()); }
 		Assert.True(game.statMana > mana);
-		Assert.Equal(Mathf.FloorToInt(game.statMana).ToString(), Text(UI + "controlbar/label-mana"));
+		Assert.Equal(Mathf.FloorToInt(game.statMana).ToString(), GameScene.Text(UI + "controlbar/label-mana"));
 		Assert.True(game.statGold > gold);
 		Assert.True(game.statTownHealth < town);
 		Assert.Equal(game.statTownHealth / game.statTownHealthMax, GameScene.Find(UI + "controlbar/gauge-town-health").transform.localScale.x, 3);
@@ -207,7 +202,7 @@ public class FightTests
 			Assert.Equal(level, spawn.level);
 			PlayerLoop.Run(20);
 			Assert.Equal(ED_HERO_SPAWN_STATE.Dead, spawn.state);
-			Assert.Equal(((int)spawn.respawnAt).ToString("D2"), Text(Indicator + "0/label-time"));
+			Assert.Equal(((int)spawn.respawnAt).ToString("D2"), GameScene.Text(Indicator + "0/label-time"));
 			Assert.True(RunUntil(() => spawn.state == ED_HERO_SPAWN_STATE.Alive, 11));
 			Assert.EndsWith(level.ToString(), spawn.Actor.uid);
 			Assert.Equal(level, spawn.Actor.StatLevel());
@@ -299,14 +294,14 @@ public class FightTests
 		float health = master.StatMaxHealth();
 		foreach (EDHeroSpawn spawn in game.GetHeroSpawner().GetHeroes().Values.ToList())
 		{
-			Assert.Equal("Level 1", Text(UI + "controlbar/label-level"));
+			Assert.Equal("Level 1", GameScene.Text(UI + "controlbar/label-level"));
 			Assert.True(RunUntil(() => spawn.Actor != null, 35));
 			spawn.Actor.DealDamage(1000, ED_ACTOR_DEATH_SOURCES.Actor, master);
 			PlayerLoop.Run(0.1f);
 		}
 		Assert.Equal(3, game.statHeroesKilled);
 		Assert.Equal(2, game.PlayerLevel());
-		Assert.Equal("Level 2", Text(UI + "controlbar/label-level"));
+		Assert.Equal("Level 2", GameScene.Text(UI + "controlbar/label-level"));
 		Assert.Equal(2 * health, master.StatMaxHealth());
 		Assert.Empty(PlayerLoop.Errors);
 	}
@@ -318,7 +313,7 @@ public class FightTests
 		int score = game.GetScore();
 		PlayerLoop.Run(61);
 		Assert.Equal(score + 2, game.GetScore());
-		Assert.Equal((score + 2).ToString(), Text(UI + "top-bar/label-score"));
+		Assert.Equal((score + 2).ToString(), GameScene.Text(UI + "top-bar/label-score"));
 		GameScene.Tap(UI + "top-bar/button-play");
 		PlayerLoop.Run(60);
 		Assert.Equal(score + 2, game.GetScore());

@@ -5,10 +5,6 @@ using Xunit;
 
 public class GameFlowTests
 {
-	static string Text(string path) { return GameScene.Find(path).GetComponent<TextMesh>().text; }
-
-	static EDGame Current() { return GameObject.Find("Game").GetComponent<EDGame>(); }
-
 	static string State(string button) { return GameScene.Find("Main Camera/UI/top-bar/" + button + "/state").GetComponent<SpriteRenderer>().sprite.name; }
 
 	[Fact]
@@ -32,18 +28,18 @@ public class GameFlowTests
 		PlayerLoop.Run(1f);
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Null(GameObject.Find("Initializer"));
-		EDGame game = Current();
+		EDGame game = GameScene.Current();
 		Assert.True(game.GameModeIsSurvival());
 		Assert.Equal(1000f, game.StatTownHealth());
-		Assert.Equal("Survival", Text("Main Camera/UI/instructions/label-title"));
+		Assert.Equal("Survival", GameScene.Text("Main Camera/UI/instructions/label-title"));
 
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-restart");
-		Assert.Equal("New Game", Text("Main Camera/UI/confirm/label-title"));
+		Assert.Equal("New Game", GameScene.Text("Main Camera/UI/confirm/label-title"));
 		GameScene.Tap("Main Camera/UI/confirm/button-ok");
 		PlayerLoop.Run(1f);
-		EDGame again = Current();
+		EDGame again = GameScene.Current();
 		Assert.NotSame(game, again);
 		Assert.Equal((int)ED_GAME_DIFFICULTY.Wicked, again.gameDifficulty);
 		Assert.True(again.GameModeIsSurvival());
@@ -62,19 +58,19 @@ public class GameFlowTests
 		GameScene.Tap("Main Camera/UI/top-bar/button-play");
 		Assert.True(game.Paused());
 		Assert.Equal("play", State("button-play"));
-		string time = Text("Main Camera/UI/top-bar/label-time");
+		string time = GameScene.Text("Main Camera/UI/top-bar/label-time");
 		PlayerLoop.Run(3f);
-		Assert.Equal(time, Text("Main Camera/UI/top-bar/label-time"));
+		Assert.Equal(time, GameScene.Text("Main Camera/UI/top-bar/label-time"));
 		GameScene.Tap("Main Camera/UI/top-bar/button-play");
 		Assert.False(game.Paused());
 		PlayerLoop.Run(3f);
-		Assert.NotEqual(time, Text("Main Camera/UI/top-bar/label-time"));
+		Assert.NotEqual(time, GameScene.Text("Main Camera/UI/top-bar/label-time"));
 
 		GameScene.Tap("Main Camera/UI/top-bar/button-speed");
 		Assert.Equal(2f, Time.timeScale);
 		Assert.Equal("speed-x2", State("button-speed"));
 		PlayerLoop.Run(0.5f);
-		Assert.Equal("Game speed increased [x2]", Text("Main Camera/UI/controlbar/notify/label-main-big"));
+		Assert.Equal("Game speed increased [x2]", GameScene.Text("Main Camera/UI/controlbar/notify/label-main-big"));
 		GameScene.Tap("Main Camera/UI/top-bar/button-speed");
 		Assert.Equal(1f, Time.timeScale);
 
@@ -93,7 +89,7 @@ public class GameFlowTests
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-quit");
-		Assert.Equal("Are you sure you want to quit to\nmain menu?", Text("Main Camera/UI/confirm/label-text"));
+		Assert.Equal("Are you sure you want to quit to\nmain menu?", GameScene.Text("Main Camera/UI/confirm/label-text"));
 		GameScene.Tap("Main Camera/UI/confirm/button-ok");
 		PlayerLoop.Run(3f);
 		Assert.Equal("menu", Application.loadedLevelName);
@@ -112,15 +108,15 @@ public class GameFlowTests
 		game.DungeonMasterUnit().DealDamage(100000, ED_ACTOR_DEATH_SOURCES.Actor);
 		PlayerLoop.Run(5f);
 		Assert.False(game.gameObject.activeSelf);
-		Assert.Equal("Game Over", Text("Main Camera/UI/game-over/caption-game-over/label"));
-		Assert.Equal("4", Text("Main Camera/UI/game-over/game-stats/label-heroes-killed-value"));
-		Assert.Equal("No", Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
+		Assert.Equal("Game Over", GameScene.Text("Main Camera/UI/game-over/caption-game-over/label"));
+		Assert.Equal("4", GameScene.Text("Main Camera/UI/game-over/game-stats/label-heroes-killed-value"));
+		Assert.Equal("No", GameScene.Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
 		Assert.NotNull(GameObject.Find("Main Camera/UI/game-over/Loss(Clone)"));
 		PlayerLoop.Run(20f);
 
 		GameScene.Tap("Main Camera/UI/game-over/button-play-again");
 		PlayerLoop.Run(1f);
-		EDGame again = Current();
+		EDGame again = GameScene.Current();
 		Assert.True(again.IsActive());
 		Assert.Equal(0, again.statHeroesKilled);
 		Assert.Empty(PlayerLoop.Errors);
@@ -152,8 +148,8 @@ public class GameFlowTests
 		game.DamageTown(game.statTownHealthMax);
 		Assert.False(File.Exists(Application.persistentDataPath + "/save-auto.json"));
 		PlayerLoop.Run(7f);
-		Assert.Equal("Victory", Text("Main Camera/UI/game-over/caption-victory/label"));
-		Assert.Equal("Yes", Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
+		Assert.Equal("Victory", GameScene.Text("Main Camera/UI/game-over/caption-victory/label"));
+		Assert.Equal("Yes", GameScene.Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
 		Assert.NotNull(GameObject.Find("Main Camera/UI/game-over/Victory(Clone)"));
 		PlayerLoop.Run(40f);
 		GameScene.Tap("Main Camera/UI/game-over/button-quit");
@@ -168,7 +164,7 @@ public class GameFlowTests
 		GameScene.Start();
 		EDTools.InitNewGame((int)ED_GAME_DIFFICULTY.Normal, (int)ED_GAME_MODE.Survival);
 		PlayerLoop.Run(1f);
-		EDGame game = Current();
+		EDGame game = GameScene.Current();
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		int gold = game.statGold;
 		game.DamageTown(game.statTownHealthMax);

@@ -5,10 +5,6 @@ using Xunit;
 
 public class SaveLoadTests
 {
-	static string Text(string path) { return GameScene.Find(path).GetComponent<TextMesh>().text; }
-
-	static EDGame Current() { return GameObject.Find("Game").GetComponent<EDGame>(); }
-
 	// What the player keeps: resources, time, floors in order, the actors on each floor with health and effects, the heroes
 	static string Snapshot(EDGame game)
 	{
@@ -47,7 +43,7 @@ public class SaveLoadTests
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-save");
 		Assert.True(game.Paused());
-		Assert.Equal("Empty slot", Text("Main Camera/UI/save-dialog/slot-2/label"));
+		Assert.Equal("Empty slot", GameScene.Text("Main Camera/UI/save-dialog/slot-2/label"));
 		GameScene.Tap("Main Camera/UI/save-dialog/slot-2");
 		Assert.False(game.Paused());
 		Assert.True(File.Exists(Application.persistentDataPath + "/save-2.json"));
@@ -55,14 +51,14 @@ public class SaveLoadTests
 		game.IncreaseStatGold(1000);
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-load");
-		Assert.Equal("Empty slot", Text("Main Camera/UI/load-dialog/slot-0/label"));
-		Assert.StartsWith("Town Attack - Easy\nScore ", Text("Main Camera/UI/load-dialog/slot-2/label"));
+		Assert.Equal("Empty slot", GameScene.Text("Main Camera/UI/load-dialog/slot-0/label"));
+		Assert.StartsWith("Town Attack - Easy\nScore ", GameScene.Text("Main Camera/UI/load-dialog/slot-2/label"));
 		GameScene.Tap("Main Camera/UI/load-dialog/slot-2");
 		PlayerLoop.Frame();
-		EDGame loaded = Current();
+		EDGame loaded = GameScene.Current();
 		Assert.NotSame(game, loaded);
 		Assert.Equal(gold, loaded.statGold);
-		Assert.Equal(gold.ToString(), Text("Main Camera/UI/controlbar/label-gold"));
+		Assert.Equal(gold.ToString(), GameScene.Text("Main Camera/UI/controlbar/label-gold"));
 		Assert.Equal(4, loaded.GetFloors().Count);
 		Assert.Equal(ED_FLOOR_TYPES.Normal, loaded.GetFloors()[1].floorType);
 		Assert.Empty(PlayerLoop.Errors);
@@ -79,7 +75,7 @@ public class SaveLoadTests
 		game.IncreaseStatGold(500);
 		GameScene.Tap("Main Camera/UI/testing/button-test-load");
 		PlayerLoop.Frame();
-		Assert.Equal(gold, Current().statGold);
+		Assert.Equal(gold, GameScene.Current().statGold);
 		Assert.Null(GameObject.Find("Loader"));
 		Assert.Empty(PlayerLoop.Errors);
 	}
@@ -113,7 +109,7 @@ public class SaveLoadTests
 		game.SaveGame(1);
 
 		Continue(1);
-		EDGame loaded = Current();
+		EDGame loaded = GameScene.Current();
 		Assert.NotSame(game, loaded);
 		Assert.Equal(saved, Snapshot(loaded));
 		// the score and the respawn count-down tick once on the loaded game's first frame
@@ -131,7 +127,7 @@ public class SaveLoadTests
 		GameScene.Tap("Main Camera/UI/menu/button-load");
 		GameScene.Tap("Main Camera/UI/load-dialog/slot-3");
 		PlayerLoop.Run(1f);
-		Assert.Same(game, Current());
+		Assert.Same(game, GameScene.Current());
 
 		game.GetComponent<EDGameLoad>().Load(3);
 		Assert.Equal(3, game.GetFloors().Count);
@@ -149,7 +145,7 @@ public class SaveLoadTests
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-save");
 		GameScene.Tap("Main Camera/UI/save-dialog/slot-0");
-		Assert.Equal("Overwrite", Text("Main Camera/UI/confirm/label-title"));
+		Assert.Equal("Overwrite", GameScene.Text("Main Camera/UI/confirm/label-title"));
 		Assert.Equal(written, new FileInfo(Application.persistentDataPath + "/save-0.json").Length);
 		GameScene.Tap("Main Camera/UI/confirm/button-ok");
 		Assert.Equal(game.statGold, EDGameSaveTools.GetIndex().entries[0].gold);
@@ -167,7 +163,7 @@ public class SaveLoadTests
 		Assert.Null(EDGameSaveTools.GetIndex().entries[0]);
 
 		Continue(-1);
-		Assert.Equal(gold, Current().statGold);
+		Assert.Equal(gold, GameScene.Current().statGold);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 }
