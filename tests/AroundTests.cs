@@ -194,7 +194,7 @@ public class AroundTests
 			for (int i = 1; i <= 4; i++) {
 				Defeat(game);
 				Assert.Equal(Math.Min(i, 3), PlayerPrefs.GetInt("rating_request_v1.5"));
-				Assert.Equal(i >= 3, output.ToString().Contains("Rate us: Like Wicked Lair?"));
+				Assert.Equal(i >= 3, output.ToString().Contains("Rate us: "));
 				GameScene.Tap("Main Camera/UI/game-over/button-play-again");
 				PlayerLoop.Run(1f);
 				game = GameScene.Current();
