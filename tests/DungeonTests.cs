@@ -62,9 +62,12 @@ public class DungeonTests
 		return floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[region];
 	}
 
-	static void SetBilling(string field, object value)
+	// The store's answer to a purchase it completed, handed to the handler the game registers with the billing plug-in
+	static void StoreCompletesPurchase(string id)
 	{
-		typeof(UM_InAppPurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(UM_InAppPurchaseManager.instance, value);
+		System.Action<UM_PurchaseResult> finished = (System.Action<UM_PurchaseResult>)typeof(UM_InAppPurchaseManager)
+			.GetField("OnPurchaseFlowFinishedAction", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		finished(new UM_PurchaseResult() { isSuccess = true, product = new UM_InAppProduct() { id = id } });
 	}
 
 	[Fact]
@@ -115,6 +118,9 @@ public class DungeonTests
 		Tap("construct-floor/scroll/construct-1");
 		Assert.Equal("Unlock", GameScene.Text(UI + "construct-floor/button-ok/label"));
 		Tap("construct-floor/button-ok");
+		PlayerLoop.Tap(740, 940);
+		Assert.NotNull(GameObject.Find(UI + "confirm-iap"));
+		Assert.Equal("Arcane Sanctum", GameScene.Text(UI + "construct-floor/label-name"));
 		Tap("confirm-iap/button-ok");
 		PlayerLoop.Run(0.5f);
 		Assert.True(GameScene.Find(UI + "construct-floor/scroll/construct-1").GetComponent<EDUIConstructFloorButton>().locked);
@@ -131,25 +137,19 @@ public class DungeonTests
 	public void APaidPurchaseUnlocksTheFloorForBuilding()
 	{
 		EDGame game = Play();
-		SetBilling("paid", true);
-		try
-		{
-			OpenConstruct(game);
-			Tap("construct-floor/scroll/construct-1");
-			Tap("construct-floor/button-ok");
-			Tap("confirm-iap/button-ok");
-			Assert.False(GameScene.Find(UI + "construct-floor/scroll/construct-1").GetComponent<EDUIConstructFloorButton>().locked);
-			Assert.Contains("Purchase Successful", Notice());
-			Assert.Equal("Build", GameScene.Text(UI + "construct-floor/button-ok/label"));
-			Tap("construct-floor/button-ok");
-			Assert.Equal("Arcane Sanctum", game.GetFloors()[1].name);
-			Assert.Empty(PlayerLoop.Errors);
-		}
-		finally
-		{
-			SetBilling("paid", false);
-			SetBilling("purchased", new HashSet<string>());
-		}
+		OpenConstruct(game);
+		Tap("construct-floor/scroll/construct-1");
+		StoreCompletesPurchase("floor.arcane-sanctum");
+		Assert.Contains("Purchase Successful", Notice());
+		Assert.True(game.GetIAPManager().CachePurchaseExists("floor.arcane-sanctum"));
+		Tap("construct-floor/button-cancel");
+		OpenConstruct(game);
+		Assert.False(GameScene.Find(UI + "construct-floor/scroll/construct-1").GetComponent<EDUIConstructFloorButton>().locked);
+		Tap("construct-floor/scroll/construct-1");
+		Assert.Equal("Build", GameScene.Text(UI + "construct-floor/button-ok/label"));
+		Tap("construct-floor/button-ok");
+		Assert.Equal("Arcane Sanctum", game.GetFloors()[1].name);
+		Assert.Empty(PlayerLoop.Errors);
 	}
 
 	static void SetSpecials(EDGame game, ED_BEDROCK_TYPES type)

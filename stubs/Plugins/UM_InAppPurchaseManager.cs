@@ -1,29 +1,23 @@
 // Stand-in for the mobile plug-in's billing (Ultimate Mobile UM_InAppPurchaseManager and its results): a local store
 // that takes no payment, so nothing is purchased and every purchase flow finishes without success.
 using System;
-using System.Collections.Generic;
 
 public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 {
 	public static event Action<UM_BillingConnectionResult> OnBillingConnectFinishedAction;
 	public static event Action<UM_PurchaseResult> OnPurchaseFlowFinishedAction;
 
-	// Set only by tests, through reflection: the store then takes payment.
-	private bool paid;
-	private HashSet<string> purchased = new HashSet<string>();
-
 	public void Init()
 	{
 		if (OnBillingConnectFinishedAction != null) OnBillingConnectFinishedAction(new UM_BillingConnectionResult() { isSuccess = true });
 	}
 
-	public bool IsProductPurchased(string id) { return purchased.Contains(id); }
+	public bool IsProductPurchased(string id) { return false; }
 
 	public void Purchase(string id)
 	{
-		if (paid) purchased.Add(id);
-		else UnityEngine.Debug.Log("Store: the purchase of " + id + " was not completed (no payment taken)");
-		if (OnPurchaseFlowFinishedAction != null) OnPurchaseFlowFinishedAction(new UM_PurchaseResult() { isSuccess = paid, product = new UM_InAppProduct() { id = id } });
+		UnityEngine.Debug.Log("Store: the purchase of " + id + " was not completed (no payment taken)");
+		if (OnPurchaseFlowFinishedAction != null) OnPurchaseFlowFinishedAction(new UM_PurchaseResult() { isSuccess = false, product = new UM_InAppProduct() { id = id } });
 	}
 }
 
