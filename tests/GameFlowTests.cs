@@ -113,6 +113,8 @@ public class GameFlowTests
 		Assert.Equal("No", GameScene.Text("Main Camera/UI/game-over/game-stats/label-town-destroyed-value"));
 		Assert.NotNull(GameObject.Find("Main Camera/UI/game-over/Loss(Clone)"));
 		PlayerLoop.Run(20f);
+		PlayerLoop.Tap(540, 1300);
+		Assert.NotNull(GameObject.Find("Main Camera/UI/game-over"));
 
 		GameScene.Tap("Main Camera/UI/game-over/button-play-again");
 		PlayerLoop.Run(1f);
