@@ -70,6 +70,7 @@ public class EDGameLoad : MonoBehaviour {
 					}
 				}
             }
+            Game.statHeroesKilled = container.gameState.heroesKilled;
 			i = 0;
 			EDFloor[] floors = Game.GetFloors().ToArray();
 			EDBossSpawner bspawner = Game.GetComponent<EDBossSpawner>();
@@ -178,7 +179,6 @@ public class EDGameLoad : MonoBehaviour {
             Game.statGold = container.gameState.gold;
             Game.statMana = container.gameState.mana;
             Game.statCrystals = container.gameState.crystals;
-            Game.statHeroesKilled = container.gameState.heroesKilled;
             Game.statCreaturesHired = container.gameState.creaturesHired;
             Game.statBossesHired = container.gameState.bossesHired;
             Game.statFloorsBuilt = container.gameState.floorsBuilt;

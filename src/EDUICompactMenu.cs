@@ -71,6 +71,7 @@ public class EDUICompactMenu : WombatElement {
 	public void Hook_RestartClick (object sender, WombatInputEvent e) {
 		this.Close();
 		this.Game.GameUI.RequireConfirm("Start a new game ? All unsaved progress will be lost", (a, r) => {
+			this.Game.SetSpeed(ED_GAME_SPEED.Normal, false);
 			EDTools.InitNewGame(this.Game.gameDifficulty, this.Game.gameMode);
 		}, "New Game");
 	}

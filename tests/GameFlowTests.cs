@@ -34,6 +34,7 @@ public class GameFlowTests
 		Assert.Equal("Survival", GameScene.Text("Main Camera/UI/instructions/label-title"));
 
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
+		GameScene.Tap("Main Camera/UI/top-bar/button-speed");
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-restart");
 		Assert.Equal("New Game", GameScene.Text("Main Camera/UI/confirm/label-title"));
@@ -44,6 +45,7 @@ public class GameFlowTests
 		Assert.Equal((int)ED_GAME_DIFFICULTY.Wicked, again.gameDifficulty);
 		Assert.True(again.GameModeIsSurvival());
 		Assert.Equal(3, again.GetFloors().Count);
+		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 

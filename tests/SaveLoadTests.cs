@@ -39,6 +39,10 @@ public class SaveLoadTests
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		game.IncreaseStatGold(400);
 		game.ConstructFloor(Resources.Load("Floors/Dungeon") as GameObject);
+		game.statHeroesKilled = 9;
+		EDActorBase master = game.DungeonMasterUnit();
+		master.DealDamage(master.StatMaxHealth() * 0.9f, ED_ACTOR_DEATH_SOURCES.Actor);
+		float health = master.StatHealth();
 		int gold = game.statGold;
 		GameScene.Tap("Main Camera/UI/top-bar/button-menu");
 		GameScene.Tap("Main Camera/UI/menu/button-save");
@@ -61,6 +65,10 @@ public class SaveLoadTests
 		Assert.Equal(gold.ToString(), GameScene.Text("Main Camera/UI/controlbar/label-gold"));
 		Assert.Equal(4, loaded.GetFloors().Count);
 		Assert.Equal(ED_FLOOR_TYPES.Normal, loaded.GetFloors()[1].floorType);
+		PlayerLoop.Run(1f);
+		Assert.False(loaded.DungeonMasterUnit().dead);
+		Assert.Equal(4, loaded.DungeonMasterUnit().StatLevel());
+		Assert.Equal(health, loaded.DungeonMasterUnit().StatHealth());
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
