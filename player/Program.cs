@@ -13,6 +13,21 @@ public static class Program
 		return Environment.GetEnvironmentVariable(env);
 	}
 
+	// The main menu's game-services calls, through the game's own manager
+	static void Services(string[] w)
+	{
+		EDGameServicesManager services = EDTools.RequireGSManager();
+		switch (w.Length > 1 ? w[1] : "") {
+		case "login": services.Login(); break;
+		case "logout": services.Logout(); break;
+		case "leaderboards": services.ShowLeaderBoards(); break;
+		case "achievements": services.ShowAchievements(); break;
+		case "score": Console.WriteLine("score " + services.GetScore(w[2])); break;
+		case "rank": Console.WriteLine("rank " + services.GetRank(w[2])); break;
+		default: Console.WriteLine("? services login | logout | leaderboards | achievements | score BOARD | rank BOARD"); break;
+		}
+	}
+
 	public static int Main(string[] args)
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -38,6 +53,11 @@ public static class Program
 		if (difficulty != null || mode != null) {
 			EDTools.InitNewGame(int.Parse(difficulty ?? "0"), int.Parse(mode ?? "0"));
 		} else if (slot != null) {
+			string save = Application.persistentDataPath + (int.Parse(slot) > -1 ? "/save-" + slot + ".json" : "/save-auto.json");
+			if (!System.IO.File.Exists(save)) {
+				Console.WriteLine("No save in slot " + slot + " (" + save + ")");
+				return 1;
+			}
 			GameObject loader = new GameObject("Loader");
 			loader.AddComponent<EDGameLoading>().saveGame = int.Parse(slot);
 			UnityEngine.Object.DontDestroyOnLoad(loader);
@@ -63,6 +83,13 @@ public static class Program
 			case "wait":
 				PlayerLoop.Run(float.Parse(w[1]));
 				break;
+			case "pause":
+			case "resume":
+				PlayerLoop.Pause(w[0] == "pause");
+				break;
+			case "services":
+				Services(w);
+				break;
 			case "screen":
 				foreach (string s in ScreenView.Lines()) Console.WriteLine(s);
 				break;
@@ -70,7 +97,7 @@ public static class Program
 				PlayerLoop.Quit();
 				return 0;
 			default:
-				Console.WriteLine("? tap X Y | drag X1 Y1 X2 Y2 | wait S | screen | quit");
+				Console.WriteLine("? tap X Y | drag X1 Y1 X2 Y2 | wait S | pause | resume | services ... | screen | quit");
 				break;
 			}
 		}
