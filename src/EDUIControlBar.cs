@@ -45,6 +45,7 @@ public class EDUIControlBar : WombatElement {
 	}
 	
 	void Update(){
+		UpdateHireBossButton();
 	}
 	
 	public void Setup(){
@@ -173,8 +174,8 @@ public class EDUIControlBar : WombatElement {
 	}
 	
 	public void ToggleHireBossButton(EDBossSpawnPending pending){
-		if(pending != null && buttonHireBoss != null){
-			buttonHireBoss.gameObject.SetActive(pending.Valid());
+		if(buttonHireBoss != null){
+			buttonHireBoss.gameObject.SetActive(pending != null && pending.Valid());
 			PendingBossSpawn = pending;
 		}
 	}

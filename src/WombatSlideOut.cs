@@ -79,7 +79,7 @@ public class WombatSlideOut : WombatElement
 	
 	public float TimeOpen()
 	{
-		return Time.realtimeSinceStartup - openedAt;
+		return shown ? Time.realtimeSinceStartup - openedAt : 0f;
 	}
 	
 	public void ProcessMotion()

@@ -71,12 +71,18 @@ public class AroundTests
 		EDGame game = GameScene.Start();
 		GameScene.Tap("Main Camera/UI/instructions/button-ok");
 		string notify = "Main Camera/UI/controlbar/notify";
+		PlayerLoop.Run(3f);
 		Assert.False(OnScreen(notify));
 		game.Notify("Hello", "keeper");
+		game.Notify("Next");
 		PlayerLoop.Run(1f);
 		Assert.True(OnScreen(notify));
 		Assert.Equal("Hello", GameScene.Text(notify + "/label-main"));
 		Assert.Equal("keeper", GameScene.Text(notify + "/label-sub"));
+		PlayerLoop.Run(3f);
+		Assert.Equal("Hello", GameScene.Text(notify + "/label-main"));
+		PlayerLoop.Run(1.5f);
+		Assert.Equal("Next", GameScene.Text(notify + "/label-main-big"));
 		PlayerLoop.Run(4f);
 		Assert.False(OnScreen(notify));
 
@@ -157,6 +163,7 @@ public class AroundTests
 			Assert.NotNull(GameObject.Find("Main Camera/UI/game-over/label-submitted"));
 			Assert.Null(GameObject.Find("Main Camera/UI/game-over/button-submit"));
 			Assert.Equal((long)game.GetPlayedTime(), game.GetGMSManager().GetScore("town-attack.0"));
+			Assert.Equal(1, game.GetGMSManager().GetRank("town-attack.0"));
 			Assert.Equal(1, PlayerPrefs.GetInt("gameservices.autlogin"));
 			Assert.Empty(PlayerLoop.Errors);
 		} finally {

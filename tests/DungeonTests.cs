@@ -334,7 +334,7 @@ public class DungeonTests
 		EDGame game = Play();
 		game.IncreaseStatGold(100);
 		EDFloor floor = Build(game, 2);
-		PlayerLoop.Run(60f);
+		PlayerLoop.Run(120f);
 		Tap("controlbar/button-hire-boss");
 		EDUIHireBoss screen = GameScene.Find(UI + "hire-boss").GetComponent<EDUIHireBoss>();
 		string name = screen.pendingSpawn.actor.GetComponent<EDActorBoss>().name;
@@ -359,7 +359,7 @@ public class DungeonTests
 		EDGame game = Play();
 		game.IncreaseStatGold(100);
 		EDFloor floor = Build(game, 2);
-		PlayerLoop.Run(60f);
+		PlayerLoop.Run(120f);
 		Tap("controlbar/button-hire-boss");
 		Tap("hire-boss/button-delay");
 		Assert.Null(GameObject.Find(UI + "hire-boss"));
@@ -371,15 +371,27 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void AnUnansweredBossOfferExpiresWithItsButton()
+	{
+		EDGame game = Play();
+		Build(game, 2);
+		PlayerLoop.Run(120f);
+		Assert.NotNull(GameObject.Find(UI + "controlbar/button-hire-boss"));
+		PlayerLoop.Run(61f);
+		Assert.Null(GameObject.Find(UI + "controlbar/button-hire-boss"));
+	}
+
+	[Fact]
 	public void HiringABossWithTooLittleGoldIsRefused()
 	{
 		EDGame game = Play();
 		EDFloor floor = Build(game, 2);
-		PlayerLoop.Run(60f);
+		PlayerLoop.Run(120f);
 		Tap("controlbar/button-hire-boss");
+		int gold = game.statGold;
 		Tap("hire-boss/button-ok");
 		Assert.False(floor.GetComponent<EDFloorBehaviourUnits>().hasBoss);
-		Assert.Equal(32, game.statGold);
+		Assert.Equal(gold, game.statGold);
 		Assert.Contains("Not enough Gold!", Notice());
 	}
 }
