@@ -53,13 +53,14 @@ public static class Program
 		if (difficulty != null || mode != null) {
 			EDTools.InitNewGame(int.Parse(difficulty ?? "0"), int.Parse(mode ?? "0"));
 		} else if (slot != null) {
-			string save = Application.persistentDataPath + (int.Parse(slot) > -1 ? "/save-" + slot + ".json" : "/save-auto.json");
+			int saveGame = int.Parse(slot);
+			string save = Application.persistentDataPath + (saveGame > -1 ? "/save-" + saveGame + ".json" : "/save-auto.json");
 			if (!System.IO.File.Exists(save)) {
-				Console.WriteLine("No save in slot " + slot + " (" + save + ")");
+				Console.WriteLine("No save in slot " + saveGame + " (" + save + ")");
 				return 1;
 			}
 			GameObject loader = new GameObject("Loader");
-			loader.AddComponent<EDGameLoading>().saveGame = int.Parse(slot);
+			loader.AddComponent<EDGameLoading>().saveGame = saveGame;
 			UnityEngine.Object.DontDestroyOnLoad(loader);
 			Application.LoadLevel(scene);
 		} else {
