@@ -73,7 +73,7 @@ public class WombatEnqueueQueue
 public class WombatEnqueue : MonoBehaviour
 {
 	private Dictionary<string, WombatEnqueueQueue> queues;
-	public float interval;
+	public float interval = 1f;
 	
 	public WombatEnqueue ()
 	{
@@ -86,7 +86,7 @@ public class WombatEnqueue : MonoBehaviour
 	
 	void Update()
 	{
-		foreach(WombatEnqueueQueue queue in queues.Values)
+		foreach(WombatEnqueueQueue queue in queues.Values.ToList())
 		{
 			queue.Progress ();
 		}
@@ -106,7 +106,7 @@ public class WombatEnqueue : MonoBehaviour
 	
 	public void Add(string queueName, object Sender, WombatEnqueueDelegate fn, bool infront = false)
 	{
-		WombatEnqueueQueue queue = this.RequireQueue (queueName);
+		WombatEnqueueQueue queue = this.RequireQueue (queueName, this.interval);
 		queue.Enqueue (new WombatEnqueueItem(){
 				Sender = Sender,
 				fn = fn,
@@ -115,7 +115,7 @@ public class WombatEnqueue : MonoBehaviour
 	
 	public int ItemsWaiting(string queueName)
 	{
-		WombatEnqueueQueue queue = this.RequireQueue (queueName);
+		WombatEnqueueQueue queue = this.RequireQueue (queueName, this.interval);
 		return queue.Count ();
 	}
 }

@@ -9,6 +9,7 @@ public class WombatUIPane : WombatUIBase
 {
     public Color backgroundColor;
     public Texture2D background;
+    private Texture2D colorTexture;
 
     // Use this for initialization
     void Start ()
@@ -37,8 +38,12 @@ public class WombatUIPane : WombatUIBase
 
     public void SetBackground(Color bg)
     {
-        // A new texture is allocated on every call.
-        this.background = new Texture2D(1, 1);
+        // The pane's own 1x1 texture is allocated once and recoloured on later calls.
+        if (this.colorTexture == null)
+        {
+            this.colorTexture = new Texture2D(1, 1);
+        }
+        this.background = this.colorTexture;
         this.background.SetPixel(0, 0, bg);
         this.background.Apply();
     }
