@@ -45,7 +45,7 @@ public class WombatButton : WombatElement
 		}
 	}
 	
-	public new void Cleanup()
+	public override void Cleanup()
 	{
 		manager.onClick -= new WombatInputEventHandler(Hook_OnClick);
 		manager.onMouseDown -= new WombatInputEventHandler(Hook_BeforeClick);

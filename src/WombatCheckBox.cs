@@ -41,7 +41,7 @@ public class WombatCheckBox : WombatElement
 		SyncPlayerPrefs ();
 	}
 	
-	public new void Cleanup()
+	public override void Cleanup()
 	{
 		manager.onClick -= new WombatInputEventHandler(Hook_Click);
 	}

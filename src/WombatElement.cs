@@ -94,7 +94,7 @@ public class WombatElement : WombatBase
 		bounds = new Bounds ();
 	}
 	
-	public void Cleanup()
+	public virtual void Cleanup()
 	{
 	}
 	

@@ -76,7 +76,7 @@ public class WombatInputBlocker : WombatElement
 		}
 	}
 	
-	public new void Cleanup()
+	public override void Cleanup()
 	{
 		if(this.block.click)
 		{

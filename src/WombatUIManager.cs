@@ -565,11 +565,16 @@ public class WombatUIManager : MonoBehaviour
 			} else {
 
 				ioe.deltaPosition = touch.deltaPosition;
-				ioe.position = touch.position;
+				ioe.position = Camera.main.ScreenToWorldPoint(touch.position);
+				ioe.screenPosition = touch.position;
 			}
 
 			// Once any Moved phase has been seen, the later release is not treated as a click.
-			if (touch.phase == TouchPhase.Moved) {
+			if (touch.phase == TouchPhase.Began) {
+
+				this.OnTouchDown (ioe);
+
+			} else if (touch.phase == TouchPhase.Moved) {
 
 				this.OnTouchMove (ioe);
                 ioe.hasMoved = true;
@@ -753,9 +758,9 @@ public class WombatUIManager : MonoBehaviour
     public Rect ScreenRect(Rect r)
     {
         Vector3 min = Camera.main.WorldToScreenPoint(new Vector3(r.x, -r.y, 0));
-        Vector3 max = Camera.main.WorldToScreenPoint(new Vector3(r.x + r.width, -(this.top + r.height), 0));
+        Vector3 max = Camera.main.WorldToScreenPoint(new Vector3(r.x + r.width, -(r.y + r.height), 0));
 
-        return new Rect(min.x * this.scale, min.y * this.scale, max.x * this.scale, -max.y * this.scale);
+        return new Rect(min.x * this.scale, min.y * this.scale, (max.x - min.x) * this.scale, (min.y - max.y) * this.scale);
     }
 
     /// <summary>

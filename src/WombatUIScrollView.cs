@@ -41,10 +41,11 @@ public class WombatUIScrollView : WombatUIBase
 
         WombatUIInputEvent p = (WombatUIInputEvent) e;
 
-        // Last drawn area, with y mirrored as height - y for comparison with the touch position.
-        Rect r = new Rect (this.lastRenderLocation.x, -(this.lastRenderLocation.y - this.lastRenderLocation.height), this.lastRenderLocation.width, this.lastRenderLocation.height);
+        // Last drawn area, with y mirrored against the screen height for comparison with the
+        // touch's screen position.
+        Rect r = new Rect (this.lastRenderLocation.x, Screen.height - (this.lastRenderLocation.y + this.lastRenderLocation.height), this.lastRenderLocation.width, this.lastRenderLocation.height);
 
-        if (r.Contains (p.position)) {
+        if (r.Contains (p.screenPosition)) {
 
             // The drag delta is scaled by screen/area size and 1.5: in a 540-wide area on a 1080
             // screen, a 10-pixel drag scrolls 30. x is subtracted and y added because touch y

@@ -24,6 +24,7 @@ public class WombatUITimer {
 
         this.start_t = Time.time;
         this.end_t = this.start_t + duration;
+        this.query_t = 0f;
 
         return this.start_t;
     }
@@ -61,7 +62,8 @@ public class WombatUITimer {
 
     /// <summary>
     /// Reports each increasing threshold once: Past(1) is true once after 1 s and then false, while
-    /// Past(2) can still fire later. Thresholds smaller than one already reported stay false.
+    /// Past(2) can still fire later. Thresholds smaller than one already reported stay false until
+    /// the timer is set again.
     /// </summary>
     public bool Past (float t)
     {
@@ -137,11 +139,12 @@ public class WombatUITimer {
 
     public void Update () {
 
-        // Fires once, then Reset clears the callback so it cannot repeat.
+        // Reset clears the callback before it fires, so it fires once unless it sets the timer again.
         if (this.Idle() == false && this.Ended() && this.callback != null) {
 
-            this.callback();
+            WombatUITimerCallback fn = this.callback;
             this.Reset();
+            fn();
 
         }
     }

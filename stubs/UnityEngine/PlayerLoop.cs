@@ -134,6 +134,9 @@ namespace UnityEngine
 
 		public static void SetMouse(Vector2 screenPosition, bool pressed) { Input.SetMouse(screenPosition, pressed); }
 
+		// The fingers on the screen this frame, each with its phase
+		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
+
 		// Mouse down at that pixel for one frame, up on the next
 		public static void Tap(float x, float y)
 		{
