@@ -43,7 +43,7 @@ public class EDUICompactMenu : WombatElement {
 		this.buttonRestart = this.FindChild<WombatButton>("button-restart");
 	}
 
-	new public void Cleanup () {
+	public override void Cleanup () {
 		this.manager.onClick -= Hook_Click;
 	}
 

@@ -68,7 +68,7 @@ public class EDUINotify : WombatSlideOut {
 		queue = GetComponent<WombatEnqueue>();
 	}
 
-	public void Cleanup() {
+	public override void Cleanup() {
 		base.Cleanup();
 
 		manager.onClick -= Hook_Click;
