@@ -75,8 +75,11 @@ public class EDBossSpawner : MonoBehaviour {
 	{
 		foreach (EDBossSpawnPrefab spawn in pool)
 		{
-			if (spawn.actor.name == boss.fromPrefab.name)
+			if (spawn.actor.name == boss.fromPrefab.name && spawn.theme == boss.Home.Floor.theme && spawn.Spawned() == false)
+			{
 				spawn.spawned = boss.Home.Floor.GetComponent<EDFloorBehaviourUnits>();
+				break;
+			}
 		}
 	}
 
@@ -133,9 +136,10 @@ public class EDBossSpawner : MonoBehaviour {
 
 		foreach (EDFloor F in Game.GetFloors())
 		{
-			if (select.theme == F.theme)
+			B = F.GetComponent<EDFloorBehaviourUnits>();
+			if (select.theme == F.theme && B != null && B.hasBoss == false)
 			{
-				selection.Add(F.GetComponent<EDFloorBehaviourUnits>());
+				selection.Add(B);
 			}
 		}
 		if (selection.Count == 0 || select == null) return;

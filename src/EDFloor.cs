@@ -229,7 +229,7 @@ public class EDFloor : MonoBehaviour {
     }
 
     public bool HasActorGroupInRange(ED_ACTOR_GROUPS t, float xPos, EDActorConditionDelegate condition, float range = 0.3f, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && Mathf.Abs(xPos - x.X()) <= range && condition(x)));
+        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && Mathf.Abs(xPos - x.X()) <= range && condition(x) && x.IsWithinDungeonBounds()));
         return i > -1;
     }
 

@@ -1285,7 +1285,7 @@ public class EDGame : MonoBehaviour
     // Validated Input Callback. This will attemp to process the spell casting
     public void Callback_SpellTargetClick(WombatInputEvent e)
     {
-        if (LoadedSpell == null) {
+        if (LoadedSpell == null || IsInvoking("UnloadSpell")) {
             return;
         }
 

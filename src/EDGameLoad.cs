@@ -78,34 +78,33 @@ public class EDGameLoad : MonoBehaviour {
             foreach(EDSaverFloor sfloor in container.floors) {
                 foreach(EDSaverActor sactor in sfloor.actors) {
                     if((int)sactor.unitType == 0 && sactor.ownedBy==0) {
-						summoners.Add(sactor.id, sactor);
-					} else {
-                        if(sactor.pos != null) {
-							EDActorHome home = new EDActorHome(floors[(int)sactor.home.floor], sactor.home.region);
-							EDActorBase actor;
-							if(sactor.unitType == ED_UNIT_TYPES.DungeonMaster) {
-								actor = Game.DungeonMasterUnit();
-							} else {
-								actor = Game.InstantiateActor(Resources.Load(sactor.id) as GameObject, false);
+						summoners[sactor.id] = sactor;
+					}
+                    if(sactor.pos != null) {
+						EDActorHome home = new EDActorHome(floors[(int)sactor.home.floor], sactor.home.region);
+						EDActorBase actor;
+						if(sactor.unitType == ED_UNIT_TYPES.DungeonMaster) {
+							actor = Game.DungeonMasterUnit();
+						} else {
+							actor = Game.InstantiateActor(Resources.Load(sactor.id) as GameObject, false);
+						}
+						if(actor.GetComponent<EDActorBoss>() != null) {
+							behaviour = home.Floor.GetComponent<EDFloorBehaviourUnits>();
+							if(behaviour != null) {
+								behaviour.AddBoss(actor.GetComponent<EDActorBoss>());
+								bspawner.LoadBoss(actor.GetComponent<EDActorBoss>());
 							}
-							if(actor.GetComponent<EDActorBoss>() != null) {
-								behaviour = home.Floor.GetComponent<EDFloorBehaviourUnits>();
-								if(behaviour != null) {
-									behaviour.AddBoss(actor.GetComponent<EDActorBoss>());
-									bspawner.LoadBoss(actor.GetComponent<EDActorBoss>());
-								}
-							} else if(sactor.home.floor > 0) {
-								bool setCurrent = sactor.ownedBy > 0?false:true;
-								actor.SetHome(home, setCurrent);
-								behaviour = home.Floor.GetComponent<EDFloorBehaviourUnits>();
-								if(behaviour != null && setCurrent) {
-									behaviour.SetCurrentSpawn(actor, true, true);
-								}
+						} else if(sactor.home.floor > 0) {
+							bool setCurrent = sactor.ownedBy > 0?false:true;
+							actor.SetHome(home, setCurrent);
+							behaviour = home.Floor.GetComponent<EDFloorBehaviourUnits>();
+							if(behaviour != null && setCurrent) {
+								behaviour.SetCurrentSpawn(actor, true, true);
 							}
-                            actor.MoveToFloor(floors[i], EDTools.SanitizedFloat(sactor.pos.x, 0), EDTools.SanitizedFloat(sactor.pos.y, 0));
-                            actor.Load(sactor);
-							LoadExtra(actor, sactor.extra);
-                        }
+						}
+                        actor.MoveToFloor(floors[i], EDTools.SanitizedFloat(sactor.pos.x, 0), EDTools.SanitizedFloat(sactor.pos.y, 0));
+                        actor.Load(sactor);
+						LoadExtra(actor, sactor.extra);
                     }
                 }
                 i++;

@@ -137,7 +137,9 @@ public class EDHeroSpawner : MonoBehaviour{
 		Destroy(w1.gameObject);
 		Destroy(w2.gameObject);
 		Destroy(w3.gameObject);
-
+		foreach (EDHeroSpawnPrefab p in pool) {
+			Destroy(p.gameObject);
+		}
 	}
 
 	public void Reset(){
@@ -209,7 +211,6 @@ public class EDHeroSpawner : MonoBehaviour{
 		}
 
 		GameObject prefab;
-		int i = 0;
 		foreach(EDHeroSpawn s in Heroes.Values){
 
 			if(s.Respawn()){
@@ -238,12 +239,10 @@ public class EDHeroSpawner : MonoBehaviour{
 				s.Actor.EnableAI();
 				s.Actor.OnSpawn(new EDActorEvent(s.Actor, null));
 				Game.AudioAlertHeroSpawn();
-				cb.GetHeroIndicator(i).SetHero(s.Actor);
+				cb.GetHeroIndicator(s.source).SetHero(s.Actor);
 			} else {
-				cb.GetHeroIndicator(i).SetTime(s.respawnAt <= 60 ? (int) s.respawnAt : -1);
+				cb.GetHeroIndicator(s.source).SetTime(s.respawnAt <= 60 ? (int) s.respawnAt : -1);
 			}
-			
-			i++;
 		}
 	}
 

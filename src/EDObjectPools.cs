@@ -21,7 +21,9 @@ public class EDObjectPools : MonoBehaviour {
 		Debug.Log("Spawned: " + test.Length);
 		poolProjectiles.Status();
 		for (int i = 0; i < 5; i ++) {
+			test[i].SetActive(false);
 			test[i] = poolProjectiles.Request("arrow");
+			test[i].SetActive(false);
 		}
 	}
 }

@@ -70,6 +70,14 @@ public class EDUIFloorInfoCreaturePanel : WombatElement {
 		labelStatHealth.Close();
 		labelStatCapacity.Close();
 		labelStatRange.Close();
+		
+		if(visual != null){
+			Destroy(visual.gameObject);
+		}
+		
+		if(portrait != null){
+			Destroy(portrait);
+		}
 	}
 	
 	public void SetActorFromPrefab(GameObject prefab){

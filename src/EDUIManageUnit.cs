@@ -144,6 +144,10 @@ public class EDUIManageUnit : WombatElement {
 		labelStatCapacity.Show();
 		labelStatRange.Show();
 		labelStatSpeed.Show();
+		labelUpgradeStatAttack.Show();
+		labelUpgradeStatCapacity.Show();
+		labelUpgradeStatRange.Show();
+		labelUpgradeStatSpeed.Show();
 
 		switch (actor.type) {
 		
@@ -174,6 +178,7 @@ public class EDUIManageUnit : WombatElement {
 			break;
 
 		case ED_UNIT_TYPES.Invader:
+		case ED_UNIT_TYPES.Patrol:
 			labelStatRange.Close();
 			labelStatCapacity.Close();
 			labelUpgradeStatRange.Close();
@@ -212,10 +217,6 @@ public class EDUIManageUnit : WombatElement {
 			labelUpgradeName.Show();
 			labelUpgradeInfo.Show();
 			labelUpgradeStatCost.Show();
-			labelUpgradeStatAttack.Show();
-			labelUpgradeStatCapacity.Show();
-			labelUpgradeStatRange.Show();
-			labelUpgradeStatSpeed.Show();
 			labelUpgradeType.Show();
 			labelUpgradeStatHealth.Show();
 			labelUpgradeHint.Close();
@@ -337,7 +338,7 @@ public class EDUIManageUnit : WombatElement {
 		}
 	}
 		public void Hook_DismissEffect(object sender, EDLightningEvent e) {
-			targetActor.Death(ED_ACTOR_DEATH_SOURCES.Dismissal, null, false, false);
+			e.lightning.targetActor.Death(ED_ACTOR_DEATH_SOURCES.Dismissal, null, false, false);
 		}
 
 	// Hooks

@@ -100,6 +100,22 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void AFloorWithFewerCreaturesLeavesNoCreatureFromTheFloorShownBefore()
+	{
+		EDGame game = Play();
+		OpenConstruct(game);
+		Tap("construct-floor/scroll/construct-2");
+		Tap("construct-floor/button-creatures");
+		GameObject last = GameScene.Find(UI + "construct-floor/floor-info/tier-1/creature-3");
+		Assert.Single(last.GetComponentsInChildren<EDUnitBase>());
+		Tap("construct-floor/button-creatures");
+		Tap("construct-floor/scroll/construct-1");
+		Tap("construct-floor/button-creatures");
+		Assert.Equal("Enforcer", GameScene.Text(UI + "construct-floor/floor-info/tier-1/creature-2/label-name"));
+		Assert.Empty(last.GetComponentsInChildren<EDUnitBase>());
+	}
+
+	[Fact]
 	public void BuildingWithTooLittleGoldIsRefused()
 	{
 		EDGame game = Play();
@@ -329,6 +345,25 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void TheDismissedCreatureDiesThoughAnotherIsOpenedBeforeTheLightningEnds()
+	{
+		EDGame game = Play();
+		game.GetComponent<EDHeroSpawner>().enabled = false;
+		game.IncreaseStatGold(100);
+		EDFloor floor = Build(game, 2);
+		EDActorBase dismissed = Hire(floor, 0, "panel-0");
+		EDActorBase kept = Hire(floor, 2, "panel-0");
+		TapAt(dismissed);
+		Tap("manage-unit/button-dismiss");
+		TapAt(kept);
+		Assert.False(dismissed.dead);
+		PlayerLoop.Run(3f);
+		Assert.True(dismissed.dead);
+		Assert.False(kept.dead);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
 	public void ABossOfferIsHiredOntoTheFloor()
 	{
 		EDGame game = Play();
@@ -368,6 +403,26 @@ public class DungeonTests
 		Assert.Null(GameObject.Find(UI + "controlbar/button-hire-boss"));
 		Assert.False(floor.GetComponent<EDFloorBehaviourUnits>().hasBoss);
 		Assert.Equal(0, game.statBossesHired);
+	}
+
+	[Fact]
+	public void ABossIsOfferedOnlyForAFloorThatHasNone()
+	{
+		EDGame game = Play();
+		game.GetComponent<EDHeroSpawner>().enabled = false;
+		game.IncreaseStatGold(1000);
+		Build(game, 2);
+		Build(game, 2);
+		PlayerLoop.Run(120f);
+		Tap("controlbar/button-hire-boss");
+		EDFloor lair = GameScene.Find(UI + "hire-boss").GetComponent<EDUIHireBoss>().pendingSpawn.Floor;
+		Tap("hire-boss/button-ok");
+		for (int n = 0; n < 4; n++) {
+			PlayerLoop.Run(120f);
+			Tap("controlbar/button-hire-boss");
+			Assert.NotSame(lair, GameScene.Find(UI + "hire-boss").GetComponent<EDUIHireBoss>().pendingSpawn.Floor);
+			Tap("hire-boss/button-cancel");
+		}
 	}
 
 	[Fact]

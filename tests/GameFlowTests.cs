@@ -143,6 +143,16 @@ public class GameFlowTests
 	}
 
 	[Fact]
+	public void ARandomChoiceOfHeroesLeavesNoUnchosenHeroBehind()
+	{
+		EDGame game = GameScene.Start();
+		game.GetHeroSpawner().SetHeroesRandom();
+		PlayerLoop.Frame();
+		Assert.Equal(3, game.GetHeroSpawner().GetSelectedHeroes().Count);
+		Assert.Empty(PlayerLoop.Roots.FindAll(g => g.GetComponent<EDHeroSpawnPrefab>() != null));
+	}
+
+	[Fact]
 	public void DestroyingTheTownWinsInNormalModeDeletesTheAutosaveAndQuitLeadsToTheMenu()
 	{
 		EDGame game = GameScene.Start();

@@ -127,6 +127,28 @@ public class SaveLoadTests
 	}
 
 	[Fact]
+	public void TwoCompanionHeroesWhoseSummonerIsGoneAreLoadedBack()
+	{
+		EDGame game = GameScene.Start();
+		GameScene.Tap("Main Camera/UI/instructions/button-ok");
+		game.GetHeroSpawner().enabled = false;
+		game.IncreaseStatGold(500);
+		EDFloor crypt = game.ConstructFloor(Resources.Load("Floors/Crypt") as GameObject);
+		GameObject companion = Resources.Load("Heroes/Warrior1") as GameObject;
+		companion.GetComponent<EDActorHero>().isCompanion = true;
+		game.InstantiateActor(companion).MoveToFloor(crypt, -2f, 0.1f);
+		game.InstantiateActor(companion).MoveToFloor(crypt, 2f, 0.1f);
+		int gold = game.statGold;
+		game.SaveGame(1);
+
+		Continue(1);
+		EDGame loaded = GameScene.Current();
+		Assert.Equal(gold, loaded.statGold);
+		Assert.Equal(2, loaded.GetFloors()[1].GetAllActors().FindAll(a => a.uid == "Heroes/Warrior1").Count);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
 	public void LoadingAnEmptySlotChangesNothing()
 	{
 		EDGame game = GameScene.Start();

@@ -170,6 +170,11 @@ namespace UnityEngine
 			invokes.RemoveAll(t => t.target == target && t.method == method);
 		}
 
+		internal static bool IsInvoking(MonoBehaviour target, string method)
+		{
+			return invokes.Exists(t => t.target == target && t.method == method);
+		}
+
 		static void RunInvokes()
 		{
 			List<Timer> due = invokes.FindAll(t => t.due <= Time.now);
