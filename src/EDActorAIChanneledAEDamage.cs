@@ -12,11 +12,12 @@ public class EDActorAIChanneledAEDamage : EDActorAIChanneledEffectAbility {
         if(IsSingleTarget())
         {
             EDActorBase target = GetTarget();
+            target.DealDamage(this.actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, this.actor, damageType);
         }else
         {
             foreach(EDActorBase t in GetTargets())
             {
-                t.DealDamage(this.actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, this.actor, ED_DAMAGE_TYPE.Melee);
+                t.DealDamage(this.actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, this.actor, damageType);
             }
         }
     }

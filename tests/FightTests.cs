@@ -353,4 +353,27 @@ public class FightTests
 		Assert.True(RunUntil(() => grunts[1].IsStunned() && grunts[2].IsStunned(), 10));
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void AWatchersShockwaveDealsItsMagicDamageToAllAroundOrToItsOneTarget()
+	{
+		EDGame game = Play();
+		EDFloor crypt = Build(game, "Floors/Crypt", "Creatures/Watcher1");
+		EDActorBase watcher = crypt.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
+		EDActorAIChanneledAEDamage shockwave = watcher.GetComponent<EDActorAIChanneledAEDamage>();
+		EDActorHero hero = FirstHero(game);
+		hero.DisableAI();
+		List<ED_DAMAGE_TYPE> hits = new List<ED_DAMAGE_TYPE>();
+		hero.beforeDamage += (s, e) => { if (e.SourceActor == watcher && watcher.SelectedAI == shockwave) hits.Add(e.damageType); };
+		foreach (bool single in new[] { false, true })
+		{
+			shockwave.singleTarget = single;
+			hits.Clear();
+			Assert.True(RunUntil(shockwave.CoolDownReady, 20));
+			hero.MoveToFloor(crypt, watcher.X() + 0.8f, 0.1f);
+			Assert.True(RunUntil(() => hits.Count > 0, 5));
+			Assert.Equal(ED_DAMAGE_TYPE.Magic, hits[0]);
+		}
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
