@@ -21,7 +21,10 @@ public class EDActorAIEffectRange : EDActorAI
 		if(!base.Progress())
 			return false;
 		EDActorBase target;
-		target = actor.ClosestEnemy(range);
+		if(targetGroup != actor.group)
+			target = actor.ClosestEnemy(range);
+		else
+			target = actor.ClosestFriend(range);
 		if(target == null)
 			return false;
 		

@@ -376,4 +376,17 @@ public class FightTests
 		}
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void AnEffectMeantForTheCastersOwnGroupLandsOnAFriendNearby()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().enabled = false;
+		EDFloor crypt = Build(game, "Floors/Crypt", "Creatures/Watcher1", "Units/Skeleton1");
+		EDActorBase[] units = crypt.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns();
+		units[0].GetComponent<EDActorAIEffectRange>().targetGroup = units[0].group;
+		units[1].MoveToFloor(crypt, units[0].X() + 1, 0.1f);
+		Assert.True(RunUntil(units[1].IsPoisoned, 10));
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
