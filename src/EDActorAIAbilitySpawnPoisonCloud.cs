@@ -52,6 +52,7 @@ public class EDActorAIAbilitySpawnPoisonCloud : EDActorAI {
 
             Destroy(PoisonCloud.gameObject, duration);
 
+            spawnTrigger = false;
             Activate();
             EndAndSetCoolDown();
         }

@@ -389,4 +389,26 @@ public class FightTests
 		Assert.True(RunUntil(units[1].IsPoisoned, 10));
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void APlagueBearerHeldInOneRegionLeavesOnePoisonCloudThere()
+	{
+		EDGame game = Play();
+		EDActorHero hero = FirstHero(game);
+		hero.DisableAI();
+		hero.SelectedAI.enabled = false;
+		hero.state_immune_damage_melee = 1;
+		EDFloor floor = Build(game, "Floors/Dungeon", "Creatures/PlagueBearer1");
+		EDActorBase bearer = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
+		bearer.GetComponent<EDActorAIAbilitySpawnPoisonCloud>().chance = 100;
+		List<EDActorAI> clouds = new List<EDActorAI>();
+		bearer.onAIEnd += (s, e) => { if (e.ai is EDActorAIAbilitySpawnPoisonCloud) clouds.Add(e.ai); };
+		hero.MoveToFloor(floor, bearer.X() - 1.5f, 0.1f);
+		Assert.True(RunUntil(() => clouds.Count == 1, 2));
+		PlayerLoop.Run(25);
+		Assert.Single(clouds);
+		Assert.Equal(floor, bearer.CurrentFloor());
+		Assert.Equal(0, bearer.CurrentRegion());
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
