@@ -27,7 +27,7 @@ public class EDActorAIAbilityProc : EDActorAI
 	{
 		if (CanBeUsed ())
 		{
-			if (UnityEngine.Random.Range (1, 100) < chance)
+			if (UnityEngine.Random.Range (0, 100) < chance)
 			{
 				Execute(e.Actor);
 				if (cancelOriginalDamage) e.canceled = true;

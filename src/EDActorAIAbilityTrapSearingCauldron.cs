@@ -25,7 +25,7 @@ public class EDActorAIAbilityTrapSearingCauldron : EDActorAI {
             hero.DealDamage(actor.StatDamage(), ED_ACTOR_DEATH_SOURCES.Actor, actor, ED_DAMAGE_TYPE.Magic);
 
             //Add fire effect
-            if (Random.Range(1, 100) < fireChance)
+            if (Random.Range(0, 100) < fireChance)
                 hero.AddEffectFire(3.0f);
         }
 

@@ -91,7 +91,7 @@ public class EDActorAIEffectOnEvent : EDActorAI {
 				return false;
 			if(!CustomValidate(eventTarget))
 				return false;
-			if(UnityEngine.Random.Range(1,100) < chance)
+			if(UnityEngine.Random.Range(0,100) < chance)
 			{
 				List<EDActorBase> actors = new List<EDActorBase>();
 				if(targetType == ED_EFFECT_TARGETS.Friends) {
@@ -130,7 +130,7 @@ public class EDActorAIEffectOnEvent : EDActorAI {
 	
 	public void Hook_Contact(object sender, EDActorEvent e)
 	{
-		if(e.SourceActor == null || e.SourceActor.group != contactGroup)
+		if(e.SourceActor == null || (e.SourceActor.group != contactGroup && contactGroup != ED_ACTOR_GROUPS.Both))
 			return;
 		if(contactTarget == ED_CONTACT_TARGETS.Owner && e.SourceActor != actor.OwnedBy)
 			return;
@@ -151,7 +151,7 @@ public class EDActorAIEffectOnEvent : EDActorAI {
 	
 	public void Hook_OtherDeath(object sender, EDActorDeathEvent e)
 	{
-		if(e.Actor.group == configOtherDeath.group && e.Actor != actor)
+		if((e.Actor.group == configOtherDeath.group || configOtherDeath.group == ED_ACTOR_GROUPS.Both) && e.Actor != actor)
 		{
 			if(configOtherDeath.scope == ED_EVENT_TRIGGER_SCOPE.AnyFloorOfTheme)
 			{

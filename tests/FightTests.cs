@@ -411,4 +411,23 @@ public class FightTests
 		Assert.Equal(0, bearer.CurrentRegion());
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void AContactTriggerForBothGroupsFiresOnAHeroThatComesClose()
+	{
+		EDGame game = Play();
+		GameObject template = Resources.Load("Grunt1") as GameObject;
+		template.GetComponent<EDActorBase>().track_contacts = true;
+		EDActorAIEffectOnEvent contact = template.AddComponent<EDActorAIEffectOnEvent>();
+		contact.triggerContact = true;
+		contact.contactGroup = ED_ACTOR_GROUPS.Both;
+		contact.targetType = ED_EFFECT_TARGETS.EventTarget;
+		contact.effects = new[] { new EDActorEffectPrefab { uid = "contact", effectType = ED_ACTOR_EFFECTS.Stun, duration = 1 } };
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1");
+		EDActorBase grunt = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
+		EDActorHero hero = FirstHero(game);
+		hero.MoveToFloor(floor, grunt.X() + 0.3f, 0.1f);
+		Assert.True(RunUntil(() => hero.HasEffectByUID("contact"), 1));
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
