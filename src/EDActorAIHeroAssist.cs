@@ -39,6 +39,11 @@ public class EDActorAIHeroAssist : EDHeroAI
 				phase++;
 			}
 		}
+		else if(phase == 2)
+		{
+			CurrentTarget = null;
+			EndAndSetCoolDown();
+		}
 		return true;
 	}
 	

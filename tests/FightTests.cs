@@ -430,4 +430,25 @@ public class FightTests
 		Assert.True(RunUntil(() => hero.HasEffectByUID("contact"), 1));
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void AStealthedSorceressAssistsOneFightingHeroAfterAnother()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.Warrior, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1", "Grunt1", "Grunt1");
+		EDActorBase[] grunts = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns();
+		Dictionary<int, EDHeroSpawn> spawns = game.GetHeroSpawner().GetHeroes();
+		foreach (EDActorBase grunt in grunts) grunt.state_immune_damage_melee = 1;
+		Assert.True(RunUntil(() => spawns.Values.All(s => s.Actor != null && (s.Actor.state_immune_damage_melee = s.Actor.state_immune_damage_range = 1) > 0), 120));
+		EDActorHero[] heroes = spawns.Values.Select(s => s.Actor).ToArray();
+		EDActorHero sorceress = heroes.First(h => h.heroClass == ED_HERO_CLASSES.Sorceress);
+		heroes.First(h => h.heroClass == ED_HERO_CLASSES.Warrior).MoveToFloor(floor, grunts[2].X() - 0.5f, 0.1f);
+		heroes.First(h => h.heroClass == ED_HERO_CLASSES.Rogue).MoveToFloor(floor, grunts[0].X() + 0.5f, 0.1f);
+		sorceress.MoveToFloor(floor, grunts[0].X(), 0.1f);
+		sorceress.AddEffect(new EDActorEffectPrefab { effectType = ED_ACTOR_EFFECTS.Stealth, duration = 60 }.SpawnEffect(sorceress));
+		Assert.True(RunUntil(() => sorceress.GetActorDistanceX(grunts[2]) < 1.5f, 10));
+		Assert.True(RunUntil(() => sorceress.GetActorDistanceX(grunts[0]) < 1.5f, 10));
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
