@@ -41,6 +41,7 @@ public class EDActorAIAbilityResurrect : EDActorAI
 		if (phase == 0) {
 			if (timer.Idle()) 
 			{
+				if (resurrectTarget != null && !resurrectTarget.dead) resurrectTarget = null; // A stored target alive again needs no revival
 				if (resurrectTarget == null) // If no target from a death event, look for an already dead friend
 				{
 					foreach(EDActorBase friend in actor.GetFriendsInRange(actor.manager.width, delegate(EDActorBase x) { return x.dead; }, true))
