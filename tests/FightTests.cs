@@ -353,4 +353,102 @@ public class FightTests
 		Assert.True(RunUntil(() => grunts[1].IsStunned() && grunts[2].IsStunned(), 10));
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void AWatchersShockwaveDealsItsMagicDamageToAllAroundOrToItsOneTarget()
+	{
+		EDGame game = Play();
+		EDFloor crypt = Build(game, "Floors/Crypt", "Creatures/Watcher1");
+		EDActorBase watcher = crypt.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
+		EDActorAIChanneledAEDamage shockwave = watcher.GetComponent<EDActorAIChanneledAEDamage>();
+		EDActorHero hero = FirstHero(game);
+		hero.DisableAI();
+		List<ED_DAMAGE_TYPE> hits = new List<ED_DAMAGE_TYPE>();
+		hero.beforeDamage += (s, e) => { if (e.SourceActor == watcher && watcher.SelectedAI == shockwave) hits.Add(e.damageType); };
+		foreach (bool single in new[] { false, true })
+		{
+			shockwave.singleTarget = single;
+			hits.Clear();
+			Assert.True(RunUntil(shockwave.CoolDownReady, 20));
+			hero.MoveToFloor(crypt, watcher.X() + 0.8f, 0.1f);
+			Assert.True(RunUntil(() => hits.Count > 0, 5));
+			Assert.Equal(ED_DAMAGE_TYPE.Magic, hits[0]);
+		}
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AnEffectMeantForTheCastersOwnGroupLandsOnAFriendNearby()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().enabled = false;
+		EDFloor crypt = Build(game, "Floors/Crypt", "Creatures/Watcher1", "Units/Skeleton1");
+		EDActorBase[] units = crypt.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns();
+		units[0].GetComponent<EDActorAIEffectRange>().targetGroup = units[0].group;
+		units[1].MoveToFloor(crypt, units[0].X() + 1, 0.1f);
+		Assert.True(RunUntil(units[1].IsPoisoned, 10));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void APlagueBearerHeldInOneRegionLeavesOnePoisonCloudThere()
+	{
+		EDGame game = Play();
+		EDActorHero hero = FirstHero(game);
+		hero.DisableAI();
+		hero.SelectedAI.enabled = false;
+		hero.state_immune_damage_melee = 1;
+		EDFloor floor = Build(game, "Floors/Dungeon", "Creatures/PlagueBearer1");
+		EDActorBase bearer = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
+		bearer.GetComponent<EDActorAIAbilitySpawnPoisonCloud>().chance = 100;
+		List<EDActorAI> clouds = new List<EDActorAI>();
+		bearer.onAIEnd += (s, e) => { if (e.ai is EDActorAIAbilitySpawnPoisonCloud) clouds.Add(e.ai); };
+		hero.MoveToFloor(floor, bearer.X() - 1.5f, 0.1f);
+		Assert.True(RunUntil(() => clouds.Count == 1, 2));
+		PlayerLoop.Run(25);
+		Assert.Single(clouds);
+		Assert.Equal(floor, bearer.CurrentFloor());
+		Assert.Equal(0, bearer.CurrentRegion());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AContactTriggerForBothGroupsFiresOnAHeroThatComesClose()
+	{
+		EDGame game = Play();
+		GameObject template = Resources.Load("Grunt1") as GameObject;
+		template.GetComponent<EDActorBase>().track_contacts = true;
+		EDActorAIEffectOnEvent contact = template.AddComponent<EDActorAIEffectOnEvent>();
+		contact.triggerContact = true;
+		contact.contactGroup = ED_ACTOR_GROUPS.Both;
+		contact.targetType = ED_EFFECT_TARGETS.EventTarget;
+		contact.effects = new[] { new EDActorEffectPrefab { uid = "contact", effectType = ED_ACTOR_EFFECTS.Stun, duration = 1 } };
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1");
+		EDActorBase grunt = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
+		EDActorHero hero = FirstHero(game);
+		hero.MoveToFloor(floor, grunt.X() + 0.3f, 0.1f);
+		Assert.True(RunUntil(() => hero.HasEffectByUID("contact"), 1));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void AStealthedSorceressAssistsOneFightingHeroAfterAnother()
+	{
+		EDGame game = Play();
+		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.Warrior, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
+		EDFloor floor = Build(game, "Floors/Dungeon", "Grunt1", "Grunt1", "Grunt1");
+		EDActorBase[] grunts = floor.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns();
+		Dictionary<int, EDHeroSpawn> spawns = game.GetHeroSpawner().GetHeroes();
+		foreach (EDActorBase grunt in grunts) grunt.state_immune_damage_melee = 1;
+		Assert.True(RunUntil(() => spawns.Values.All(s => s.Actor != null && (s.Actor.state_immune_damage_melee = s.Actor.state_immune_damage_range = 1) > 0), 120));
+		EDActorHero[] heroes = spawns.Values.Select(s => s.Actor).ToArray();
+		EDActorHero sorceress = heroes.First(h => h.heroClass == ED_HERO_CLASSES.Sorceress);
+		heroes.First(h => h.heroClass == ED_HERO_CLASSES.Warrior).MoveToFloor(floor, grunts[2].X() - 0.5f, 0.1f);
+		heroes.First(h => h.heroClass == ED_HERO_CLASSES.Rogue).MoveToFloor(floor, grunts[0].X() + 0.5f, 0.1f);
+		sorceress.MoveToFloor(floor, grunts[0].X(), 0.1f);
+		sorceress.AddEffect(new EDActorEffectPrefab { effectType = ED_ACTOR_EFFECTS.Stealth, duration = 60 }.SpawnEffect(sorceress));
+		Assert.True(RunUntil(() => sorceress.GetActorDistanceX(grunts[2]) < 1.5f, 10));
+		Assert.True(RunUntil(() => sorceress.GetActorDistanceX(grunts[0]) < 1.5f, 10));
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
