@@ -154,7 +154,7 @@ public class FightTests
 	{
 		EDGame game = Play();
 		game.GetHeroSpawner().SetHeroesManual(ED_HERO_CLASSES.Warrior, ED_HERO_CLASSES.Rogue, ED_HERO_CLASSES.Sorceress);
-		EDFloor dungeon = Build(game, "Floors/Dungeon", "Traps/SearingCauldron", "Creatures/Felid1", "Creatures/Shaman1");
+		EDFloor dungeon = Build(game, "Floors/Dungeon", "Traps/SearingCauldron", "Creatures/Shaman1", "Creatures/Felid1");
 		Build(game, "Floors/Crypt", "Creatures/Watcher1", "Creatures/PlagueBearer1");
 		EDActorBase cauldron = dungeon.GetComponent<EDFloorBehaviourUnits>().GetCurrentSpawns()[0];
 		HashSet<string> seen = Watch(600);
@@ -403,7 +403,7 @@ public class FightTests
 		bearer.GetComponent<EDActorAIAbilitySpawnPoisonCloud>().chance = 100;
 		List<EDActorAI> clouds = new List<EDActorAI>();
 		bearer.onAIEnd += (s, e) => { if (e.ai is EDActorAIAbilitySpawnPoisonCloud) clouds.Add(e.ai); };
-		hero.MoveToFloor(floor, bearer.X() - 1.5f, 0.1f);
+		hero.MoveToFloor(floor, bearer.X() - 1.3f, 0.1f);
 		Assert.True(RunUntil(() => clouds.Count == 1, 2));
 		PlayerLoop.Run(25);
 		Assert.Single(clouds);
