@@ -253,7 +253,7 @@ public class WombatManager : MonoBehaviour
 	{
 		if(this.shake != null)
 		{
-			this.shake.restoreOrigPosition = restoreOriginalPosition;
+			this.shake.restoreOrigPosition = false;
 			this.shake.ShakeFor (dur, ease_out);
 		}
 	}

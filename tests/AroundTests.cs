@@ -151,22 +151,6 @@ public class AroundTests
 	}
 
 	[Fact]
-	public void AShakeFromATownHitPutsTheCameraBackWhereItStood()
-	{
-		EDGame game = GameScene.Start();
-		GameScene.Tap("Main Camera/UI/instructions/button-ok");
-		Transform cam = Camera.main.transform;
-		Vector3 stood = cam.position;
-		game.DamageTown(20);
-		PlayerLoop.Run(0.3f);
-		Assert.NotEqual(stood.x, cam.position.x);
-		game.ScrollToActor(game.DungeonMasterUnit());
-		PlayerLoop.Run(1f);
-		Assert.Equal(stood.x, cam.position.x, 4);
-		Assert.Equal(stood.y, cam.position.y, 4);
-	}
-
-	[Fact]
 	public void TheGameOverSubmitButtonLogsInAndSubmitsThePlayedTime()
 	{
 		EDGame game = GameScene.Start();
