@@ -13,7 +13,7 @@ public class WombatBase : MonoBehaviour
 		{
 			return targetTr.GetComponent<T>();
 		}
-		return (T)null;
+		return null;
 	}
 	
 	public T Parent<T>() where T : WombatBase

@@ -46,7 +46,7 @@ public class WombatManager : MonoBehaviour
 	void Awake()
 	{
 		this.shake = this.GetComponent<EffectShake>();
-		this.baseAspect = (float)this.baseWidth/(float)this.baseHeight;
+		this.baseAspect = this.baseWidth/this.baseHeight;
 		
 		
 		

@@ -360,7 +360,7 @@ public class WombatUIManager : MonoBehaviour
 	{
         // Example: a 1080x1920 design on a 540x960 screen gives ratios (2,2) and scale 2, so
         // design units are halved into pixels.
-        this.ratios = new Vector2((float)(baseWidth / Screen.width), (float)(baseHeight / Screen.height));
+        this.ratios = new Vector2(baseWidth / Screen.width, baseHeight / Screen.height);
         this.scale = this.primaryScale == 1 ? this.ratios.x : this.ratios.y;
 
         this.baseAspect = this.baseWidth / this.baseHeight;
@@ -643,7 +643,7 @@ public class WombatUIManager : MonoBehaviour
 		this.HandleInput ();
 
         // Ratios and scale are recomputed each frame, so resolution changes reach later builds.
-        this.ratios = new Vector2((float)(baseWidth / Screen.width), (float)(baseHeight / Screen.height));
+        this.ratios = new Vector2(baseWidth / Screen.width, baseHeight / Screen.height);
         this.scale = this.primaryScale == 1 ? this.ratios.x : this.ratios.y;
 
         // The active slot expires by time, even if no UnsetActiveElement arrives.
