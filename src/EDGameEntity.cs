@@ -99,8 +99,7 @@ public class EDGameVisualEntity : EDGameEntity {
 			Anim.enabled = false;
 		}
 		if(CurrentVisual != null) {
-			SpriteRenderer[] renderers = CurrentVisual.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer l in renderers) {
+			foreach (SpriteRenderer l in CurrentVisual.GetComponentsInChildren<SpriteRenderer>()) {
 				l.enabled = false;
 			}
 		}
@@ -111,8 +110,7 @@ public class EDGameVisualEntity : EDGameEntity {
 			Anim.enabled = true;
 		}
 		if(CurrentVisual != null) {
-			SpriteRenderer[] renderers = CurrentVisual.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer l in renderers) {
+			foreach (SpriteRenderer l in CurrentVisual.GetComponentsInChildren<SpriteRenderer>()) {
 				l.enabled = true;
 			}
 		}

@@ -106,8 +106,7 @@ public class WombatEnqueue : MonoBehaviour
 	
 	public void Add(string queueName, object Sender, WombatEnqueueDelegate fn, bool infront = false)
 	{
-		WombatEnqueueQueue queue = this.RequireQueue (queueName, this.interval);
-		queue.Enqueue (new WombatEnqueueItem(){
+		this.RequireQueue (queueName, this.interval).Enqueue (new WombatEnqueueItem(){
 				Sender = Sender,
 				fn = fn,
 		}, infront);
@@ -115,7 +114,6 @@ public class WombatEnqueue : MonoBehaviour
 	
 	public int ItemsWaiting(string queueName)
 	{
-		WombatEnqueueQueue queue = this.RequireQueue (queueName, this.interval);
-		return queue.Count ();
+		return this.RequireQueue (queueName, this.interval).Count ();
 	}
 }
