@@ -372,13 +372,13 @@ public class WombatUIManager : MonoBehaviour
         this.aspectRatios = this.AspectRatios(this.baseAspect, this.aspect);
         // These are the camera edges at depth 10 in world units. Screen y grows upward, so the
         // (0,0) corner gives bottom and the far corner gives top.
-        Vector3 topLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 10));
-        Vector3 bottomRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 10));
+        Vector3 bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 10));
+        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 10));
 
-        this.left = topLeft.x;
-        this.right = bottomRight.x;
-        this.bottom = topLeft.y;
-        this.top = bottomRight.y;
+        this.left = bottomLeft.x;
+        this.right = topRight.x;
+        this.bottom = bottomLeft.y;
+        this.top = topRight.y;
 
         this.width = this.right - this.left;
         this.height = this.top - this.bottom;
