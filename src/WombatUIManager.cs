@@ -140,15 +140,15 @@ public class WombatUIInputEvent : EventArgs
     public void FireExclusiveAction() {
 
        WombatUIInputReceiver receiver = null;
-       float highest_z = 100.0f;
+       float lowest_z = 100.0f;
 
        foreach (var r in this.PotentialReceivers)
        {
 
-            if (r.z < highest_z) {
+            if (r.z < lowest_z) {
 
                 receiver = r;
-                highest_z = r.z;
+                lowest_z = r.z;
             }
        }
 
