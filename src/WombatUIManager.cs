@@ -140,15 +140,15 @@ public class WombatUIInputEvent : EventArgs
     public void FireExclusiveAction() {
 
        WombatUIInputReceiver receiver = null;
-       float highest_z = 100.0f;
+       float lowest_z = 100.0f;
 
        foreach (var r in this.PotentialReceivers)
        {
 
-            if (r.z < highest_z) {
+            if (r.z < lowest_z) {
 
                 receiver = r;
-                highest_z = r.z;
+                lowest_z = r.z;
             }
        }
 
@@ -360,7 +360,7 @@ public class WombatUIManager : MonoBehaviour
 	{
         // Example: a 1080x1920 design on a 540x960 screen gives ratios (2,2) and scale 2, so
         // design units are halved into pixels.
-        this.ratios = new Vector2((float)(baseWidth / Screen.width), (float)(baseHeight / Screen.height));
+        this.ratios = new Vector2(baseWidth / Screen.width, baseHeight / Screen.height);
         this.scale = this.primaryScale == 1 ? this.ratios.x : this.ratios.y;
 
         this.baseAspect = this.baseWidth / this.baseHeight;
@@ -372,13 +372,13 @@ public class WombatUIManager : MonoBehaviour
         this.aspectRatios = this.AspectRatios(this.baseAspect, this.aspect);
         // These are the camera edges at depth 10 in world units. Screen y grows upward, so the
         // (0,0) corner gives bottom and the far corner gives top.
-        Vector3 topLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 10));
-        Vector3 bottomRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 10));
+        Vector3 bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 10));
+        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 10));
 
-        this.left = topLeft.x;
-        this.right = bottomRight.x;
-        this.bottom = topLeft.y;
-        this.top = bottomRight.y;
+        this.left = bottomLeft.x;
+        this.right = topRight.x;
+        this.bottom = bottomLeft.y;
+        this.top = topRight.y;
 
         this.width = this.right - this.left;
         this.height = this.top - this.bottom;
@@ -643,7 +643,7 @@ public class WombatUIManager : MonoBehaviour
 		this.HandleInput ();
 
         // Ratios and scale are recomputed each frame, so resolution changes reach later builds.
-        this.ratios = new Vector2((float)(baseWidth / Screen.width), (float)(baseHeight / Screen.height));
+        this.ratios = new Vector2(baseWidth / Screen.width, baseHeight / Screen.height);
         this.scale = this.primaryScale == 1 ? this.ratios.x : this.ratios.y;
 
         // The active slot expires by time, even if no UnsetActiveElement arrives.
