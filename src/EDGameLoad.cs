@@ -50,7 +50,7 @@ public class EDGameLoad : MonoBehaviour {
                 }
                 floor = Game.SpawnFloor(Resources.Load(sfloor.id) as GameObject, true, rooms.ToArray());
                 if(floor.floorType != ED_FLOOR_TYPES.Bedrock) {
-                    Game.GetBedrockManager().ApplyBedrockBenefitToFloor(floor, (ED_BEDROCK_TYPES)sfloor.bedrock);
+                    Game.GetBedrockManager().ApplyBedrockBenefitToFloor(floor, sfloor.bedrock);
                 }
                 if(floor.floorType == ED_FLOOR_TYPES.Overworld) {
                     Game.SetOverworld(floor);
@@ -81,7 +81,7 @@ public class EDGameLoad : MonoBehaviour {
 						summoners[sactor.id] = sactor;
 					}
                     if(sactor.pos != null) {
-						EDActorHome home = new EDActorHome(floors[(int)sactor.home.floor], sactor.home.region);
+						EDActorHome home = new EDActorHome(floors[sactor.home.floor], sactor.home.region);
 						EDActorBase actor;
 						if(sactor.unitType == ED_UNIT_TYPES.DungeonMaster) {
 							actor = Game.DungeonMasterUnit();
@@ -130,22 +130,22 @@ public class EDGameLoad : MonoBehaviour {
 			heroSpawner.Reset();
             Game.SetDifficulty(container.gameState.difficulty);
             if(container.selectedHeroes != null) {
-                heroSpawner.SetHeroesManual((ED_HERO_CLASSES)container.selectedHeroes[0], (ED_HERO_CLASSES)container.selectedHeroes[1], (ED_HERO_CLASSES)container.selectedHeroes[2]);
+                heroSpawner.SetHeroesManual(container.selectedHeroes[0], container.selectedHeroes[1], container.selectedHeroes[2]);
             } else {
                 heroSpawner.SetHeroesRandomByRole();
             }
             foreach(EDSaverHeroSpawn sactor in container.heroes.Values) {
-                EDHeroSpawn spawn = heroSpawner.Spawn((int)sactor.source, (sactor.actor.id != null) ? (Resources.Load(sactor.actor.id) as GameObject) : null, (ED_HERO_SPAWN_STATE)sactor.state, sactor.respawn, sactor.level);
+                EDHeroSpawn spawn = heroSpawner.Spawn(sactor.source, (sactor.actor.id != null) ? (Resources.Load(sactor.actor.id) as GameObject) : null, sactor.state, sactor.respawn, sactor.level);
 				Debug.Log("heroSpawn " + sactor.source + " " + sactor.respawn);
                 if(sactor.respawnAt > 0) {
                     spawn.respawnAt = sactor.respawnAt;
                     if(sactor.level == 1) {
-                        Game.GameUI.GetControlBar().GetHeroIndicator((int)sactor.source).SetUnknown();
+                        Game.GameUI.GetControlBar().GetHeroIndicator(sactor.source).SetUnknown();
                     } else {
-                        Game.GameUI.GetControlBar().GetHeroIndicator((int)sactor.source).SetDead();
+                        Game.GameUI.GetControlBar().GetHeroIndicator(sactor.source).SetDead();
                     }
                 } else {
-                    Game.GameUI.GetControlBar().GetHeroIndicator((int)sactor.source).SetHero(spawn.Actor);
+                    Game.GameUI.GetControlBar().GetHeroIndicator(sactor.source).SetHero(spawn.Actor);
                 }
                 if(spawn.Actor != null) {
                     if(sactor.actor.pos != null) {
