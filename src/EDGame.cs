@@ -1005,7 +1005,7 @@ public class EDGame : MonoBehaviour
         }
         EffectShake e = actor.GetComponent<EffectShake>();
         if (e == null) {
-            e = (EffectShake)actor.gameObject.AddComponent<EffectShake>();
+            e = actor.gameObject.AddComponent<EffectShake>();
         }
         if (actor.MovedRecently()) {
             e.restoreOrigPosition = false;
@@ -1033,7 +1033,7 @@ public class EDGame : MonoBehaviour
     {
         EffectMaterialSwap e = actor.GetComponent<EffectMaterialSwap>();
         if (e == null) {
-            e = (EffectMaterialSwap)actor.gameObject.AddComponent<EffectMaterialSwap>();
+            e = actor.gameObject.AddComponent<EffectMaterialSwap>();
         }
 
         switch (tint)
