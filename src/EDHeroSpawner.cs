@@ -161,7 +161,6 @@ public class EDHeroSpawner : MonoBehaviour{
 
 	public EDHeroSpawn Spawn(int source, GameObject prefab, ED_HERO_SPAWN_STATE state, float respawnTime, int level){
 		EDHeroSpawn s;
-		int source_i = 0;
 		
 		s = new EDHeroSpawn(prefab != null ? (Instantiate(prefab) as GameObject).GetComponent<EDActorHero>() : null, state, respawnTime, source);
 		s.level = level;
