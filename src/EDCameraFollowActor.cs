@@ -32,13 +32,13 @@ public class EDCameraFollowActor : MonoBehaviour {
 	
 	public void Callback_Click(WombatInputEvent e) 
 	{
-		EDCameraFollowObject file = Camera.main.GetComponent<EDCameraFollowObject> ();
-		if (file == null)
+		EDCameraFollowObject follow = Camera.main.GetComponent<EDCameraFollowObject> ();
+		if (follow == null)
 		{
-			file = Camera.main.gameObject.AddComponent<EDCameraFollowObject>();
+			follow = Camera.main.gameObject.AddComponent<EDCameraFollowObject>();
 		}
-		file.actor = actor;
-		file.SetZoom (2f);
+		follow.actor = actor;
+		follow.SetZoom (2f);
 	}
 
 	void Update()
