@@ -161,11 +161,11 @@ public class EDFloor : MonoBehaviour {
 
     public int GetRegionIndex(float x) {
         int i = 0;
-        float rWidth;
+        float rRight;
         float rX = GetRegionWidth();
         for(i = 1; i <= spawn_regions; ++i) {
-            rWidth = manager.left + (i * rX);
-            if(rWidth >= x) {
+            rRight = manager.left + (i * rX);
+            if(rRight >= x) {
                 return i - 1;
             }
         }
