@@ -62,17 +62,17 @@ public class EDBedrockManager : MonoBehaviour {
 		int _i;
 		int _j;
 
-		bool rndNoSpecial = false;
+		bool rndTwoSpecials = false;
 
 		Dictionary<int, ED_BEDROCK_TYPES> special = new Dictionary<int, ED_BEDROCK_TYPES> ();
 		List<int> levelsUsed = new List<int> ();
 
 		if (Random.Range (0f, 1f) <= 0.2f)
 		{
-			rndNoSpecial = true;
+			rndTwoSpecials = true;
 		}
 
-		numSpecialChance = (rndNoSpecial == true ? 2 : 1);
+		numSpecialChance = (rndTwoSpecials == true ? 2 : 1);
 
 		if (Game.GameModeIsSurvival ()) {
 			numLevelGroupings = Game.survivalModeMaxLevel;
