@@ -324,8 +324,7 @@ public class EDHintManager : MonoBehaviour {
 			return Game.GetFloors().Count == 3;
 		}
 		if (id == ID_STEALTHED_HERO) {
-			EDHeroSpawner spawner = Game.GetHeroSpawner();
-			foreach (EDHeroSpawn s in spawner.GetHeroes().Values) {
+			foreach (EDHeroSpawn s in Game.GetHeroSpawner().GetHeroes().Values) {
 				if (s.state == ED_HERO_SPAWN_STATE.Alive && s.Actor.IsStealthed() && s.Actor.CurrentFloor().level > 0) {
 					return true;
 				}

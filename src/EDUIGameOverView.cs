@@ -141,8 +141,7 @@ public class EDUIGameOverView : WombatElement {
 			}
 		}
 		
-		EDGameServicesManager M = G.GetGMSManager();
-		if(!M.IsConnected()){
+		if(!G.GetGMSManager().IsConnected()){
 			buttonSubmitScore.Show();
 			labelSubmitted.Close();
 		} else {

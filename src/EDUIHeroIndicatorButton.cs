@@ -49,8 +49,7 @@ public class EDUIHeroIndicatorButton : WombatButton
 				g.ScrollToActor(actor, 0f);
 				g.DeactivateHint(EDHintManager.ID_HERO_INDICATOR_ALIVE);
 			}else{
-				EDHeroSpawner hs = g.GetHeroSpawner();
-				hs.InstantRespawn(idx);
+				g.GetHeroSpawner().InstantRespawn(idx);
 				g.DeactivateHint(EDHintManager.ID_HERO_INDICATOR_DEAD);
 			}
 		};

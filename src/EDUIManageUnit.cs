@@ -329,9 +329,7 @@ public class EDUIManageUnit : WombatElement {
 
 			EDActorHome home = targetActor.Home;
 
-			EDLightningBase l1 = targetActor.ShowLightningStrikeVisual(Game.effectDismissLightningStrike, null, ED_DIRECTION.Up);
-
-			l1.onDone += Hook_DismissEffect;
+			targetActor.ShowLightningStrikeVisual(Game.effectDismissLightningStrike, null, ED_DIRECTION.Up).onDone += Hook_DismissEffect;
 	
 			manager.audio.PlayOneShot(audioDismiss);
 			Close();
