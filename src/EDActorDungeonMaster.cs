@@ -33,11 +33,11 @@ public class EDActorDungeonMaster : EDActorBase {
 	public override int StatLevel()
 	{
 		// Take 3 heroes slain to be a generation
-		int launch = Mathf.FloorToInt(Game.statHeroesKilled / 3f) + 1;
-		if (launch > Game.playerMaxLevel) {
-			launch = Game.playerMaxLevel;
+		int level = Mathf.FloorToInt(Game.statHeroesKilled / 3f) + 1;
+		if (level > Game.playerMaxLevel) {
+			level = Game.playerMaxLevel;
 		}
-		return launch;
+		return level;
 	}
 	
 	#region Combat
