@@ -26,8 +26,7 @@ public class EDActorAIAbilitySorceressTeleport : EDActorAIChanneledAbility
 
     public override bool Ready()
     {
-        bool b = base.Ready();
-        if (!b)
+        if (!base.Ready())
             return false;
 
         EDActorHero hero = (EDActorHero)actor;

@@ -15,8 +15,7 @@ public class EDActorAIChanneledHeal : EDActorAIChanneledAbility {
 
     public override bool Ready()
     {
-        bool b = base.Ready();
-        if (!b)
+        if (!base.Ready())
             return false;
 
         return GetTarget().StatHealthPercentage() < treshold;

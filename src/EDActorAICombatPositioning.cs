@@ -38,10 +38,7 @@ public class EDActorAICombatPositioning : EDActorAI {
     public override bool Ready()
     {
         //Has positioned itself
-        bool e =  (actor.offensiveTarget != null && !actor.offensiveTarget.MovedRecently(0.1f) && actor.GetActorDistanceXCenter(actor.offensiveTarget) < 0.5f);
-        
-
         //check if actor is moving
-        return e;
+        return (actor.offensiveTarget != null && !actor.offensiveTarget.MovedRecently(0.1f) && actor.GetActorDistanceXCenter(actor.offensiveTarget) < 0.5f);
     }
 }

@@ -30,8 +30,7 @@ public class EDActorAIEffectRange : EDActorAI
 		
 		DisplayExternalVisualAtActor(target);
 		
-		EDActorEffect eff = effect.SpawnEffect(target, actor);
-		target.AddEffect(eff);
+		target.AddEffect(effect.SpawnEffect(target, actor));
 		EndAndSetCoolDown();
 		
 		return true;

@@ -26,10 +26,9 @@ public class EDActorAIHeal : EDActorAIChanneledAbility
 	
 	public override bool Ready ()
 	{	
-		bool readyForTarget = AcquireTargets(delegate(EDActorBase potentialTarget)
+		return AcquireTargets(delegate(EDActorBase potentialTarget)
 		{
 			return potentialTarget.StatHealthPercentage() <= triggerAtHealth;
 		});
-		return readyForTarget;
 	}
 }

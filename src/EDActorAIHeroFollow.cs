@@ -86,7 +86,6 @@ public class EDActorAIHeroFollow : EDHeroAI
 	
 	public override bool Ready ()
 	{
-		EDActorHero target = GetFollowTarget();
-		return (target != null);
+		return (GetFollowTarget() != null);
 	}
 }
