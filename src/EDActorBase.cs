@@ -393,7 +393,7 @@ public class EDActorBase : MonoBehaviour {
     T script = gameObject.AddComponent<T>();
     if (FindAI(script.GetUID()) == null) {
       Debug.Log("Added AI: " + script.GetUID());
-      AIList.Add((EDActorAI) script);
+      AIList.Add(script);
       return script;
     } else {
       Destroy(script);
