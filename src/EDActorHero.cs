@@ -99,7 +99,7 @@ public class EDActorHero : EDActorBase {
 	 * hero is using right now.
 	 */
 	public EDActorHero FindHeroFurtherDown () {
-		int smallestFloor = CurrentFloor().level;
+		int deepestFloor = CurrentFloor().level;
 		EDActorHero foundHero = null;
 		
 		// Iterate through active heroes
@@ -109,8 +109,8 @@ public class EDActorHero : EDActorBase {
 				continue;
 			}
 			activeHeroFloorLevel = spawn.Actor.CurrentFloor().level;
-			if (activeHeroFloorLevel > smallestFloor) {
-				smallestFloor = activeHeroFloorLevel;
+			if (activeHeroFloorLevel > deepestFloor) {
+				deepestFloor = activeHeroFloorLevel;
 				foundHero = spawn.Actor;
 			}
 		}
