@@ -24,9 +24,9 @@ public class EDActorBoss : EDActorBase {
 	public void Hook_Death(System.Object Sender, EDActorDeathEvent e) {
 		if (Home != null) {
 			Debug.Log ("Boss Hook Death");
-			EDFloorBehaviourUnits floorlink = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
-			if (floorlink != null) {
-				floorlink.RemoveBoss();
+			EDFloorBehaviourUnits floorUnits = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
+			if (floorUnits != null) {
+				floorUnits.RemoveBoss();
 			}
 		}
 	}
