@@ -160,7 +160,7 @@ public class EDActorAICombatRange : EDActorAI {
     public bool RangeCheck(EDActorBase other)
     {
         //SPECIAL CASE: People will run off the screen to detonate, keep gunners shooting
-        if ((int)this.actor.type == (int)ED_UNIT_TYPES.Hero && other.IsMobile())
+        if (this.actor.type == ED_UNIT_TYPES.Hero && other.IsMobile())
         {
             return this.actor.FriendsNearby(9.0f, false);
         }
