@@ -309,7 +309,7 @@ public class EDFloor : MonoBehaviour {
 
     public EDActorBase GetActorGroupClosestInRange(ED_ACTOR_GROUPS t, float xPos, float range = 0.3f, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
         float dist;
-        float last = (float) 99;
+        float last = 99f;
         EDActorBase found = null;
         foreach(EDActorBase a in Actors) {
             if(a == excluding || !a.IsWithinDungeonBounds()) continue;
@@ -326,7 +326,7 @@ public class EDFloor : MonoBehaviour {
 
     public EDActorBase GetActorGroupClosestInRange(ED_ACTOR_GROUPS t, float xPos, float range, EDActorConditionDelegate condition, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
         float dist;
-        float last = (float) 99;
+        float last = 99f;
         EDActorBase found = null;
         foreach(EDActorBase a in Actors) {
             if(a == excluding || !a.IsWithinDungeonBounds()) continue;

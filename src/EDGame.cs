@@ -481,7 +481,7 @@ public class EDGame : MonoBehaviour
         }
         
         // used for tests
-        if ((int)heroSpawner.testHero > 0 || heroSpawner.testLevel > 0)
+        if (heroSpawner.testHero > ED_HERO_CLASSES.None || heroSpawner.testLevel > 0)
         {
             heroSpawner.respawnTime = 3;
         }

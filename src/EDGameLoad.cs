@@ -77,7 +77,7 @@ public class EDGameLoad : MonoBehaviour {
 			Dictionary<string, EDSaverActor> summoners = new Dictionary<string, EDSaverActor>();
             foreach(EDSaverFloor sfloor in container.floors) {
                 foreach(EDSaverActor sactor in sfloor.actors) {
-                    if((int)sactor.unitType == 0 && sactor.ownedBy==0) {
+                    if(sactor.unitType == ED_UNIT_TYPES.Hero && sactor.ownedBy==0) {
 						summoners[sactor.id] = sactor;
 					}
                     if(sactor.pos != null) {

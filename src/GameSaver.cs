@@ -293,7 +293,7 @@ public class EDGameSave : MonoBehaviour {
 				});
 			}
 			foreach(EDActorBase actor in floor.GetAllActors()) {	
-				if(actor.dead || ((int)actor.type == 0 && !actor.isCompanion)) continue;
+				if(actor.dead || (actor.type == ED_UNIT_TYPES.Hero && !actor.isCompanion)) continue;
 				actors.Add(new EDSaverActor(actor));
 			}
 			spawns = floor.GetComponent<EDFloorBehaviourUnits>();
