@@ -9,7 +9,7 @@ public class EDActorAIAbilityRuneKnightThunderstrike : EDActorAIChanneledAbility
 	public override void Execute ()
 	{
 		EDActorBase target = GetTarget ();
-		EDLightningBase lightning = target.ShowLightningStrikeVisual(lightningTemplate, null, ED_DIRECTION.Up);
+		target.ShowLightningStrikeVisual(lightningTemplate, null, ED_DIRECTION.Up);
 		target.DealDamage(actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, actor, ED_DAMAGE_TYPE.Magic);
 	}
 }

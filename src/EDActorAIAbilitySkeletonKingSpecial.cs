@@ -13,7 +13,7 @@ public class EDActorAIAbilitySkeletonKingSpecial : EDActorAIChanneledAbility {
 
         foreach(EDActorBase actor in actor.GetEnemiesInRange(actor.manager.width, false))
         {
-            EDLightningBase lightningStrikeVisual = actor.ShowLightningStrikeVisual(lightningTemplate, null, ED_DIRECTION.Up);
+            actor.ShowLightningStrikeVisual(lightningTemplate, null, ED_DIRECTION.Up);
             actor.DealDamage(this.actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, this.actor, ED_DAMAGE_TYPE.Magic);
 
             actor.AddEffectStun(stunDuration);
