@@ -280,31 +280,31 @@ public class EDUIManageUnit : WombatElement {
 			break;
 		}
 
-		float m1 = actor.StatCalcModifier(ED_STAT_TYPES.Attack);
-		float m2 = actor.StatCalcModifier(ED_STAT_TYPES.Health);
-		float m3 = actor.StatCalcModifier(ED_STAT_TYPES.Speed);
-		float m4 = actor.StatCalcModifier(ED_STAT_TYPES.Range);
-		float m5 = actor.StatCalcModifier(ED_STAT_TYPES.Capacity);
+		float attack = actor.StatCalcModifier(ED_STAT_TYPES.Attack);
+		float health = actor.StatCalcModifier(ED_STAT_TYPES.Health);
+		float speed = actor.StatCalcModifier(ED_STAT_TYPES.Speed);
+		float range = actor.StatCalcModifier(ED_STAT_TYPES.Range);
+		float capacity = actor.StatCalcModifier(ED_STAT_TYPES.Capacity);
 
-		if (m1 != 0 && labelStatAttack.IsActive()) {
+		if (attack != 0 && labelStatAttack.IsActive()) {
 			labelModAttack.Show();
-			labelModAttack.SetText(m1, true);
+			labelModAttack.SetText(attack, true);
 		}
-		if (m2 > 0 && labelStatHealth.IsActive()) {
+		if (health > 0 && labelStatHealth.IsActive()) {
 			labelModHealth.Show();
-			labelModHealth.SetText(m2, true);
+			labelModHealth.SetText(health, true);
 		}
-		if (m3 != 0 && labelStatSpeed.IsActive()) {
+		if (speed != 0 && labelStatSpeed.IsActive()) {
 			labelModSpeed.Show();
-			labelModSpeed.SetText((float)actor.StatDisplaySpeed(m3), true);
+			labelModSpeed.SetText((float)actor.StatDisplaySpeed(speed), true);
 		}
-		if (m4 != 0 && labelStatRange.IsActive()) {
+		if (range != 0 && labelStatRange.IsActive()) {
 			labelModRange.Show();
-			labelModRange.SetText(m4, true);
+			labelModRange.SetText(range, true);
 		}
-		if (m5 != 0 && labelStatCapacity.IsActive()) {
+		if (capacity != 0 && labelStatCapacity.IsActive()) {
 			labelModCapacity.Show();
-			labelModCapacity.SetText(m5, true);
+			labelModCapacity.SetText(capacity, true);
 		}
 	}
 
