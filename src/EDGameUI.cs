@@ -26,7 +26,7 @@ public class EDGameUI : WombatElement {
 	private WombatUITimer GameOverDelayTimer;
 	private WombatUITimer FadeShimTimer;
 
-	private Vector3 OldGamePosition;
+	private Vector3 OldCameraPosition;
 	private WombatElement cameraFocusReason;
 
 	public string rateIOS;
@@ -84,7 +84,7 @@ public class EDGameUI : WombatElement {
 	void Start() {
 		this.Init();
 
-		this.OldGamePosition = Vector3.zero;
+		this.OldCameraPosition = Vector3.zero;
 
 		this.manager.onEmptyClick += Hook_OnEmptyClick;
 		this.CloseOverlays();
@@ -167,7 +167,7 @@ public class EDGameUI : WombatElement {
 
 	public void CameraFocusOnFloor (EDFloor Floor, WombatElement uiElement, bool adjust = true) {
 		float FloorHeight = Floor.transform.position.y + Floor.Height();
-		this.OldGamePosition = Camera.main.transform.position;
+		this.OldCameraPosition = Camera.main.transform.position;
 
 		this.cameraFocusReason = uiElement;
 
@@ -186,7 +186,7 @@ public class EDGameUI : WombatElement {
 		// occurence of a locking element. Dungeon must be finished to start another
 		// according to current game specifications.
 		if (this.cameraFocusReason == uiElement) {
-			Camera.main.transform.position = this.OldGamePosition;
+			Camera.main.transform.position = this.OldCameraPosition;
 			this.cameraFocusReason = null;
 			uiElement.UpdateBounds(true);
 		}
