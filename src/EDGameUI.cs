@@ -166,15 +166,15 @@ public class EDGameUI : WombatElement {
 	}
 
 	public void CameraFocusOnFloor (EDFloor Floor, WombatElement uiElement, bool adjust = true) {
-		float FloorHeight = Floor.transform.position.y + Floor.Height();
+		float floorTop = Floor.transform.position.y + Floor.Height();
 		this.OldCameraPosition = Camera.main.transform.position;
 
 		this.cameraFocusReason = uiElement;
 
 		if (adjust) {
-			Camera.main.transform.position = new Vector3(0, FloorHeight + (uiElement.bounds.size.y - this.manager.height / 2) + 1, Camera.main.transform.position.z);
+			Camera.main.transform.position = new Vector3(0, floorTop + (uiElement.bounds.size.y - this.manager.height / 2) + 1, Camera.main.transform.position.z);
 		} else {
-			Camera.main.transform.position = new Vector3(0, FloorHeight, Camera.main.transform.position.z);
+			Camera.main.transform.position = new Vector3(0, floorTop, Camera.main.transform.position.z);
 		}
 
 		this.ReAnchor();
