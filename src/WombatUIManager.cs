@@ -212,26 +212,26 @@ public class WombatUIBuilder
         Rect theRect;
 
         // adjust rect size to parent if w or h is negative
-        float padRight = 0;
-        float padBottom = 0;
+        float fillWidth = 0;
+        float fillHeight = 0;
 
         if (rect.width < 0) {
 
-            padRight = (this.stack.Count > 0) ? (this.stack[this.stack.Count-1].width) : manager.baseWidth * this.manager.aspectRatios.x;
-            padRight -= (rect.x - rect.width);
+            fillWidth = (this.stack.Count > 0) ? (this.stack[this.stack.Count-1].width) : manager.baseWidth * this.manager.aspectRatios.x;
+            fillWidth -= (rect.x - rect.width);
 
         }
 
         if (rect.height < 0) {
 
-            padBottom = (this.stack.Count > 0) ? (this.stack[this.stack.Count-1].height) : manager.baseHeight * this.manager.aspectRatios.y;
-            padBottom -= (rect.y - rect.height);
+            fillHeight = (this.stack.Count > 0) ? (this.stack[this.stack.Count-1].height) : manager.baseHeight * this.manager.aspectRatios.y;
+            fillHeight -= (rect.y - rect.height);
 
         }
 
-        if (padRight > 0 || padBottom > 0) {
+        if (fillWidth > 0 || fillHeight > 0) {
 
-            rect = new Rect(rect.x, rect.y, (padRight == 0) ? rect.width : padRight, (padBottom == 0) ? rect.height : padBottom);
+            rect = new Rect(rect.x, rect.y, (fillWidth == 0) ? rect.width : fillWidth, (fillHeight == 0) ? rect.height : fillHeight);
 
         }
 
