@@ -486,10 +486,10 @@ public class WombatUIManager : MonoBehaviour
     /// </summary>
     public Vector2 AspectRatios(float aspectA, float aspectB)
     {
-        Vector2 baseAspect = this.AspectTemplate(aspectA);
-        Vector2 adjustedAspect = this.AspectTemplate(aspectB);
+        Vector2 baseTemplate = this.AspectTemplate(aspectA);
+        Vector2 screenTemplate = this.AspectTemplate(aspectB);
 
-        return new Vector2(baseAspect.x / adjustedAspect.x, baseAspect.y / adjustedAspect.y);
+        return new Vector2(baseTemplate.x / screenTemplate.x, baseTemplate.y / screenTemplate.y);
     }
 
     /// <summary>
