@@ -307,9 +307,9 @@ public class EDUISpellBook : WombatElement
 	/// Maps a row index to its level through the row's first button: slot 2 reads lockLevels[6],
 	/// which is 8.
 	/// </summary>
-	public int LockSlotToLevel(int l)
+	public int LockSlotToLevel(int slot)
 	{
-		return this.lockLevels[l * 3];
+		return this.lockLevels[slot * 3];
 	}
 	
 	/// <summary>
