@@ -64,8 +64,7 @@ public class WombatCheckBox : WombatElement
 	{
 		if(playerPrefsTarget != string.Empty)
 		{
-			int v = PlayerPrefs.GetInt (playerPrefsTarget, defaultValue?1:0);
-			Toggle(v>0);
+			Toggle(PlayerPrefs.GetInt (playerPrefsTarget, defaultValue?1:0) > 0);
 		}
 	}
 	
