@@ -44,11 +44,10 @@ public class EDUIFloorInfoSection : WombatElement {
 	public void SetFromBoss(EDFloor Floor){
 		EDGame G = (EDGame)manager.Game;
 		
-		EDBossSpawner Spawner = G.GetComponent<EDBossSpawner>();
 		
 		int n = 0;
 		
-		foreach(EDBossSpawnPrefab prefab in Spawner.pool){
+		foreach(EDBossSpawnPrefab prefab in G.GetComponent<EDBossSpawner>().pool){
 			if(prefab.theme == Floor.theme){
 				creature[n].SetActorFromPrefab(prefab.actor);
 				n++;
