@@ -26,7 +26,7 @@ public class EDGameUI : WombatElement {
 	private WombatUITimer GameOverDelayTimer;
 	private WombatUITimer FadeShimTimer;
 
-	private Vector3 OldGamePosition;
+	private Vector3 OldCameraPosition;
 	private WombatElement cameraFocusReason;
 
 	public string rateIOS;
@@ -84,7 +84,7 @@ public class EDGameUI : WombatElement {
 	void Start() {
 		this.Init();
 
-		this.OldGamePosition = Vector3.zero;
+		this.OldCameraPosition = Vector3.zero;
 
 		this.manager.onEmptyClick += Hook_OnEmptyClick;
 		this.CloseOverlays();
@@ -166,15 +166,15 @@ public class EDGameUI : WombatElement {
 	}
 
 	public void CameraFocusOnFloor (EDFloor Floor, WombatElement uiElement, bool adjust = true) {
-		float FloorHeight = Floor.transform.position.y + Floor.Height();
-		this.OldGamePosition = Camera.main.transform.position;
+		float floorTop = Floor.transform.position.y + Floor.Height();
+		this.OldCameraPosition = Camera.main.transform.position;
 
 		this.cameraFocusReason = uiElement;
 
 		if (adjust) {
-			Camera.main.transform.position = new Vector3(0, FloorHeight + (uiElement.bounds.size.y - this.manager.height / 2) + 1, Camera.main.transform.position.z);
+			Camera.main.transform.position = new Vector3(0, floorTop + (uiElement.bounds.size.y - this.manager.height / 2) + 1, Camera.main.transform.position.z);
 		} else {
-			Camera.main.transform.position = new Vector3(0, FloorHeight, Camera.main.transform.position.z);
+			Camera.main.transform.position = new Vector3(0, floorTop, Camera.main.transform.position.z);
 		}
 
 		this.ReAnchor();
@@ -186,7 +186,7 @@ public class EDGameUI : WombatElement {
 		// occurence of a locking element. Dungeon must be finished to start another
 		// according to current game specifications.
 		if (this.cameraFocusReason == uiElement) {
-			Camera.main.transform.position = this.OldGamePosition;
+			Camera.main.transform.position = this.OldCameraPosition;
 			this.cameraFocusReason = null;
 			uiElement.UpdateBounds(true);
 		}
