@@ -44,7 +44,6 @@ public class EDUIFloorInfoSection : WombatElement {
 	public void SetFromBoss(EDFloor Floor){
 		EDGame G = (EDGame)manager.Game;
 		
-		
 		int n = 0;
 		
 		foreach(EDBossSpawnPrefab prefab in G.GetComponent<EDBossSpawner>().pool){

@@ -327,7 +327,6 @@ public class EDUIManageUnit : WombatElement {
 	public void DismissUnit() {
 		if (targetActor != null) {
 
-
 			targetActor.ShowLightningStrikeVisual(Game.effectDismissLightningStrike, null, ED_DIRECTION.Up).onDone += Hook_DismissEffect;
 	
 			manager.audio.PlayOneShot(audioDismiss);
