@@ -134,28 +134,28 @@ public class EDGameLoad : MonoBehaviour {
             } else {
                 heroSpawner.SetHeroesRandomByRole();
             }
-            foreach(EDSaverHeroSpawn sactor in container.heroes.Values) {
-                EDHeroSpawn spawn = heroSpawner.Spawn(sactor.source, (sactor.actor.id != null) ? (Resources.Load(sactor.actor.id) as GameObject) : null, sactor.state, sactor.respawn, sactor.level);
-				Debug.Log("heroSpawn " + sactor.source + " " + sactor.respawn);
-                if(sactor.respawnAt > 0) {
-                    spawn.respawnAt = sactor.respawnAt;
-                    if(sactor.level == 1) {
-                        Game.GameUI.GetControlBar().GetHeroIndicator(sactor.source).SetUnknown();
+            foreach(EDSaverHeroSpawn sspawn in container.heroes.Values) {
+                EDHeroSpawn spawn = heroSpawner.Spawn(sspawn.source, (sspawn.actor.id != null) ? (Resources.Load(sspawn.actor.id) as GameObject) : null, sspawn.state, sspawn.respawn, sspawn.level);
+				Debug.Log("heroSpawn " + sspawn.source + " " + sspawn.respawn);
+                if(sspawn.respawnAt > 0) {
+                    spawn.respawnAt = sspawn.respawnAt;
+                    if(sspawn.level == 1) {
+                        Game.GameUI.GetControlBar().GetHeroIndicator(sspawn.source).SetUnknown();
                     } else {
-                        Game.GameUI.GetControlBar().GetHeroIndicator(sactor.source).SetDead();
+                        Game.GameUI.GetControlBar().GetHeroIndicator(sspawn.source).SetDead();
                     }
                 } else {
-                    Game.GameUI.GetControlBar().GetHeroIndicator(sactor.source).SetHero(spawn.Actor);
+                    Game.GameUI.GetControlBar().GetHeroIndicator(sspawn.source).SetHero(spawn.Actor);
                 }
                 if(spawn.Actor != null) {
-                    if(sactor.actor.pos != null) {
-                        spawn.Actor.MoveToFloor(floors[sactor.actor.floorIndex], EDTools.SanitizedFloat(sactor.actor.pos.x, 0), EDTools.SanitizedFloat(sactor.actor.pos.y, 0));
+                    if(sspawn.actor.pos != null) {
+                        spawn.Actor.MoveToFloor(floors[sspawn.actor.floorIndex], EDTools.SanitizedFloat(sspawn.actor.pos.x, 0), EDTools.SanitizedFloat(sspawn.actor.pos.y, 0));
                     } else {
                         spawn.Actor.MoveToFloor(Game.Overworld, -10, 0.1f);
                     }
-                    if(sactor.actor.id != null) {
-                        spawn.Actor.Load(sactor.actor);
-						LoadExtra(spawn.Actor, sactor.actor.extra);
+                    if(sspawn.actor.id != null) {
+                        spawn.Actor.Load(sspawn.actor);
+						LoadExtra(spawn.Actor, sspawn.actor.extra);
                     }
                 }
             }
