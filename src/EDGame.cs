@@ -457,24 +457,24 @@ public class EDGame : MonoBehaviour
         gameDifficulty = difficulty;
         EDHeroSpawner heroSpawner = GetComponent<EDHeroSpawner>();
         
-        if (difficulty == 0)
+        if (difficulty == (int)ED_GAME_DIFFICULTY.Easy)
         {
             statTownHealthMax = 50;
             heroSpawner.respawnTime = 30;
             statGold += 10;
             statMana += 20;
         }
-        else if (difficulty == 1)
+        else if (difficulty == (int)ED_GAME_DIFFICULTY.Normal)
         {
             statTownHealthMax = 250;
             heroSpawner.respawnTime = 30;
         }
-        else if (difficulty == 2)
+        else if (difficulty == (int)ED_GAME_DIFFICULTY.Hard)
         {
             statTownHealthMax = 500;
             heroSpawner.respawnTime = 30;
         }
-        else if (difficulty == 3)
+        else if (difficulty == (int)ED_GAME_DIFFICULTY.Wicked)
         {
             statTownHealthMax = 1000;
             heroSpawner.respawnTime = 15;
