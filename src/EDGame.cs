@@ -494,8 +494,7 @@ public class EDGame : MonoBehaviour
         hero.statBaseHealth = Mathf.Max(1, hero.statBaseHealth * EDResolve.HeroDifficultyMod((ED_GAME_DIFFICULTY)gameDifficulty));
 
         if (GameModeIsSurvival()) {
-            ED_GAME_DIFFICULTY diff = (ED_GAME_DIFFICULTY)gameDifficulty;
-            switch (diff)
+            switch ((ED_GAME_DIFFICULTY)gameDifficulty)
             {
                 case ED_GAME_DIFFICULTY.Wicked:
                     hero.statBaseHealth *= (1 + (hero.StatLevel() * .1f)); 
