@@ -46,9 +46,9 @@ public class EDSpawnSpiral : EDGameEntity {
 	}
 
 	public void ClickCallback (WombatInputEvent e) {
-		((EDGame)manager.Game).GameUI.ShowHireUnitUI(this);
+		Game.GameUI.ShowHireUnitUI(this);
 		ToggleSelect(true);
-		((EDGame)manager.Game).GetHintManager().Deactivate(EDHintManager.ID_HIRE_CREATURE);
+		Game.GetHintManager().Deactivate(EDHintManager.ID_HIRE_CREATURE);
 	}
 
 	public void ToggleLock (bool b) {
