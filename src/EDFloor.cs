@@ -214,33 +214,27 @@ public class EDFloor : MonoBehaviour {
     }
 
     public bool HasActorGroup(ED_ACTOR_GROUPS t, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && x.IsWithinDungeonBounds()));
-        return i > -1;
+        return Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && x.IsWithinDungeonBounds())) > -1;
     }
 
     public bool HasActorGroup(ED_ACTOR_GROUPS t, EDActorConditionDelegate condition, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && condition(x) && x.IsWithinDungeonBounds()));
-        return i > -1;
+        return Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && condition(x) && x.IsWithinDungeonBounds())) > -1;
     }
 
     public bool HasActorGroupInRange(ED_ACTOR_GROUPS t, float xPos, float range = 0.3f, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && Mathf.Abs(xPos - x.X()) <= range && x.IsWithinDungeonBounds()));
-        return i > -1;
+        return Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && Mathf.Abs(xPos - x.X()) <= range && x.IsWithinDungeonBounds())) > -1;
     }
 
     public bool HasActorGroupInRange(ED_ACTOR_GROUPS t, float xPos, EDActorConditionDelegate condition, float range = 0.3f, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && Mathf.Abs(xPos - x.X()) <= range && condition(x) && x.IsWithinDungeonBounds()));
-        return i > -1;
+        return Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && Mathf.Abs(xPos - x.X()) <= range && condition(x) && x.IsWithinDungeonBounds())) > -1;
     }
 
     public bool HasActorGroupPastPoint(ED_ACTOR_GROUPS t, float xPos, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && x.X() > xPos && x.IsWithinDungeonBounds()));
-        return i > -1;
+        return Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && x.X() > xPos && x.IsWithinDungeonBounds())) > -1;
     }
 
     public bool HasActorGroupBeforePoint(ED_ACTOR_GROUPS t, float xPos, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
-        int i = Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && x.X() < xPos && x.IsWithinDungeonBounds()));
-        return i > -1;
+        return Actors.FindIndex(x => (x != excluding && (!reverse ? x.group == t : x.group != t) && x.Targetable(excluding, includeDead) && x.X() < xPos && x.IsWithinDungeonBounds())) > -1;
     }
 
     public EDActorBase GetActorGroupInRange(ED_ACTOR_GROUPS t, float xPos, float range = 0.3f, bool reverse = false, EDActorBase excluding = null, bool includeDead = false) {
