@@ -162,9 +162,9 @@ public class EDFloor : MonoBehaviour {
     public int GetRegionIndex(float x) {
         int i = 0;
         float rRight;
-        float rX = GetRegionWidth();
+        float rWidth = GetRegionWidth();
         for(i = 1; i <= spawn_regions; ++i) {
-            rRight = manager.left + (i * rX);
+            rRight = manager.left + (i * rWidth);
             if(rRight >= x) {
                 return i - 1;
             }
