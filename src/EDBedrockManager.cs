@@ -55,8 +55,8 @@ public class EDBedrockManager : MonoBehaviour {
 	public void SetSpecialRandom()
 	{
 		int random;
-		int numLevelGroupings;
-		int numSpecialChance;
+		int maxLevel;
+		int specialsPerGroup;
 
 		int tries;
 		int _i;
@@ -72,21 +72,21 @@ public class EDBedrockManager : MonoBehaviour {
 			rndTwoSpecials = true;
 		}
 
-		numSpecialChance = (rndTwoSpecials == true ? 2 : 1);
+		specialsPerGroup = (rndTwoSpecials == true ? 2 : 1);
 
 		if (Game.GameModeIsSurvival ()) {
-			numLevelGroupings = Game.survivalModeMaxLevel;
+			maxLevel = Game.survivalModeMaxLevel;
 		} else {
-			numLevelGroupings = Game.normalModeMaxLevels;
+			maxLevel = Game.normalModeMaxLevels;
 		}
 
-		for (_i = 0; _i < numLevelGroupings; _i+=10)
+		for (_i = 0; _i < maxLevel; _i+=10)
 		{
 			levelsUsed.Clear();
 			tries = 0;
 
 
-			for (_j = 0; _j < numSpecialChance; _j++)
+			for (_j = 0; _j < specialsPerGroup; _j++)
 			{
 				random = Random.Range(_i, _i + 9);
 				while (levelsUsed.FindIndex(x => x == random) > -1)
