@@ -163,15 +163,15 @@ public class EDCutSceneIntro : EDCutSceneBase {
 			}
 			
 			Stampede = SpawnActor (effectStampede, new Vector3 (Right () + 1.0F, 0.1F, -2.0F));
-			Stampede.script = delegate (EDCutSceneBase cs, EDCutSceneActor chaser) {
-				if (chaser.phase == 0) {
-					chaser.TimedActionWait (27, true);
+			Stampede.script = delegate (EDCutSceneBase cs, EDCutSceneActor stampede) {
+				if (stampede.phase == 0) {
+					stampede.TimedActionWait (27, true);
 				}
-				else if (chaser.phase == 1) {
-					chaser.MoveTowardsLeftEdgeEOP (1.5F);
+				else if (stampede.phase == 1) {
+					stampede.MoveTowardsLeftEdgeEOP (1.5F);
 				}
-				else if (chaser.phase == 2) {
-					chaser.TimedActionWait (10.0F, true);
+				else if (stampede.phase == 2) {
+					stampede.TimedActionWait (10.0F, true);
 				}
 				else {
 					return true;
