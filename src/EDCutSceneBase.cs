@@ -41,7 +41,7 @@ public class EDCutSceneBase : MonoBehaviour {
 	}
 	
 	public virtual bool ProgressAllActors () {
-		bool flag = true;
+		bool allDone = true;
 
 		foreach (EDCutSceneActor actor in actors) {
 			if (actor.script == null) {
@@ -53,10 +53,10 @@ public class EDCutSceneBase : MonoBehaviour {
 			}
 
 			if (!actor.script (this, actor)) {
-					flag = false;
+					allDone = false;
 			}
 		}
-		return flag;
+		return allDone;
 	}
 
 	public float Right () {
