@@ -313,9 +313,9 @@ public class EDGameSave : MonoBehaviour {
 			});
 		}
 		data.selectedHeroes = Game.GetComponent<EDHeroSpawner>().GetSelectedHeroes();
-        Dictionary<int, EDSaverHeroSpawn> heroActors = new Dictionary<int, EDSaverHeroSpawn>();
+        Dictionary<int, EDSaverHeroSpawn> heroSpawns = new Dictionary<int, EDSaverHeroSpawn>();
         foreach(EDHeroSpawn spawn in Game.GetComponent<EDHeroSpawner>().GetHeroes().Values) {
-            heroActors.Add(spawn.source, new EDSaverHeroSpawn{ respawn = spawn.respawnDuration, respawnAt = spawn.respawnAt, level = spawn.level, source = spawn.source, actor = new EDSaverActor((spawn.Actor)), state = spawn.state });
+            heroSpawns.Add(spawn.source, new EDSaverHeroSpawn{ respawn = spawn.respawnDuration, respawnAt = spawn.respawnAt, level = spawn.level, source = spawn.source, actor = new EDSaverActor((spawn.Actor)), state = spawn.state });
         }
 
 		string[] spellsArray = new string[4];
@@ -346,7 +346,7 @@ public class EDGameSave : MonoBehaviour {
 			creaturesHired = Game.statCreaturesHired,
 			bossesHired = Game.statBossesHired
         };
-        data.heroes = heroActors;
+        data.heroes = heroSpawns;
 		data.trapMemory = Game.GetHeroTrapMemoryManager().GetSaverObject();
         data.version = EDResolve.VERSION;
         data.actorSpawnId = Game.GetActorSpawnId();
