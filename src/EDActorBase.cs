@@ -569,24 +569,24 @@ public class EDActorBase : MonoBehaviour {
 
   public EDActorBase ReplaceWith(GameObject prefab) {
     GameObject A = (GameObject) Instantiate(prefab);
-    EDActorBase zactor = A.GetComponent<EDActorBase>();
-    if (zactor != null) {
-      zactor.Home = this.Home;
-      zactor.MoveToFloor(this.CurrentFloor());
-      zactor.Move(this.X(), this.Y(), -2);
-      zactor.EnableAI();
-      zactor.SetVisual(this.VisualId());
-      zactor.Flip((ED_DIRECTION) this.FlipValue());
-      zactor.LoadAIStatesFromActor(this);
-      zactor.OnSpawn(new EDActorEvent(this));
-      zactor.Home.Floor.OnActorSpawn(new EDActorEvent(zactor));
-      zactor.fromPrefab = prefab;
-      EDFloorBehaviourUnits FBE = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
-      if (FBE != null)
-        FBE.SetCurrentSpawn(zactor, false, true);
+    EDActorBase replacement = A.GetComponent<EDActorBase>();
+    if (replacement != null) {
+      replacement.Home = this.Home;
+      replacement.MoveToFloor(this.CurrentFloor());
+      replacement.Move(this.X(), this.Y(), -2);
+      replacement.EnableAI();
+      replacement.SetVisual(this.VisualId());
+      replacement.Flip((ED_DIRECTION) this.FlipValue());
+      replacement.LoadAIStatesFromActor(this);
+      replacement.OnSpawn(new EDActorEvent(this));
+      replacement.Home.Floor.OnActorSpawn(new EDActorEvent(replacement));
+      replacement.fromPrefab = prefab;
+      EDFloorBehaviourUnits floorUnits = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
+      if (floorUnits != null)
+        floorUnits.SetCurrentSpawn(replacement, false, true);
     }
     GameObject.Destroy(this.gameObject);
-    return zactor;
+    return replacement;
   }
 
 
@@ -1074,13 +1074,13 @@ public class EDActorBase : MonoBehaviour {
     Destroy(this.gameObject);
     EDActorDeathEvent e = this.DeathEventObject;
     if (this.Home != null && this.Home.Floor != null) {
-      EDFloorBehaviourUnits FBE = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
-      if (FBE != null) {
+      EDFloorBehaviourUnits floorUnits = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
+      if (floorUnits != null) {
         if (e.Source == ED_ACTOR_DEATH_SOURCES.Dismissal) {
-          FBE.SetPreviousSpawn(null, this.Home.region);
+          floorUnits.SetPreviousSpawn(null, this.Home.region);
         }
-        FBE.StartRespawnTimer(this.Home.region, 0);
-        FBE.ToggleSpiral(this.Home.region, true);
+        floorUnits.StartRespawnTimer(this.Home.region, 0);
+        floorUnits.ToggleSpiral(this.Home.region, true);
       }
     }
     this.OnDeath(e);
