@@ -1507,12 +1507,12 @@ public class EDActorBase : MonoBehaviour {
   }
 
   public EDLightningBase ShowLightningStrikeVisual(GameObject visual, EDLightningEventHandler handler = null, ED_DIRECTION dir = ED_DIRECTION.Up) {
-    EDLightningBase EA = ((GameObject) Instantiate(visual)).GetComponent<EDLightningBase>();
-    EA.targetActor = this;
-    EA.onConnect += this.Hook_LightningImpact;
-    if (handler != null) EA.onConnect += handler;
-    EA.Set(new Vector3(this.transform.position.x, manager.top, -10), new Vector3(this.transform.position.x, this.transform.position.y, -10));
-    return EA;
+    EDLightningBase lightning = ((GameObject) Instantiate(visual)).GetComponent<EDLightningBase>();
+    lightning.targetActor = this;
+    lightning.onConnect += this.Hook_LightningImpact;
+    if (handler != null) lightning.onConnect += handler;
+    lightning.Set(new Vector3(this.transform.position.x, manager.top, -10), new Vector3(this.transform.position.x, this.transform.position.y, -10));
+    return lightning;
   }
 
   public void Hook_LightningImpact(object sender, EDLightningEvent e) {
