@@ -27,7 +27,7 @@ public class EDActorAI : MonoBehaviour
 	public bool effectActive;
 	public ED_ACTION_TEXT actionTextType = ED_ACTION_TEXT.AbilityUse;
 	public string usageName;
-	public float coolDownPeriod;
+	public float coolDownUntil;
 	[HideInInspector]
 	public EDGame Game;
 	[HideInInspector]
@@ -64,7 +64,7 @@ public class EDActorAI : MonoBehaviour
 
 	public bool CoolDownReady()
 	{
-		return (Time.time > coolDownPeriod);
+		return (Time.time > coolDownUntil);
 	}
 
 	public bool DisplayExternalVisual ()
@@ -179,7 +179,7 @@ public class EDActorAI : MonoBehaviour
 		timer.Reset();
 		if (coolDown > 0)
 		{
-			coolDownPeriod = Time.time + coolDown;
+			coolDownUntil = Time.time + coolDown;
 		}
 		actor.OnAIEnd(new EDActorAIEvent(actor, this, false));
 	}
@@ -279,7 +279,7 @@ public class EDActorAI : MonoBehaviour
 	/* For save-logic */
 	public virtual EDSaverAIState SaverObject ()
 	{
-		float remain = coolDownPeriod - Time.time;
+		float remain = coolDownUntil - Time.time;
 		return new EDSaverAIState (){ name = GetUID (), cooldownRemaining = (remain > 0 ? remain : 0), phase = phase, timerRemaining = timer.Remaining(), timerQuery = timer.query_t, activeUntil = ActiveUntil () };
 	}
 
@@ -294,7 +294,7 @@ public class EDActorAI : MonoBehaviour
 			timer.Set(data.timerRemaining);
 			timer.query_t = data.timerQuery;
 		}
-		coolDownPeriod = Time.time + data.cooldownRemaining;
+		coolDownUntil = Time.time + data.cooldownRemaining;
 		if (data.activeUntil > 0) 
 		{
 			Activate ();
@@ -309,7 +309,7 @@ public class EDActorAI : MonoBehaviour
 		timer.Reset();
 		timer.Set(ai.timer.Remaining());
 		timer.query_t = ai.timer.query_t;
-		coolDownPeriod = ai.coolDownPeriod;
+		coolDownUntil = ai.coolDownUntil;
 		if (ai.effectActive)
 		{
 			Activate ();

@@ -93,7 +93,7 @@ public class EDSaverActor {
 			effects.Add(newEffect);
 		}
 		foreach(EDActorAI ai in actor.GetAIList()) {
-			if(ai.phase == 0 && ai.coolDownPeriod < Time.time && !ai.timer.Active()) {
+			if(ai.phase == 0 && ai.coolDownUntil < Time.time && !ai.timer.Active()) {
 				if(!ai.RequireSave()) continue;
 			}
 			aiStates.Add(ai.SaverObject());

@@ -164,7 +164,7 @@ public class FightTests
 			"Plague Bearer:AbilitySpawnPoisonCloud", "Poison Cloud:EffectRange", "Rats!",
 			"Searing Cauldron:Trap", "Blocked", "Shield Wall", "Spell Reflect");
 		Assert.Contains(seen, s => s.StartsWith("Spirit:"));
-		Assert.True(cauldron.GetComponent<EDActorAIAbilityTrapSearingCauldron>().coolDownPeriod > 0);
+		Assert.True(cauldron.GetComponent<EDActorAIAbilityTrapSearingCauldron>().coolDownUntil > 0);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
@@ -244,7 +244,7 @@ public class FightTests
 		Assert.True(RunUntil(() => felid.SelectedAI == bash, 2));
 		Assert.True(RunUntil(() => felid.SelectedAI is EDActorAICombatMelee, 2));
 		Assert.True(hero.IsStunned());
-		Assert.Equal(Time.time + 15, bash.coolDownPeriod, 0);
+		Assert.Equal(Time.time + 15, bash.coolDownUntil, 0);
 		Assert.False(RunUntil(() => felid.SelectedAI == bash, 14));
 		Assert.True(RunUntil(() => felid.SelectedAI == bash, 2));
 		Assert.Empty(PlayerLoop.Errors);
