@@ -14,8 +14,7 @@ public class EDActorEffectProcConfig {
 		}
 		if (Random.Range (0f, 1f) < EDResolve.ResolveGenericChance(chance)) {
 			foreach (EDActorEffectPrefab effect in effects) {
-				EDActorEffect newEffect = effect.SpawnEffect(Target, SourceActor);
-				Target.AddEffect(newEffect);
+				Target.AddEffect(effect.SpawnEffect(Target, SourceActor));
 			}
 			return true;
 		}
