@@ -41,8 +41,7 @@ public class EDHeroTrapMemory {
 	}
 
 	public float Increase(EDActorTrap trap) {
-		EDHeroTrapMemoryItem hmi = GetHeroTrapMemoryItem(trap.CurrentFloor().level);
-		return hmi.Increase(trap);
+		return GetHeroTrapMemoryItem(trap.CurrentFloor().level).Increase(trap);
 	}
 
 	public bool MemoryCheck(EDActorTrap trap) {

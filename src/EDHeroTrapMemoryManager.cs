@@ -31,13 +31,11 @@ public class EDHeroTrapMemoryManager : MonoBehaviour {
 	}
 
 	public float IncreaseMemory(EDActorHero hero, EDActorTrap trap) {
-		EDHeroTrapMemory mem = GetHeroTrapMemory(hero);
-		return mem.Increase(trap);
+		return GetHeroTrapMemory(hero).Increase(trap);
 	}
 
 	public bool MemoryCheck(EDActorHero hero, EDActorTrap trap) {
-		EDHeroTrapMemory mem = GetHeroTrapMemory(hero);
-		return mem.MemoryCheck(trap);
+		return GetHeroTrapMemory(hero).MemoryCheck(trap);
 	}
 
 	public EDSaverHeroTrapMemory GetSaverObject() {
