@@ -11,12 +11,12 @@ public class EDActorAIAbilitySkeletonKingSpecial : EDActorAIChanneledAbility {
         //spawn lightning strike connection
         //connection inflic damage / add stun effect
 
-        foreach(EDActorBase actor in actor.GetEnemiesInRange(actor.manager.width, false))
+        foreach(EDActorBase enemy in actor.GetEnemiesInRange(actor.manager.width, false))
         {
-            actor.ShowLightningStrikeVisual(lightningTemplate, null, ED_DIRECTION.Up);
-            actor.DealDamage(this.actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, this.actor, ED_DAMAGE_TYPE.Magic);
+            enemy.ShowLightningStrikeVisual(lightningTemplate, null, ED_DIRECTION.Up);
+            enemy.DealDamage(actor.StatDamage() * damageMod, ED_ACTOR_DEATH_SOURCES.Actor, actor, ED_DAMAGE_TYPE.Magic);
 
-            actor.AddEffectStun(stunDuration);
+            enemy.AddEffectStun(stunDuration);
         }
     }
 }
