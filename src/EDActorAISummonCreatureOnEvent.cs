@@ -29,7 +29,7 @@ public class EDActorAISummonCreatureOnEvent : EDActorAIEffectOnEvent
 		}
 	}
 
-	public override void Addon(EDActorBase actor = null)
+	public override void Addon(EDActorBase target = null)
 	{
 		if(CreatureActor != null)
 		{
@@ -38,22 +38,22 @@ public class EDActorAISummonCreatureOnEvent : EDActorAIEffectOnEvent
 		}
 		GameObject unit = Instantiate(actorPrefab) as GameObject;
 		CreatureActor = unit.GetComponent<EDActorBase>();
-		CreatureActor.MoveToFloor(actor.CurrentFloor(), actor.X(), actor.FloorOffsetY());
+		CreatureActor.MoveToFloor(target.CurrentFloor(), target.X(), target.FloorOffsetY());
 		if(liveTime > -1)
 		{
 			CreatureActor.DelayedDeath(liveTime);
 		}
 		CreatureActor.EnableAI();
-		CreatureActor.statModLevel = actor.StatLevel() - levelOffset;
+		CreatureActor.statModLevel = target.StatLevel() - levelOffset;
 		if(shareHome)
 		{
-			CreatureActor.Home = new EDActorHome(actor.CurrentFloor(), actor.Home.region);
+			CreatureActor.Home = new EDActorHome(target.CurrentFloor(), target.Home.region);
 		}
 		CreatureActor.ShowCustomEffectVisual(CreatureActor.Game.effectHire);
-		CreatureActor.OwnedBy = actor;
+		CreatureActor.OwnedBy = target;
 		if(requiresSummonerAlive)
 		{
-			actor.beforeDeath += Hook_SummonerDeath;
+			target.beforeDeath += Hook_SummonerDeath;
 			CreatureActor.onDeath += Hook_CreatureDeath;
 		}
 	}
