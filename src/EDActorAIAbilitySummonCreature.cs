@@ -22,8 +22,7 @@ public class EDActorAIAbilitySummonCreature : EDActorAIChanneledAbility {
             CreatureActor = null;
         }
 
-        GameObject spawnedActor =  Instantiate(creature) as GameObject;
-        CreatureActor = spawnedActor.GetComponent<EDActorBase>();
+        CreatureActor = (Instantiate(creature) as GameObject).GetComponent<EDActorBase>();
 
         EDFloor dest = actor.CurrentFloor();
         float pos = actor.X();

@@ -36,8 +36,7 @@ public class EDActorAISummonCreatureOnEvent : EDActorAIEffectOnEvent
 			CreatureActor.Death(ED_ACTOR_DEATH_SOURCES.Dismissal, null, false);
 			CreatureActor = null;
 		}
-		GameObject unit = Instantiate(actorPrefab) as GameObject;
-		CreatureActor = unit.GetComponent<EDActorBase>();
+		CreatureActor = (Instantiate(actorPrefab) as GameObject).GetComponent<EDActorBase>();
 		CreatureActor.MoveToFloor(target.CurrentFloor(), target.X(), target.FloorOffsetY());
 		if(liveTime > -1)
 		{
