@@ -3,8 +3,8 @@ using UnityEngine;
 public class EDActorAILeap : EDActorAI
 {
 
-	private int target;
-	private float x;
+	private int targetRegion;
+	private float targetX;
 
 	public float speedMod = 3.0f;
 
@@ -25,15 +25,15 @@ public class EDActorAILeap : EDActorAI
 			return false;
 		if(phase == 0)
 		{
-			x = actor.CurrentFloor().GetRegionSpawnPoint(target);
+			targetX = actor.CurrentFloor().GetRegionSpawnPoint(targetRegion);
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Special);
 			ActionTextAnnounce();
 			phase++;
-			Debug.Log("LEAP: " + target + " : " + x);
+			Debug.Log("LEAP: " + targetRegion + " : " + targetX);
 		}
 		else if(phase == 1)
 		{
-			if(actor.MoveTowardsLocation(x, speedMod))
+			if(actor.MoveTowardsLocation(targetX, speedMod))
 			{
 				EndAndSetCoolDown();
 				actor.SetVisual(ED_UNIT_ANIMATIONS.Idle);
@@ -51,12 +51,12 @@ public class EDActorAILeap : EDActorAI
 			EDFloor floor = actor.CurrentFloor();
 			int region = actor.CurrentRegion();
 			if(region == 0)
-				target = 2;
+				targetRegion = 2;
 			else if(region == 1)
-				target = 0;
+				targetRegion = 0;
 			else if(region == 2)
-				target = 0;
-			if(actor.EnemiesNearLocation(floor.GetRegionSpawnPoint(target), 1, delegate(EDActorBase other){ return !other.IsMobile(); }))
+				targetRegion = 0;
+			if(actor.EnemiesNearLocation(floor.GetRegionSpawnPoint(targetRegion), 1, delegate(EDActorBase other){ return !other.IsMobile(); }))
 				return false;
 			return true;
 		}
