@@ -3,7 +3,7 @@ using UnityEngine;
 public class EDActorAIPatrol : EDActorAI
 {
 
-	private float waitingToResume = 0;
+	private float resumeAt = 0;
 
 	private int regionEvent = -1;
 
@@ -31,15 +31,15 @@ public class EDActorAIPatrol : EDActorAI
 		if(base.Progress() == false)
 			return false;
 			
-		if(waitingToResume > 0)
+		if(resumeAt > 0)
 		{
-			if(Time.time < waitingToResume)
+			if(Time.time < resumeAt)
 			{
 				return false;
 			}
 			else
 			{
-				waitingToResume = 0;
+				resumeAt = 0;
 				actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
 			}
 		}
@@ -130,7 +130,7 @@ public class EDActorAIPatrol : EDActorAI
 			actor.Flip(1);
 		else
 			actor.Flip(2);
-		waitingToResume = Time.time + Random.Range(0, 25) / 10f;
+		resumeAt = Time.time + Random.Range(0, 25) / 10f;
 	}
 	
 
