@@ -27,9 +27,9 @@ public class EDActorAIPackStrength : EDActorAI
 		actor.beforeGiveDamage += delegate (object Sender, EDActorDamageEvent e) 
 		{
 			int count = 0;
-			foreach(EDActorBase pack in actor.GetFriendsInRange(packRange))
+			foreach(EDActorBase friend in actor.GetFriendsInRange(packRange))
 			{
-				if(pack.gameObject.tag == packName)
+				if(friend.gameObject.tag == packName)
 				{
 					e.damage += atkMod;
 					count ++;
