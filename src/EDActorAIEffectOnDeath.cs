@@ -20,9 +20,9 @@ public class EDActorAIEffectOnDeath : EDActorAI {
         //apply effects to targets
         foreach(EDActorBase target in targets)
         {
-            foreach(EDActorEffectPrefab effect in effects)
+            foreach(EDActorEffectPrefab effectPrefab in effects)
             {
-                EDActorEffect actorEffect = effect.SpawnEffect(target, ev.Actor); //ev.Actor is the source
+                EDActorEffect actorEffect = effectPrefab.SpawnEffect(target, ev.Actor); //ev.Actor is the source
 
                 //null means its not valid for this actor / invalid effect
                 if(actorEffect != null)

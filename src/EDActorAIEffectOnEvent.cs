@@ -112,9 +112,9 @@ public class EDActorAIEffectOnEvent : EDActorAI {
 				{
 					if(usageName != null)
 						target.Game.ActionText(target, actionTextType, usageName);
-					foreach(EDActorEffectPrefab eP in effects)
+					foreach(EDActorEffectPrefab effectPrefab in effects)
 					{
-						EDActorEffect effect = eP.SpawnEffect(target, actor);
+						EDActorEffect effect = effectPrefab.SpawnEffect(target, actor);
 						if(effect != null)
 							target.AddEffect(effect);
 					}
