@@ -32,7 +32,7 @@ public class EDActorAIAbilityCharge : EDActorAI
 			touched.Clear();
 			// Trigger Charge Animation and Sound Effect
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Charge);
-			actor.Flip(1);
+			actor.Flip(ED_DIRECTION.Right);
 			phase++;
 		} else if (phase == 1)
 		{

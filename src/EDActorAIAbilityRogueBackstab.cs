@@ -31,7 +31,7 @@ public class EDActorAIAbilityRogueBackstab : EDActorAI
 		if (phase == 0) 
 		{
 			actor.SetVisual (ED_UNIT_ANIMATIONS.Attack);
-			actor.Flip (actor.offensiveTarget.X() < actor.X() ? 2 : 1);
+			actor.Flip (actor.offensiveTarget.X() < actor.X() ? ED_DIRECTION.Left : ED_DIRECTION.Right);
 			phase++;
 		} else if (phase == 1)
 		{

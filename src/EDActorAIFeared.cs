@@ -15,7 +15,7 @@ public class EDActorAIFeared : EDActorAI
 			DisplayExternalVisual();
 			ActionTextAnnounce();
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Panic);
-			actor.Flip(2);
+			actor.Flip(ED_DIRECTION.Left);
 			phase = 1;
 		}
 		else if(phase == 1) {

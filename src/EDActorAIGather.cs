@@ -35,7 +35,7 @@ public class EDActorAIGather : EDActorAI
 		else if(phase == 2 || phase == 3)
 		{
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Carry);
-			actor.Flip(1);
+			actor.Flip(ED_DIRECTION.Right);
 		}
 		else if(phase >= 4)
 		{
@@ -66,7 +66,7 @@ public class EDActorAIGather : EDActorAI
 		else if(phase == 1)
 		{
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Carry);
-			actor.Flip(1);
+			actor.Flip(ED_DIRECTION.Right);
 			phase ++;
 		}
 		// Walk right to the dungeon edge
@@ -138,7 +138,7 @@ public class EDActorAIGather : EDActorAI
 				actor.OnDeliveryContact(new EDActorEvent(actor, null));
 				
 				actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
-				actor.Flip (2);
+				actor.Flip (ED_DIRECTION.Left);
 				phase ++;
 			}
 		}

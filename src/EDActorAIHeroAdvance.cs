@@ -31,7 +31,7 @@ public class EDActorAIHeroAdvance : EDHeroAI
 		
 		if(phase == 0)
 		{
-			actor.Flip(1);
+			actor.Flip(ED_DIRECTION.Right);
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
 			phase ++;
 		}

@@ -28,7 +28,7 @@ public class EDActorAIIdle : EDActorAI
 			phase = 4;
 			actor.SetVisual (ED_UNIT_ANIMATIONS.Walk);
 			walkDirection = (actor.X() < actor.Home.X() ? 1 : 2);
-			actor.Flip ((ED_DIRECTION)(actor.Home.X() > actor.X() ? 1 : 2));
+			actor.Flip (actor.Home.X() > actor.X() ? ED_DIRECTION.Right : ED_DIRECTION.Left);
 		}
 		else
 		{
@@ -64,7 +64,7 @@ public class EDActorAIIdle : EDActorAI
 		else if(phase == 1)
 		{
 			walkDirection = UnityEngine.Random.Range(1,3);
-			actor.Flip(walkDirection == 1 ? 2 : 1);
+			actor.Flip(walkDirection == 1 ? ED_DIRECTION.Left : ED_DIRECTION.Right);
 			phase ++;
 		}
 		else if(phase == 2)

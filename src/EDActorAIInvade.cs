@@ -27,7 +27,7 @@ public class EDActorAIInvade : EDActorAI
 	public override void Resume()
 	{
 		actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
-		actor.Flip(2);
+		actor.Flip(ED_DIRECTION.Left);
 	}
 	
 	public override bool Progress()
@@ -37,7 +37,7 @@ public class EDActorAIInvade : EDActorAI
 		if(phase == 0)
 		{ // Prep for Display
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
-			actor.Flip(2);
+			actor.Flip(ED_DIRECTION.Left);
 			phase++;
 
 			// Skip over floor on start if its (Overworld), because that damn

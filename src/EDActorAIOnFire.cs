@@ -47,7 +47,7 @@ public class EDActorAIOnFire : EDActorAI
 		{ // Calculate walk position
 			startingPoint = actor.X();
 			walkDirection = Random.Range(1, 3);
-			actor.Flip((walkDirection == 1) ? 2 : 1);
+			actor.Flip((walkDirection == 1) ? ED_DIRECTION.Left : ED_DIRECTION.Right);
 			phase++;
 		}
 		else if(phase == 2)

@@ -47,7 +47,7 @@ public class EDActorAIPatrol : EDActorAI
 		if(phase == 0)
 		{ // Go to prev floor
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
-			actor.Flip(2);
+			actor.Flip(ED_DIRECTION.Left);
 			regionEvent = 0;
 			phase++;
 		}
@@ -62,7 +62,7 @@ public class EDActorAIPatrol : EDActorAI
 				if((actor.StatPerimiterLimit() > -1 && actor.CurrentFloor().level <= floorThreshold) ||
 				   actor.CurrentFloor() == Game.Overworld)
 				{ // No longer to limit going past perimiter, turn around
-					actor.Flip(1);
+					actor.Flip(ED_DIRECTION.Right);
 					regionEvent = -1;
 					phase ++; // floor threshold reached
 					phase ++; // ignore toptower code
@@ -87,7 +87,7 @@ public class EDActorAIPatrol : EDActorAI
 		{ // Turn around
 			if(actor.MoveTowardsLeftEdge(1f))
 			{
-				actor.Flip(1);
+				actor.Flip(ED_DIRECTION.Right);
 				timer.Reset();
 				regionEvent = -1;
 				phase ++;
@@ -127,9 +127,9 @@ public class EDActorAIPatrol : EDActorAI
 	{
 		actor.SetVisual(ED_UNIT_ANIMATIONS.Idle);
 		if(phase >= 3)
-			actor.Flip(1);
+			actor.Flip(ED_DIRECTION.Right);
 		else
-			actor.Flip(2);
+			actor.Flip(ED_DIRECTION.Left);
 		resumeAt = Time.time + Random.Range(0, 25) / 10f;
 	}
 	

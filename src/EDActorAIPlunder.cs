@@ -43,7 +43,7 @@ public class EDActorAIPlunder : EDActorAI
 		if(phase == 0)
 		{ // Prep for Display
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
-			actor.Flip(2);
+			actor.Flip(ED_DIRECTION.Left);
 			phase++;
 		}
 		else if(phase == 1)
@@ -79,7 +79,7 @@ public class EDActorAIPlunder : EDActorAI
 				}
 				else if(timer.Ended())
 				{ // CarryingStuff, walk right
-					actor.Flip(1);
+					actor.Flip(ED_DIRECTION.Right);
 					actor.SetVisual(ED_UNIT_ANIMATIONS.Carry);
 					timer.Reset();
 					phase ++;
@@ -115,7 +115,7 @@ public class EDActorAIPlunder : EDActorAI
 				Game.IncreaseStatGold(actor.StatCapacity());
 				Game.ActionText(Game.DungeonMasterUnit(), ED_ACTION_TEXT.Gold, "+" + actor.StatCapacity());
 				phase = 0;
-				actor.Flip(2);
+				actor.Flip(ED_DIRECTION.Left);
 			}
 		}
 		return true;

@@ -730,10 +730,10 @@ public class EDActorBase : MonoBehaviour {
     if (TargetActor.CurrentFloor() == this.CurrentFloor()) {
       if (Mathf.Abs(TargetActor.X() - this.X()) < distance) return true;
       if (TargetActor.X() < this.X()) {
-        this.Flip(2);
+        this.Flip(ED_DIRECTION.Left);
         this.MoveRelative(-this.MovementSpeed(speedMod), 0);
       } else {
-        this.Flip(1);
+        this.Flip(ED_DIRECTION.Right);
         this.MoveRelative(this.MovementSpeed(speedMod), 0);
       }
     }
@@ -747,18 +747,18 @@ public class EDActorBase : MonoBehaviour {
       if (dir == ED_DIRECTION.Left && Mathf.Abs(TargetActor.collider2D.bounds.min.x - this.collider2D.bounds.max.x) <= 0.01f) return true;
       if (dir == ED_DIRECTION.Left) {
         if (this.collider2D.bounds.max.x > TargetActor.collider2D.bounds.min.x) {
-          this.Flip(2);
+          this.Flip(ED_DIRECTION.Left);
           this.MoveRelative(-this.MovementSpeed(), 0);
         } else {
-          this.Flip(1);
+          this.Flip(ED_DIRECTION.Right);
           this.MoveRelative(this.MovementSpeed(), 0);
         }
       } else {
         if (this.collider2D.bounds.min.x > TargetActor.collider2D.bounds.max.x) {
-          this.Flip(2);
+          this.Flip(ED_DIRECTION.Left);
           this.MoveRelative(-this.MovementSpeed(), 0);
         } else {
-          this.Flip(1);
+          this.Flip(ED_DIRECTION.Right);
           this.MoveRelative(this.MovementSpeed(), 0);
         }
       }
