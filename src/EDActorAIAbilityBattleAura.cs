@@ -40,7 +40,6 @@ public class EDActorAIAbilityBattleAura : EDActorAI
 	
 	public override bool Ready ()
 	{
-		EDActorHero warrior = actor.CurrentFloor().GetHero(ED_HERO_CLASSES.Warrior, true);
-		return warrior != null && actor.CurrentRegion() == 2;
+		return actor.CurrentFloor().GetHero(ED_HERO_CLASSES.Warrior, true) != null && actor.CurrentRegion() == 2;
 	}
 }

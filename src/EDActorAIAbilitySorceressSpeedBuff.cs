@@ -45,9 +45,7 @@ public class EDActorAIAbilitySorceressSpeedBuff : EDActorAI {
 
     public override bool Ready()
     {
-        EDActorHero sorceress = actor.CurrentFloor().GetHero(ED_HERO_CLASSES.Sorceress);
-        
         //sorc must be alive
-        return sorceress != null;
+        return actor.CurrentFloor().GetHero(ED_HERO_CLASSES.Sorceress) != null;
     }
 }
