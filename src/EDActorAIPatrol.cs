@@ -3,7 +3,7 @@ using UnityEngine;
 public class EDActorAIPatrol : EDActorAI
 {
 
-	private float waitingToResume = 0;
+	private float resumeAt = 0;
 
 	private int regionEvent = -1;
 
@@ -31,15 +31,15 @@ public class EDActorAIPatrol : EDActorAI
 		if(base.Progress() == false)
 			return false;
 			
-		if(waitingToResume > 0)
+		if(resumeAt > 0)
 		{
-			if(Time.time < waitingToResume)
+			if(Time.time < resumeAt)
 			{
 				return false;
 			}
 			else
 			{
-				waitingToResume = 0;
+				resumeAt = 0;
 				actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
 			}
 		}
@@ -47,7 +47,7 @@ public class EDActorAIPatrol : EDActorAI
 		if(phase == 0)
 		{ // Go to prev floor
 			actor.SetVisual(ED_UNIT_ANIMATIONS.Walk);
-			actor.Flip(2);
+			actor.Flip(ED_DIRECTION.Left);
 			regionEvent = 0;
 			phase++;
 		}
@@ -62,7 +62,7 @@ public class EDActorAIPatrol : EDActorAI
 				if((actor.StatPerimiterLimit() > -1 && actor.CurrentFloor().level <= floorThreshold) ||
 				   actor.CurrentFloor() == Game.Overworld)
 				{ // No longer to limit going past perimiter, turn around
-					actor.Flip(1);
+					actor.Flip(ED_DIRECTION.Right);
 					regionEvent = -1;
 					phase ++; // floor threshold reached
 					phase ++; // ignore toptower code
@@ -87,7 +87,7 @@ public class EDActorAIPatrol : EDActorAI
 		{ // Turn around
 			if(actor.MoveTowardsLeftEdge(1f))
 			{
-				actor.Flip(1);
+				actor.Flip(ED_DIRECTION.Right);
 				timer.Reset();
 				regionEvent = -1;
 				phase ++;
@@ -127,10 +127,10 @@ public class EDActorAIPatrol : EDActorAI
 	{
 		actor.SetVisual(ED_UNIT_ANIMATIONS.Idle);
 		if(phase >= 3)
-			actor.Flip(1);
+			actor.Flip(ED_DIRECTION.Right);
 		else
-			actor.Flip(2);
-		waitingToResume = Time.time + Random.Range(0, 25) / 10f;
+			actor.Flip(ED_DIRECTION.Left);
+		resumeAt = Time.time + Random.Range(0, 25) / 10f;
 	}
 	
 

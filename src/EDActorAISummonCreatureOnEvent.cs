@@ -29,31 +29,30 @@ public class EDActorAISummonCreatureOnEvent : EDActorAIEffectOnEvent
 		}
 	}
 
-	public override void Addon(EDActorBase actor = null)
+	public override void Addon(EDActorBase target = null)
 	{
 		if(CreatureActor != null)
 		{
 			CreatureActor.Death(ED_ACTOR_DEATH_SOURCES.Dismissal, null, false);
 			CreatureActor = null;
 		}
-		GameObject unit = Instantiate(actorPrefab) as GameObject;
-		CreatureActor = unit.GetComponent<EDActorBase>();
-		CreatureActor.MoveToFloor(actor.CurrentFloor(), actor.X(), actor.FloorOffsetY());
+		CreatureActor = (Instantiate(actorPrefab) as GameObject).GetComponent<EDActorBase>();
+		CreatureActor.MoveToFloor(target.CurrentFloor(), target.X(), target.FloorOffsetY());
 		if(liveTime > -1)
 		{
 			CreatureActor.DelayedDeath(liveTime);
 		}
 		CreatureActor.EnableAI();
-		CreatureActor.statModLevel = actor.StatLevel() - levelOffset;
+		CreatureActor.statModLevel = target.StatLevel() - levelOffset;
 		if(shareHome)
 		{
-			CreatureActor.Home = new EDActorHome(actor.CurrentFloor(), actor.Home.region);
+			CreatureActor.Home = new EDActorHome(target.CurrentFloor(), target.Home.region);
 		}
 		CreatureActor.ShowCustomEffectVisual(CreatureActor.Game.effectHire);
-		CreatureActor.OwnedBy = actor;
+		CreatureActor.OwnedBy = target;
 		if(requiresSummonerAlive)
 		{
-			actor.beforeDeath += Hook_SummonerDeath;
+			target.beforeDeath += Hook_SummonerDeath;
 			CreatureActor.onDeath += Hook_CreatureDeath;
 		}
 	}

@@ -569,24 +569,24 @@ public class EDActorBase : MonoBehaviour {
 
   public EDActorBase ReplaceWith(GameObject prefab) {
     GameObject A = (GameObject) Instantiate(prefab);
-    EDActorBase zactor = A.GetComponent<EDActorBase>();
-    if (zactor != null) {
-      zactor.Home = this.Home;
-      zactor.MoveToFloor(this.CurrentFloor());
-      zactor.Move(this.X(), this.Y(), -2);
-      zactor.EnableAI();
-      zactor.SetVisual(this.VisualId());
-      zactor.Flip((ED_DIRECTION) this.FlipValue());
-      zactor.LoadAIStatesFromActor(this);
-      zactor.OnSpawn(new EDActorEvent(this));
-      zactor.Home.Floor.OnActorSpawn(new EDActorEvent(zactor));
-      zactor.fromPrefab = prefab;
-      EDFloorBehaviourUnits FBE = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
-      if (FBE != null)
-        FBE.SetCurrentSpawn(zactor, false, true);
+    EDActorBase replacement = A.GetComponent<EDActorBase>();
+    if (replacement != null) {
+      replacement.Home = this.Home;
+      replacement.MoveToFloor(this.CurrentFloor());
+      replacement.Move(this.X(), this.Y(), -2);
+      replacement.EnableAI();
+      replacement.SetVisual(this.VisualId());
+      replacement.Flip((ED_DIRECTION) this.FlipValue());
+      replacement.LoadAIStatesFromActor(this);
+      replacement.OnSpawn(new EDActorEvent(this));
+      replacement.Home.Floor.OnActorSpawn(new EDActorEvent(replacement));
+      replacement.fromPrefab = prefab;
+      EDFloorBehaviourUnits floorUnits = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
+      if (floorUnits != null)
+        floorUnits.SetCurrentSpawn(replacement, false, true);
     }
     GameObject.Destroy(this.gameObject);
-    return zactor;
+    return replacement;
   }
 
 
@@ -730,10 +730,10 @@ public class EDActorBase : MonoBehaviour {
     if (TargetActor.CurrentFloor() == this.CurrentFloor()) {
       if (Mathf.Abs(TargetActor.X() - this.X()) < distance) return true;
       if (TargetActor.X() < this.X()) {
-        this.Flip(2);
+        this.Flip(ED_DIRECTION.Left);
         this.MoveRelative(-this.MovementSpeed(speedMod), 0);
       } else {
-        this.Flip(1);
+        this.Flip(ED_DIRECTION.Right);
         this.MoveRelative(this.MovementSpeed(speedMod), 0);
       }
     }
@@ -747,18 +747,18 @@ public class EDActorBase : MonoBehaviour {
       if (dir == ED_DIRECTION.Left && Mathf.Abs(TargetActor.collider2D.bounds.min.x - this.collider2D.bounds.max.x) <= 0.01f) return true;
       if (dir == ED_DIRECTION.Left) {
         if (this.collider2D.bounds.max.x > TargetActor.collider2D.bounds.min.x) {
-          this.Flip(2);
+          this.Flip(ED_DIRECTION.Left);
           this.MoveRelative(-this.MovementSpeed(), 0);
         } else {
-          this.Flip(1);
+          this.Flip(ED_DIRECTION.Right);
           this.MoveRelative(this.MovementSpeed(), 0);
         }
       } else {
         if (this.collider2D.bounds.min.x > TargetActor.collider2D.bounds.max.x) {
-          this.Flip(2);
+          this.Flip(ED_DIRECTION.Left);
           this.MoveRelative(-this.MovementSpeed(), 0);
         } else {
-          this.Flip(1);
+          this.Flip(ED_DIRECTION.Right);
           this.MoveRelative(this.MovementSpeed(), 0);
         }
       }
@@ -1074,13 +1074,13 @@ public class EDActorBase : MonoBehaviour {
     Destroy(this.gameObject);
     EDActorDeathEvent e = this.DeathEventObject;
     if (this.Home != null && this.Home.Floor != null) {
-      EDFloorBehaviourUnits FBE = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
-      if (FBE != null) {
+      EDFloorBehaviourUnits floorUnits = Home.Floor.GetComponent<EDFloorBehaviourUnits>();
+      if (floorUnits != null) {
         if (e.Source == ED_ACTOR_DEATH_SOURCES.Dismissal) {
-          FBE.SetPreviousSpawn(null, this.Home.region);
+          floorUnits.SetPreviousSpawn(null, this.Home.region);
         }
-        FBE.StartRespawnTimer(this.Home.region, 0);
-        FBE.ToggleSpiral(this.Home.region, true);
+        floorUnits.StartRespawnTimer(this.Home.region, 0);
+        floorUnits.ToggleSpiral(this.Home.region, true);
       }
     }
     this.OnDeath(e);
@@ -1507,12 +1507,12 @@ public class EDActorBase : MonoBehaviour {
   }
 
   public EDLightningBase ShowLightningStrikeVisual(GameObject visual, EDLightningEventHandler handler = null, ED_DIRECTION dir = ED_DIRECTION.Up) {
-    EDLightningBase EA = ((GameObject) Instantiate(visual)).GetComponent<EDLightningBase>();
-    EA.targetActor = this;
-    EA.onConnect += this.Hook_LightningImpact;
-    if (handler != null) EA.onConnect += handler;
-    EA.Set(new Vector3(this.transform.position.x, manager.top, -10), new Vector3(this.transform.position.x, this.transform.position.y, -10));
-    return EA;
+    EDLightningBase lightning = ((GameObject) Instantiate(visual)).GetComponent<EDLightningBase>();
+    lightning.targetActor = this;
+    lightning.onConnect += this.Hook_LightningImpact;
+    if (handler != null) lightning.onConnect += handler;
+    lightning.Set(new Vector3(this.transform.position.x, manager.top, -10), new Vector3(this.transform.position.x, this.transform.position.y, -10));
+    return lightning;
   }
 
   public void Hook_LightningImpact(object sender, EDLightningEvent e) {
